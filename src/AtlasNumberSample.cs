@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class AtlasNumberSample : MonoBehaviour {
+
+	public GameObject prefabAtlasNumber;
+
+	public void btnClick()
+	{
+		// Random.Range with ints leaves out the max, so the shown value is 0 to 999.
+		uint number = (uint)Random.Range(0, 1000);
+
+		Debug.Log (number);
+
+		GameObject gameObject = NGUITools.AddChild(this.gameObject, prefabAtlasNumber);
+		TTPAtlasNumber atlasNumber = gameObject.GetComponent<TTPAtlasNumber>();
+		// Shows the number briefly, and the object removes itself after one second.
+		atlasNumber.setNumber(number);
+		atlasNumber.delayDestory(1f);
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using System.Collections.Generic;
+namespace WuZiLianZhu
+{
+	public class RankCenter:BuildingBase {
+		public RankCenter():this(0, 1){
+		}
+		
+		public RankCenter(int cid):this(cid, 1){	
+		}
+		
+		public RankCenter(int cid, int level):base(4, cid, level){
+			_type = BuildingType.RANK_CENTER;
+			// No SetConfig here, so GetConfig returns null until UpgradeDone loads the next
+			// level's config.
+			RankCenterConfig config = TALVOZOConfigManager.sharedConfigManager().GetRankCenterConfig(level);	
+			_resourceOutputInterval = config.outputInterval;
+			_remainTime = _resourceOutputInterval;
+			_totalUpgradeTime = config.buildTotalTime;
+			
+			dicResource = new Dictionary<int, int>();
+			//金币
+			dicResource.Add(1, config.goldOutput);
+		}
+	}
+
+}

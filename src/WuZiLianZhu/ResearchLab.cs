@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections.Generic;
+namespace WuZiLianZhu{
+	public class ResearchLab:BuildingBase {
+		public ResearchLab():this(0, 1){
+		}
+		
+		public ResearchLab(int cid):this(cid, 1){	
+		}
+		
+		public ResearchLab(int cid, int level):base(4, cid, level){
+			_type = BuildingType.RESEARCH_LAB;
+			ResearchLabConfig config = TALVOZOConfigManager.sharedConfigManager().GetResearchLabConfig(level);	
+			SetConfig(config);
+			_resourceOutputInterval = config.outputInterval;
+			// Reset after loading the interval, since the base constructor saw 0 and would leave
+			// gold ready at once.
+			_remainTime = _resourceOutputInterval;
+			_totalUpgradeTime = config.buildTotalTime;
+			
+			dicResource = new Dictionary<int, int>();
+			//金币
+			dicResource.Add(1, config.goldOutput);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace WuZiLianZhu{
+	/// <summary>
+	/// StageCenter per-level values; adds UnlockStage to the base fields.
+	/// </summary>
+	public class StageCenterConfig:BuildingConfigBase{
+		public int UnlockStage;
+	}
+}

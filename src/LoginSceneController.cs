@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using TTPGameKit;
-using TTPGameKit.TTPTools;
+using static TTPGameKit.TTPTools;
 
 using WuZiLianZhu;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using NorvaLin.CalreRex;
+using static TTPGameKit.TTPTools;
 
 /// <summary>
 /// Vertical drags move the camera along local z; after release the camera glides on _momentum, then

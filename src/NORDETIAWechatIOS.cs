@@ -1,5 +1,5 @@
 using LoggerManager;
-using NORDETIAGameKit.NORDETIATools;
+using static NORDETIAGameKit.NORDETIATools;
 using System;
 using System.Runtime.InteropServices;
 using UnityEngine;

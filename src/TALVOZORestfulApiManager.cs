@@ -4,7 +4,7 @@ using System.Text;
 using System.Collections.Generic;
 
 using UnityEngine;
-using TTPGameKit.TTPTools;
+using static TTPGameKit.TTPTools;
 
 public class TALVOZORestfulApiManager : MonoBehaviour
 {

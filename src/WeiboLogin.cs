@@ -1,6 +1,6 @@
 using UnityEngine;
 using TTPGameKit;
-using TTPGameKit.TTPTools;
+using static TTPGameKit.TTPTools;
 
 using WuZiLianZhu;
 

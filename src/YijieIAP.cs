@@ -5,7 +5,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using UnityEngine;
-using TTPGameKit.TTPTools;
+using static TTPGameKit.TTPTools;
 
 //-------一接通SDK--------------------------
 public class YijieIAP : MonoBehaviour

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using NorvaLin.TTPTools;
+using static TTPGameKit.TTPTools;
 using UnityEngine.SceneManagement;
 
 namespace WuZiLianZhu

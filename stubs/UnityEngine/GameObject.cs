@@ -89,6 +89,11 @@ namespace UnityEngine
             return null;
         }
 
+        internal List<T> ComponentsOf<T>()
+        {
+            return components.FindAll(c => !c.destroyed && c is T).ConvertAll(c => (T)(object)c);
+        }
+
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));

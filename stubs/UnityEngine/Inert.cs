@@ -38,6 +38,10 @@ namespace UnityEngine
         }
     }
 
+    public class AudioSource : Behaviour
+    {
+    }
+
     public class Camera : Behaviour
     {
         public Rect rect;

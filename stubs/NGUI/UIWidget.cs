@@ -41,7 +41,7 @@ public class UISprite : UIBasicSprite
 {
     [SerializeField] string mSpriteName = string.Empty;
 
-    public UIAtlas atlas;
+    public UIAtlas atlas { get; set; }
 
     public string spriteName
     {
@@ -52,7 +52,7 @@ public class UISprite : UIBasicSprite
 
 public class UITexture : UIBasicSprite
 {
-    public Texture mainTexture;
+    public Texture mainTexture { get; set; }
 }
 
 public class UIAtlas : MonoBehaviour
@@ -76,7 +76,7 @@ public class UILabel : UIWidget
 {
     [SerializeField] string mText = string.Empty;
 
-    public UIFont bitmapFont;
+    public UIFont bitmapFont { get; set; }
     public Color effectColor = Color.black;
     public Vector2 effectDistance = Vector2.zero;
 

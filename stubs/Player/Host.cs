@@ -1,0 +1,258 @@
+// Stand-in for the host program that runs the game (the Unity player): it loads the first scene (the
+// "UI Root (2D)/Camera/Anchor/Panel" nodes, Panel holding the game's start component), then runs frames
+// on the virtual clock as typed commands ask, and prints what happens and the game's log:
+//   tree [PATH]              the active objects under PATH with their components and texts
+//   click PATH               clicks that object as NGUI does (OnPress, then OnClick)
+//   call TYPE.METHOD [ARG]   calls a public method of the live component TYPE, as a scene binding does
+//   input PATH TEXT          types TEXT into that UIInput
+//   wait SECONDS             runs frames for that long
+//   quit
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+    public class Host
+    {
+        readonly TextWriter output;
+
+        public Host(TextWriter output)
+        {
+            this.output = output;
+            EngineLoop.Log = output.WriteLine;
+        }
+
+        public static int Main(string[] args)
+        {
+            Host host = new Host(Console.Out);
+            host.LoadFirstScene();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (!host.Execute(line))
+                {
+                    break;
+                }
+            }
+            return 0;
+        }
+
+        public void LoadFirstScene()
+        {
+            GameObject root = sceneNode("UI Root (2D)", null);
+            root.AddComponent<UIRoot>();
+            GameObject camera = sceneNode("Camera", root);
+            camera.AddComponent<Camera>();
+            GameObject panel = sceneNode("Panel", sceneNode("Anchor", camera));
+            Type start = typeof(Host).Assembly.GetType("TALVOZOSceneManager");
+            if (start != null)
+            {
+                panel.GetComponent(start);
+            }
+            EngineLoop.Step();
+        }
+
+        // The scene's nodes are placeholders: the scene file is not in the repo.
+        static GameObject sceneNode(string name, GameObject parent)
+        {
+            GameObject go = new GameObject(name);
+            go.isPlaceholder = true;
+            if (parent != null)
+            {
+                go.transform.SetParentKeepLocal(parent.transform);
+            }
+            return go;
+        }
+
+        // Runs one typed command; false once the game should end.
+        public bool Execute(string line)
+        {
+            string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+            string rest = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+            try
+            {
+                switch (parts[0])
+                {
+                    case "":
+                        return true;
+                    case "quit":
+                        return false;
+                    case "tree":
+                        tree(rest);
+                        return true;
+                    case "wait":
+                        EngineLoop.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                        return !Application.isQuitting;
+                    case "click":
+                        click(find(rest));
+                        break;
+                    case "call":
+                        call(rest);
+                        break;
+                    case "input":
+                        input(rest);
+                        break;
+                    default:
+                        output.WriteLine("error: unknown command " + parts[0]);
+                        return true;
+                }
+                EngineLoop.Step();
+            }
+            catch (HostError e)
+            {
+                output.WriteLine("error: " + e.Message);
+            }
+            catch (FormatException e)
+            {
+                output.WriteLine("error: " + e.Message);
+            }
+            return !Application.isQuitting;
+        }
+
+        class HostError : Exception
+        {
+            public HostError(string message) : base(message)
+            {
+            }
+        }
+
+        static GameObject find(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go == null)
+            {
+                throw new HostError("no active object " + path);
+            }
+            return go;
+        }
+
+        void tree(string path)
+        {
+            foreach (GameObject go in path.Length == 0 ? EngineLoop.Roots.Where(r => r.activeSelf).ToArray() : new[] { find(path) })
+            {
+                print(go, 0);
+            }
+        }
+
+        void print(GameObject go, int depth)
+        {
+            StringBuilder line = new StringBuilder(new string(' ', depth * 2) + go.name);
+            string[] parts = go.components.Where(c => !(c is Transform) && !c.destroyed).Select(describe).ToArray();
+            if (parts.Length > 0)
+            {
+                line.Append(" [" + string.Join(", ", parts) + "]");
+            }
+            output.WriteLine(line);
+            foreach (Transform child in go.transform)
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    print(child.gameObject, depth + 1);
+                }
+            }
+        }
+
+        static string describe(Component c)
+        {
+            if (c is UILabel)
+            {
+                return c.GetType().Name + " \"" + ((UILabel)c).text + "\"";
+            }
+            if (c is UIInput)
+            {
+                return "UIInput \"" + ((UIInput)c).value + "\"";
+            }
+            if (c is UISprite && ((UISprite)c).spriteName.Length > 0)
+            {
+                return "UISprite " + ((UISprite)c).spriteName;
+            }
+            return c.GetType().Name;
+        }
+
+        void click(GameObject go)
+        {
+            UIButton button = go.ComponentsOf<UIButton>().FirstOrDefault();
+            if (button != null && !button.isEnabled)
+            {
+                throw new HostError(go.name + " is disabled");
+            }
+            go.SendMessage("OnPress", true);
+            go.SendMessage("OnPress", false);
+            go.SendMessage("OnClick");
+        }
+
+        void input(string rest)
+        {
+            // The path may hold spaces: the longest leading part that names an input is the path.
+            for (int i = rest.Length; i > 0; i = rest.LastIndexOf(' ', i - 1))
+            {
+                GameObject go = GameObject.Find(rest.Substring(0, i));
+                UIInput field = go == null ? null : go.ComponentsOf<UIInput>().FirstOrDefault();
+                if (field != null)
+                {
+                    field.value = rest.Substring(i).Trim();
+                    return;
+                }
+                if (i == 0)
+                {
+                    break;
+                }
+            }
+            throw new HostError("no active input in " + rest);
+        }
+
+        void call(string rest)
+        {
+            string[] parts = rest.Split(new[] { ' ' }, 2);
+            string[] name = parts[0].Split('.');
+            if (name.Length != 2)
+            {
+                throw new HostError("call TYPE.METHOD [ARG]");
+            }
+            Type type = typeof(Host).Assembly.GetTypes().FirstOrDefault(t => t.Name == name[0] && typeof(Component).IsAssignableFrom(t));
+            Component target = type == null ? null : (Component)UnityEngine.Object.FindObjectOfType(type);
+            if (target == null)
+            {
+                throw new HostError("no live component " + name[0]);
+            }
+            int argCount = parts.Length > 1 ? 1 : 0;
+            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .Where(m => m.Name == name[1] && m.GetParameters().Length <= 1)
+                .OrderBy(m => Math.Abs(m.GetParameters().Length - argCount)).FirstOrDefault();
+            if (method == null)
+            {
+                throw new HostError(name[0] + " has no public method " + name[1]);
+            }
+            object[] args = method.GetParameters().Select(p => argument(p.ParameterType, parts.Length > 1 ? parts[1] : null, target)).ToArray();
+            try
+            {
+                method.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+        }
+
+        static object argument(Type type, string text, Component target)
+        {
+            if (type == typeof(GameObject))
+            {
+                return target.gameObject;
+            }
+            if (text == null)
+            {
+                throw new HostError("the method takes a " + type.Name);
+            }
+            if (type == typeof(string))
+            {
+                return text;
+            }
+            return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}

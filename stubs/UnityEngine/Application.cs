@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Application, SystemInfo, Screen and Input, with the values of this
-// machine: the Linux player, this machine's name and id, no screen and no pointer.
+// machine: the Linux player, this machine's name and id, a portrait phone screen and no pointer.
 using System;
 using System.IO;
 using System.Net.NetworkInformation;
@@ -96,12 +96,12 @@ namespace UnityEngine
     {
         public static int width
         {
-            get { return 1280; }
+            get { return 720; }
         }
 
         public static int height
         {
-            get { return 720; }
+            get { return 1280; }
         }
     }
 

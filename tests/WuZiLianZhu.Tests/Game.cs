@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+
+namespace WuZiLianZhu.Tests
+{
+    // Starts the game as the host does, in its own load context, so each start begins with fresh
+    // statics as a new process would; PlayerPrefs live in the given folder.
+    sealed class Game : IDisposable
+    {
+        readonly AssemblyLoadContext context = new AssemblyLoadContext("game", true);
+        readonly StringWriter output = new StringWriter();
+        readonly object host;
+        readonly MethodInfo execute;
+
+        public Game(string dataFolder)
+        {
+            Environment.SetEnvironmentVariable("WUZILIANZHU_DATA", dataFolder);
+            Type type = context.LoadFromAssemblyPath(typeof(Player.Host).Assembly.Location).GetType("Player.Host");
+            host = Activator.CreateInstance(type, output);
+            type.GetMethod("LoadFirstScene").Invoke(host, null);
+            execute = type.GetMethod("Execute");
+        }
+
+        public static string NewDataFolder()
+        {
+            return Directory.CreateTempSubdirectory("wzlz").FullName;
+        }
+
+        // Runs the commands and returns what they printed.
+        public string Run(params string[] commands)
+        {
+            int start = output.GetStringBuilder().Length;
+            foreach (string command in commands)
+            {
+                output.WriteLine("> " + command);
+                execute.Invoke(host, new object[] { command });
+            }
+            return output.ToString().Substring(start);
+        }
+
+        public void Dispose()
+        {
+            context.Unload();
+        }
+    }
+}

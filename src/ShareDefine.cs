@@ -40,7 +40,11 @@ public enum TALVOZORestfulApiErrorType
     /// <summary>
     /// 数据格式错误（主要是JOSN ）
     /// </summary>
-    DataParseError = 3
+    DataParseError = 3,
+    /// <summary>
+    /// 数据转换错误
+    /// </summary>
+    DataConvertError = 4
 }
 #endregion
 

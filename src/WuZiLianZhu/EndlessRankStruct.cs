@@ -1,0 +1,8 @@
+namespace WuZiLianZhu
+{
+    public class EndlessRankStruct
+    {
+        public UserInfo userInfo;
+        public int score;
+    }
+}

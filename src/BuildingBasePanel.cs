@@ -3,15 +3,6 @@ using WuZiLianZhu;
 using System.Collections.Generic;
 
 /// <summary>
-/// Holds a tool id with the time it was last built; nothing in these screens reads or writes it.
-/// </summary>
-public class ResearchLabItemStuct
-{
-	public int toolID;
-	public long lastBuildTime;
-}
-
-/// <summary>
 /// Floating panel for the selected building: name and level, function, upgrade and finish buttons,
 /// and up to two resource collect buttons with countdown rings.
 /// </summary>

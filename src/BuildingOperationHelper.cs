@@ -162,7 +162,7 @@ public class BuildingOperationHelper
 		BuildingType bt					= (BuildingType)type;
 		BuildingConfigBase	baseConfig	= TALVOZOConfigManager.sharedConfigManager().GetConfigBase( bt, 1 );
 
-		TALVOZOAccountManager accountmanger = TALVOZOAccountManager.SharedAccountManager();
+		GameDataManager accountmanger = GameDataManager.Instance();
 		GameDataManager gamedatamanger = GameDataManager.Instance();
 		uint gem 							= gamedatamanger.GetGem();
 		uint gold 							= gamedatamanger.GetGold();

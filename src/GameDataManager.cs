@@ -42,6 +42,16 @@ public class GameDataManager
     {
     	get { return _playerInfoData; }
     }
+
+	private SocialData _socialData = null;
+    public SocialData SocialData
+    {
+    	get { return _socialData; }
+    }
+
+    // The stage the player chose on the map, which the game scene plays.
+    public int SelectedStage { get; set; }
+    public TALVOZOStageDifficulty SelectedStageDifficult { get; set; }
     
    
 
@@ -90,6 +100,21 @@ public class GameDataManager
     	}
     }
     
+    // The login screen's start: the account on this device and the options.
+    public void Init()
+    {
+    	_accountData = (new AccountData()).InitFromPlayerPrefs();
+    	_socialData = new SocialData();
+    	InitOptionData();
+    }
+
+    // Before a login: the game data on this device, and the storage the last session chose.
+    public void InitGamedata()
+    {
+    	_dataStorageType = (DataStorageType)PlayerPrefs.GetInt( TALVOZODefine.KeyLastDataType , TALVOZODefine.DefaultLastDataType);
+    	InitFromLocal();
+    }
+    
     bool _isFirstTimeLogin = false;
     public void InitOptionData()
     {
@@ -115,6 +140,10 @@ public class GameDataManager
     	}
     }
     private void synchronizeDataToServer()
+    {
+    	TALVOZOServer.SharedServer().SyncToServer( GetSyncToServerData() , cbSyncToServer);
+    }
+    public string GetSyncToServerData()
     {
     	Hashtable ht = new Hashtable();
     	ht.Add( "id" , _playerInfoData.GetMainPlayerInfo().Id);
@@ -142,7 +171,7 @@ public class GameDataManager
     	ht.Add( "stageRecord" , _accountData.stageDataToJson() );
 
     	string jsonStr = ht.toJson();
-    	TALVOZOServer.SharedServer().SyncToServer( jsonStr , cbSyncToServer);
+    	return jsonStr;
     }
     private void cbSyncToServer( IRestfulResult data)
     {
@@ -168,13 +197,13 @@ public class GameDataManager
     	case SNSPlatform.SinaWeibo:
     		InitFromServerWeibo();
     		break;
-    	case SNSPlatform.WeChat:
+    	case SNSPlatform.Wechat:
     		string accountID = SystemInfo.deviceUniqueIdentifier;
     		string accountName = SystemInfo.deviceName;
     		int accountType = 0; // Guest Type
     		string deviceId = string.Empty;
     		List<string> friendsIds = null; // Guest type no friends
-    		TALVOZOServer.SharedServer().LoginToTALVOZOServer(_SNSplatform, accountID , accountName ,accountType, deviceId, friendsIds , cbServerLoginDone , initFromServerErrorHandler);
+    		TALVOZOServer.SharedServer().LoginToTALVOZOServer(_SNSplatform, accountID , accountName ,accountType, deviceId, friendsIds , SystemInfo.deviceUniqueIdentifier , SystemInfo.deviceName , cbServerLoginDone , initFromServerErrorHandler);
     		break;
     	default:
     		break;
@@ -204,7 +233,7 @@ public class GameDataManager
     			switchInitFromLocal , InitFromServer );
     	}
     }
-    private void initFromServerErrorHandler( TALVOZORestfulApiErrorType errorType , string error, string url , string data, NorvaLin.CalreRex.commonCallbackString cb, HTTPType httpType )
+    private void initFromServerErrorHandler( TALVOZORestfulApiErrorType errorType , int code, string url , string error, NorvaLin.CalreRex.commonCallbackString cb, HTTPType httpType )
     {
     	NetWorkErrorHandler.SharedInstance().ShowDialog(errorType , error , 
     			switchInitFromLocal , InitFromServer );
@@ -241,17 +270,17 @@ public class GameDataManager
     // Connect Api
     public void InitFromServerWeibo()
     {
-    	WeiboWraper.Instance().AccountInfo(cbWeiboUserInfoDone);
+    	WeiboWrapper.Instance().AccountInfo(cbWeiboUserInfoDone);
     }
     private void cbWeiboInitDone()
     {
-    	WeiboWraper.Instance().Login( cbWeiboAuthDone);
+    	WeiboWrapper.Instance().Login( cbWeiboAuthDone);
     }
     private void cbWeiboAuthDone(ISNSResult result)
     {
     	if( result.IsSuccess)
     	{
-    		WeiboWraper.Instance().AccountInfo(cbWeiboUserInfoDone);
+    		WeiboWrapper.Instance().AccountInfo(cbWeiboUserInfoDone);
     	}
     	else
     	{
@@ -266,7 +295,7 @@ public class GameDataManager
     		_weiboName = result.Name;
     		_weiboAvatar = result.AvatarUrl;
 
-    		WeiboWraper.Instance().FriendList( cbFriendListDone );
+    		WeiboWrapper.Instance().FriendList( cbFriendListDone );
     	}
     	else
     	{
@@ -285,7 +314,7 @@ public class GameDataManager
 			SaveWeiboInfo( _weiboId , _weiboName , _weiboAvatar);
 			int accountType = 1; // Weibo Type
 
-			TALVOZOServer.SharedServer().LoginToTALVOZOServer(_SNSplatform, accountID , accountName ,accountType, avatarData, friendsIds , cbServerLoginDone , initFromServerErrorHandler );
+			TALVOZOServer.SharedServer().LoginToTALVOZOServer(_SNSplatform, accountID , accountName ,accountType, avatarData, friendsIds , SystemInfo.deviceUniqueIdentifier , SystemInfo.deviceName , cbServerLoginDone , initFromServerErrorHandler );
     	}
     	else
     	{
@@ -309,7 +338,7 @@ public class GameDataManager
     {
     	_cbBindingWeiboSuccess = cbSuccess;
     	_cbBindingWeiboDataChoose = cbDataChoose;
-    	WeiboWraper.Instance().AccountInfo(cbWeiboUserInfoForBindingDone);
+    	WeiboWrapper.Instance().AccountInfo(cbWeiboUserInfoForBindingDone);
     }
     private void cbWeiboUserInfoForBindingDone(ISNSAccountInfo result)
     {
@@ -331,7 +360,7 @@ public class GameDataManager
     {
     	if( result.Code == 1)
     	{
-    		WeiboWraper.Instance().FriendList( cbFriendListForWeiboBindingDone );
+    		WeiboWrapper.Instance().FriendList( cbFriendListForWeiboBindingDone );
     	}
     	else if( result.Code == 2)
     	{
@@ -362,7 +391,7 @@ public class GameDataManager
 			SaveWeiboInfo( _weiboId , _weiboName , _weiboAvatar);
 			int accountType = 1; // Weibo Type
 
-			TALVOZOServer.SharedServer().LoginToTALVOZOServer(platform, accountID , accountName ,accountType, avatarData, friendsIds , cbServerLoginForWeiboBindingDoneDone , initFromServerErrorHandler );
+			TALVOZOServer.SharedServer().LoginToTALVOZOServer(platform, accountID , accountName ,accountType, avatarData, friendsIds , SystemInfo.deviceUniqueIdentifier , SystemInfo.deviceName , cbServerLoginForWeiboBindingDoneDone , initFromServerErrorHandler );
     	}
     	else
     	{
@@ -427,9 +456,19 @@ public class GameDataManager
     	userInfo.Platform = _SNSplatform;
 
     	_playerInfoData = new PlayerInfoData();
-    	_playerInfoData.Init(userInfo , data.Friends);
+    	_playerInfoData.Init(userInfo , data.LstFriends);
 
     	_isFirstTimeLogin = data.IsNewUser;
+    }
+
+    // A login's game data becomes the data on this device.
+    public void SetDataByLoginResult( LoginToTALVOZOServerResult data )
+    {
+    	initData( data);
+    	_accountData.SetUserId( data.UserId );
+    	_accountData.SetLastStageId( (int)data.LastStageId );
+    	_accountData.UpdateStageData( data.Star , data.Rainbow , data.Wing );
+    	IsInitial = true;
     }
     #endregion
     
@@ -556,7 +595,7 @@ public class GameDataManager
         cbSetGold = cb;
 
         GuideManager gui = GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
             gui._temporaryrData.gold=(int)num;
             
@@ -591,7 +630,7 @@ public class GameDataManager
     {
         GuideManager gui = GuideManager.SharedGuideManager();
      
-        if(gui.HasGuideRunning()&& !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning()&& !gui._isCloseguide && gui._temporaryrData != null)
         {
             return (uint)gui._temporaryrData.gold;
     
@@ -636,7 +675,7 @@ public class GameDataManager
 
         GuideManager gui = GuideManager.SharedGuideManager();
         
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
             gui._temporaryrData.gem=(int)num;
             
@@ -667,7 +706,7 @@ public class GameDataManager
     {
         GuideManager gui = GuideManager.SharedGuideManager();
        
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
             return (uint)gui._temporaryrData.gem;
     
@@ -706,14 +745,14 @@ public class GameDataManager
     {
 		cbSetStamina = cb;
 
-        if(TALVOZOAccountManager.SharedAccountManager().GetStaminaComplete())
+        if(GameDataManager.Instance().GetStaminaComplete())
         {
             //already max stamina , start to recount time
             GameDataManager.Instance().SetLastStaminaTime(System.DateTime.Now.Ticks);
         }
 
         GuideManager gui = GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
             
             gui._temporaryrData.stamina=(int)num;
@@ -744,7 +783,7 @@ public class GameDataManager
     public uint GetStamina()
     {
         GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
             
             return (uint)gui._temporaryrData.stamina;
@@ -774,6 +813,26 @@ public class GameDataManager
         }
         long ret=long.Parse(_accountData.GetLastStaminaTime());
 		return ret;
+    }
+
+    public bool GetStaminaComplete()
+    {
+    	return GetStamina() >= GetMaxStamina();
+    }
+
+    // One point comes back each StaminaRecoverSpeed seconds after the last stamina time, up to the
+    // maximum; the time moves on by the points given, so part of a period still counts. A full bar
+    // waits: SetStamina starts the time again when stamina is spent.
+    public void UpdateStamina()
+    {
+    	long period = (long)(TALVOZODefine.StaminaRecoverSpeed * System.TimeSpan.TicksPerSecond);
+    	long lastTime = GetLastStaminaTime();
+    	long points = (System.DateTime.Now.Ticks - lastTime) / period;
+    	if( points <= 0 || GetStaminaComplete() )
+    		return;
+    	points = System.Math.Min( points , GetMaxStamina() - GetStamina() );
+    	SetLastStaminaTime( lastTime + points * period );
+    	AddStamina( (uint)points );
     }
 
     #endregion
@@ -1009,7 +1068,7 @@ public class GameDataManager
     {
         GuideManager gui = GuideManager.SharedGuideManager();
         
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
             if(cb!= null)
 	    		cb(null);
@@ -1069,7 +1128,7 @@ public class GameDataManager
     {
        
         GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
         
             return gui._temporaryrData.exp;
@@ -1084,7 +1143,7 @@ public class GameDataManager
     {
       
         GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
            
             return gui._temporaryrData.level;
@@ -1160,7 +1219,7 @@ public class GameDataManager
     	}
 
         GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._playMapController._isCloseguide && gui._temporaryrData != null)
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
         {
            gui._temporaryrData.exp = newExp;
            gui._temporaryrData.level = lv;
@@ -1489,6 +1548,27 @@ public class GameDataManager
             if( cb != null)
                 cb(null);
         }
+    }
+    #endregion
+
+    #region Mail
+    // A mail's rewards, written in its content as the game writes its items:
+    // {"GameItem":[{"count":n,"type":t},...]}. Any other content gives none.
+    public List<TALVOZORewardItemData> GetMailRewardInStr( string mailContent )
+    {
+    	List<TALVOZORewardItemData> lstReward = new List<TALVOZORewardItemData>();
+    	Hashtable json = MiniJsonExtensions.hashtableFromJson( mailContent );
+    	if( json != null && json["GameItem"] is ArrayList )
+    	{
+    		foreach( Hashtable item in (ArrayList)json["GameItem"] )
+    		{
+    			TALVOZORewardItemData reward = new TALVOZORewardItemData();
+    			reward._type = (TALVOZOGameItemType)System.Convert.ToInt32( item["type"] );
+    			reward._count = System.Convert.ToInt32( item["count"] );
+    			lstReward.Add( reward );
+    		}
+    	}
+    	return lstReward;
     }
     #endregion
 

@@ -55,11 +55,11 @@ public class LoginSceneController : ttpSceneControllerBase
         // Delays the logo by 0.2 seconds, after the scene has entered.
         Invoke("appearAnim", 0.2f);
 
-        TALVOZODataManager.Instance().Init();
+        GameDataManager.Instance().Init();
         BoardSkinManager.Instance().Init();
 
         // The view is built in the callback because the layout depends on account data loaded by
-        // TALVOZODataManager.Init just above.
+        // GameDataManager.Init just above.
         WeiboWrapper.Instance().CheckInstalledWeiBo(initUIView);
 
         if (goKGFDebug == null)
@@ -86,7 +86,7 @@ public class LoginSceneController : ttpSceneControllerBase
     /// </summary>
     void initUIView(bool isWeiboInstalled)
     {
-        AccountData accountData = TALVOZODataManager.Instance().AccountData;
+        AccountData accountData = GameDataManager.Instance().AccountData;
 
         if (!accountData.HasUserInfo())
         {
@@ -218,10 +218,10 @@ public class LoginSceneController : ttpSceneControllerBase
         // Config, sharing and game data are set up before the login object reads AccountData.
         TALVOZOConfigManager.sharedConfigManager().Init();
 
-        TALVOZODataManager.Instance().InitGamedata();
+        GameDataManager.Instance().InitGamedata();
 
         // init
-        bool hasUserInfo = TALVOZODataManager.Instance().AccountData.HasUserInfo();
+        bool hasUserInfo = GameDataManager.Instance().AccountData.HasUserInfo();
         LoginBase login;
 
         // A stored user means a returning login. Otherwise the first-time flow creates the
@@ -249,10 +249,10 @@ public class LoginSceneController : ttpSceneControllerBase
 
         TALVOZOConfigManager.sharedConfigManager().Init();
 
-        TALVOZODataManager.Instance().InitGamedata();
+        GameDataManager.Instance().InitGamedata();
 
         // init
-        bool hasUserInfo = TALVOZODataManager.Instance().AccountData.HasUserInfo();
+        bool hasUserInfo = GameDataManager.Instance().AccountData.HasUserInfo();
         LoginBase login;
 
         if (hasUserInfo)
@@ -278,10 +278,10 @@ public class LoginSceneController : ttpSceneControllerBase
 
         TALVOZOConfigManager.sharedConfigManager().Init();
 
-        TALVOZODataManager.Instance().InitGamedata();
+        GameDataManager.Instance().InitGamedata();
 
         // init
-        bool hasUserInfo = TALVOZODataManager.Instance().AccountData.HasUserInfo();
+        bool hasUserInfo = GameDataManager.Instance().AccountData.HasUserInfo();
         LoginBase login;
 
         if (hasUserInfo)
@@ -305,9 +305,9 @@ public class LoginSceneController : ttpSceneControllerBase
 
         TALVOZOConfigManager.sharedConfigManager().Init();
 
-        TALVOZODataManager.Instance().InitGamedata();
+        GameDataManager.Instance().InitGamedata();
 
-        UserInfo userInfo = TALVOZODataManager.Instance().AccountData.GetUserInfo();
+        UserInfo userInfo = GameDataManager.Instance().AccountData.GetUserInfo();
         // With no stored user, or an unknown platform, nothing further starts and the loading
         // screen stays up.
         if (userInfo != null)
@@ -339,7 +339,7 @@ public class LoginSceneController : ttpSceneControllerBase
 
         TALVOZOConfigManager.sharedConfigManager().Init();
 
-        TALVOZODataManager.Instance().InitGamedata();
+        GameDataManager.Instance().InitGamedata();
 
         WeiboBinding login = new WeiboBinding(this);
         login.Login();
@@ -351,7 +351,7 @@ public class LoginSceneController : ttpSceneControllerBase
 
         TALVOZOConfigManager.sharedConfigManager().Init();
 
-        TALVOZODataManager.Instance().InitGamedata();
+        GameDataManager.Instance().InitGamedata();
 
         WechatBinding login = new WechatBinding(this);
         login.Login();
@@ -423,7 +423,7 @@ public class LoginSceneController : ttpSceneControllerBase
 
         // The first callback handles a plain bind. The second runs when the server already holds
         // data for that Weibo account and the player must choose.
-        TALVOZODataManagerOld.Instance().BindingWeibo(bindingWeiboSuccess, bindingWeiboDataChoose);
+        GameDataManager.Instance().BindingWeibo(bindingWeiboSuccess, bindingWeiboDataChoose);
     }
 
     private void bindingWeiboSuccess()
@@ -437,7 +437,7 @@ public class LoginSceneController : ttpSceneControllerBase
     {
         Debug.Log("bindingWeiboDataChoose()");
 
-        UserInfo localUser = TALVOZODataManager.Instance().AccountData.GetUserInfo();
+        UserInfo localUser = GameDataManager.Instance().AccountData.GetUserInfo();
         localUser.StarCount = localUser.StarCount;
         localUser.RainbowCount = localUser.RainbowCount;
         localUser.WingCount = localUser.WingCount;
@@ -479,7 +479,7 @@ public class LoginSceneController : ttpSceneControllerBase
         TALVOZOServer.SharedServer().SetCoverData(SNSPlatform.SinaWeibo, playername, avatar, 2, SetCoverDataWeiboDone);
     }
 
-    void SetCoverDataLocalDone(BasicGameData result)
+    void SetCoverDataLocalDone(BasicData result)
     {
         Debug.Log("SetCoverDataDone () " + result.IsSuccess);
 
@@ -493,7 +493,7 @@ public class LoginSceneController : ttpSceneControllerBase
         }
     }
 
-    void SetCoverDataWeiboDone(BasicGameData result)
+    void SetCoverDataWeiboDone(BasicData result)
     {
         Debug.Log("SetCoverDataDone () " + result.IsSuccess);
 

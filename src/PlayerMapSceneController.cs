@@ -1119,7 +1119,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
             GameObject goStageButton = child.GetChild(0).gameObject;
             StageIcon3D stageIcon = goStageButton.GetComponent<StageIcon3D>();
             int currentStageId = stageIcon.GetStageId();
-            int lastStageId = TALVOZOAccountManager.SharedAccountManager().SelectedStage;
+            int lastStageId = GameDataManager.Instance().SelectedStage;
 
             if (currentStageId == lastStageId)
             {
@@ -1307,8 +1307,8 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 	void playGetStageRewardAnim () {
 		
 		//get reward
-		StageRewardConfig reward = TALVOZOAccountManager.SharedAccountManager().ToGetStageReward;
-		TALVOZOStageDifficulty stageDifficulty = TALVOZOAccountManager.SharedAccountManager().SelectedStageDifficult;
+		StageRewardConfig reward = GameDataManager.Instance().ToGetStageReward;
+		TALVOZOStageDifficulty stageDifficulty = GameDataManager.Instance().SelectedStageDifficult;
 		
 		_mapTouchController.SetActive(false);
 		if (reward == null) {

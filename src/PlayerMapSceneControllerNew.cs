@@ -32,7 +32,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     
     private TALVOZOSpriteFactory _factory;
     private StagePlayerAvatarManager _stagePlayerAvatarManager;
-    private TALVOZODataManager _gdMng;
+    private GameDataManager _gdMng;
     private AppEvents _appEvent;
     private GuideManager _guideMng;
     private ResearchLabManager _riMng;
@@ -64,7 +64,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
         bool isProloguePlayed = GuideManager.SharedGuideManager().CheckGuideIsComplete(TALVOZODefine.RecordPrologueID);
         if (!isProloguePlayed)
         {
-            TALVOZODataManager.Instance().CompleteGuide(TALVOZODefine.RecordPrologueID);
+            GameDataManager.Instance().AddDoneGuide(TALVOZODefine.RecordPrologueID);
 
             GameObject pDialog = TALVOZOSpriteFactory.sharedPrefabManager().prefabDialogPrologue;
             GameObject newObj = TTPTools.createDialogObjectInPool(transform.parent.gameObject, pDialog, PlayerMapDefine.DIALOG_ZPOS);
@@ -125,7 +125,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     void init()
     {
         _factory = TALVOZOSpriteFactory.sharedPrefabManager();
-        _gdMng = TALVOZODataManager.Instance();
+        _gdMng = GameDataManager.Instance();
         _appEvent = AppEvents.Instance();
         _guideMng = GuideManager.SharedGuideManager();
         _riMng = ResearchLabManager.SharedResearchLabItemManager();
@@ -189,7 +189,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     // Load the language value from the data manager.
     private void initSettingPanel()
     {
-        LanguageType l = TALVOZODataManager.Instance().OptionData.GetLanguageType();
+        LanguageType l = GameDataManager.Instance().OptionData.GetLanguageType();
         if (l == LanguageType.Chinese)
         {
             popupListLanguager.value = popupListLanguager.items[0];
@@ -203,10 +203,10 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
             popupListLanguager.value = popupListLanguager.items[2];
         }
 
-        _musicSwitch = TALVOZODataManager.Instance().OptionData.GetMusicSwitch();
+        _musicSwitch = GameDataManager.Instance().OptionData.GetMusicSwitch();
         setMusicSwitch(_musicSwitch);
 
-        _soundSwitch = TALVOZODataManager.Instance().OptionData.GetSoundSwitch();
+        _soundSwitch = GameDataManager.Instance().OptionData.GetSoundSwitch();
         setSoundSwitch(_soundSwitch);
 
         _isCloseguide = (PlayerPrefs.GetInt("IsCloseGuide") == 1)? true:false;
@@ -322,7 +322,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
         if (guideCfg != null && guideCfg.triggersType == 2)
         {
             int levelID = guideCfg.triggersTypeParameter;
-            int lastLevel = TALVOZODataManager.Instance().GetLastStageId();
+            int lastLevel = GameDataManager.Instance().GetLastStageId();
             if (lastLevel == levelID)
             {
                 return true;
@@ -378,15 +378,15 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
         {
             if (UIPopupList.current.value == popupListLanguager.items[0])
             {
-                TALVOZODataManager.Instance().OptionData.SetLanguage(LanguageType.Chinese);
+                GameDataManager.Instance().OptionData.SetLanguage(LanguageType.Chinese);
             }
             else if (UIPopupList.current.value == popupListLanguager.items[1])
             {
-                TALVOZODataManager.Instance().OptionData.SetLanguage(LanguageType.English);
+                GameDataManager.Instance().OptionData.SetLanguage(LanguageType.English);
             }
             else if (UIPopupList.current.value == popupListLanguager.items[2])
             {
-                TALVOZODataManager.Instance().OptionData.SetLanguage(LanguageType.TraditionalChinese);
+                GameDataManager.Instance().OptionData.SetLanguage(LanguageType.TraditionalChinese);
             }
 
             UIRoot.Broadcast("OnLocalize");
@@ -434,7 +434,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 
     void updateStamina()
     {
-        TALVOZODataManager.Instance().UpdateStamina();
+        GameDataManager.Instance().UpdateStamina();
     }
     #endregion
 
@@ -452,7 +452,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 
     private void bagClick(GameObject go)
     {
-		int stageId = TALVOZODataManager.Instance().GetLastStageId();
+		int stageId = GameDataManager.Instance().GetLastStageId();
 		if(stageId - 1 < TALVOZODefine.OpenBag){
 			GameObject obj  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
 			DialogAlert uiControl = obj.GetComponent<DialogAlert>();
@@ -461,7 +461,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 			string info = LocalTextManager.SharedTextManager().GetText(154, TALVOZODefine.OpenBag.ToString());
 			uiControl.Show(title, info, null, null, false, 1.3f);
 		}else{
-			List<TALVOZOItemData> itemList = TALVOZODataManager.Instance().GetGameItemList();		
+			List<TALVOZOItemData> itemList = GameDataManager.Instance().GetGameItemList();		
 			GameObject obj = TTPTools.createDialogObject(gameObject, _factory.prefabDialogWareHouse, PlayerMapDefine.DIALOG_ZPOS);
 			obj.GetComponent<DialogWareHouse>().Show(TALVOZODefine.BagCapacity, itemList, null, updateAvatarFrame);
 		}
@@ -476,7 +476,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     #region ResearchLab HUD Events
     private void researchLabClick(GameObject go)
     {
-		int stageId = TALVOZODataManager.Instance().GetLastStageId();
+		int stageId = GameDataManager.Instance().GetLastStageId();
 		if(stageId - 1 < TALVOZODefine.OpenLab){
 			GameObject obj  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
 			DialogAlert uiControl = obj.GetComponent<DialogAlert>();
@@ -700,7 +700,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
             spMusic.spriteName = "CloseButtonBg";
         }
         BackGroundMusicManager.sharedMusicManager().MusicSwitch(_musicSwitch);
-        TALVOZODataManager.Instance().OptionData.SetMusicSwitch(_musicSwitch);
+        GameDataManager.Instance().OptionData.SetMusicSwitch(_musicSwitch);
     }
 
     public void OnBtnSoundChange()
@@ -734,7 +734,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
             spSound.spriteName = "CloseButtonBg";
         }
 
-        TALVOZODataManager.Instance().OptionData.SetSoundSwitch(_soundSwitch);
+        GameDataManager.Instance().OptionData.SetSoundSwitch(_soundSwitch);
     }
 
     public void OnBtnUserInfoClick()
@@ -807,7 +807,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 
     private void showGiftPanel()
     {
-        int stageId = TALVOZODataManager.Instance().GetLastStageId();
+        int stageId = GameDataManager.Instance().GetLastStageId();
         if (stageId > TALVOZODefine.ChapterLevelCount && _hudInfo.btnFirstGiftBox.activeSelf)
         {
             OnFirstGiftBoxClick(null);
@@ -826,40 +826,40 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 
     public void OnBtnAddGold()
     {
-        TALVOZODataManager.Instance().AddGold(1000);
+        GameDataManager.Instance().AddGold(1000);
     }
 
     public void OnBtnAddGem()
     {
-        TALVOZODataManager.Instance().AddGem(50);
+        GameDataManager.Instance().AddGem(50);
     }
 
     public void OnBtnAddStamina()
     {
-        TALVOZODataManager.Instance().AddStamina(50);
+        GameDataManager.Instance().AddStamina(50);
     }
 
     public void OnBtnAddAllItem()
     {
-        TALVOZODataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.Hammer, 5);
-        TALVOZODataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.Wand, 5);
-        TALVOZODataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.ChainBomb, 5);
-        TALVOZODataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.Hourglass, 5);
-        TALVOZODataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.CrossBomb, 5);
-        TALVOZODataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.ChangePlace, 5);
-        TALVOZODataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.BigBang, 5);
-        TALVOZODataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.TimeMachine, 5);
+        GameDataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.Hammer, 5);
+        GameDataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.Wand, 5);
+        GameDataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.ChainBomb, 5);
+        GameDataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.Hourglass, 5);
+        GameDataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.CrossBomb, 5);
+        GameDataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.ChangePlace, 5);
+        GameDataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.BigBang, 5);
+        GameDataManager.Instance().AddTool(WuZiLianZhu.GameToolBase.ToolType.TimeMachine, 5);
     }
 
     public void OnBtnClearAllItem()
     {
-        TALVOZODataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.Hammer, 999);
-        TALVOZODataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.Wand, 999);
-        TALVOZODataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.ChainBomb, 999);
-        TALVOZODataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.Hourglass, 999);
-        TALVOZODataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.CrossBomb, 999);
-        TALVOZODataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.ChangePlace, 999);
-        TALVOZODataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.BigBang, 999);
+        GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.Hammer, 999);
+        GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.Wand, 999);
+        GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.ChainBomb, 999);
+        GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.Hourglass, 999);
+        GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.CrossBomb, 999);
+        GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.ChangePlace, 999);
+        GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.BigBang, 999);
     }
 
     public void OnBtnCloseDebugMenuClick()
@@ -870,21 +870,21 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 
     public void OnBtnResetClick()
     {
-        TALVOZODataManager.Instance().ResetData();
+        GameDataManager.Instance().Reset();
         OnBtnBackToLoginClick();
     }
 
     public void OnBtnAddLastStege()
     {
-        int stageID = TALVOZODataManager.Instance().GetLastStageId();
+        int stageID = GameDataManager.Instance().GetLastStageId();
         int newStageID = stageID+4;
-        TALVOZODataManager.Instance().SetLastStageId(newStageID);
+        GameDataManager.Instance().SetLastStageId(newStageID);
         updateLastStageLable();
     }
 
     void updateLastStageLable()
     {
-        int stageID = TALVOZODataManager.Instance().GetLastStageId();
+        int stageID = GameDataManager.Instance().GetLastStageId();
         if (lblCrtLastStageId != null)
         {
             lblCrtLastStageId.text = "当前：" + stageID;
@@ -913,12 +913,12 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     {
         for (int i = (int)TALVOZOGameItemType.DecorationItemBegin; i < (int)TALVOZOGameItemType.DecorationItemEnd; i++)
         {
-            TALVOZODataManager.Instance().AddGameItem((TALVOZOGameItemType)i, 1);
+            GameDataManager.Instance().AddGameItem((TALVOZOGameItemType)i, 1);
         }
-        TALVOZODataManager.Instance().AddGameItem(TALVOZOGameItemType.OrangeGem, 5);
-        TALVOZODataManager.Instance().AddGameItem(TALVOZOGameItemType.YellowGem, 10);
-        TALVOZODataManager.Instance().AddGameItem(TALVOZOGameItemType.BlueGem, 15);
-        TALVOZODataManager.Instance().AddGameItem(TALVOZOGameItemType.GreenGem, 20);
+        GameDataManager.Instance().AddGameItem(TALVOZOGameItemType.OrangeGem, 5);
+        GameDataManager.Instance().AddGameItem(TALVOZOGameItemType.YellowGem, 10);
+        GameDataManager.Instance().AddGameItem(TALVOZOGameItemType.BlueGem, 15);
+        GameDataManager.Instance().AddGameItem(TALVOZOGameItemType.GreenGem, 20);
     }
 
     public void OnTestClick()
@@ -956,7 +956,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 
 
         AchievementManager.Instance().AddAchievementProgress((int)debugAchievementTye, int.Parse(value));
-        TALVOZODataManager.Instance().SaveAchievementsData();
+        GameDataManager.Instance().SaveAchievementsData();
 
         inputAchievement.value = string.Empty;
     }
@@ -1028,7 +1028,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 	public void OnBtnEndlessModeClick()
 	{
 		TTPLogger.Log("OnBtnEndlessModeClick()");
-		int stageId = TALVOZODataManager.Instance().GetLastStageId();
+		int stageId = GameDataManager.Instance().GetLastStageId();
 		if(stageId - 1 < TALVOZODefine.OpenEndless){
 			GameObject obj  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
 			DialogAlert uiControl = obj.GetComponent<DialogAlert>();

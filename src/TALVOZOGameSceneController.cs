@@ -220,7 +220,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     {
         _stageId = stageId;
 
-        _stageDifficulty = TALVOZODataManager.Instance().SelectedStageDifficult;
+        _stageDifficulty = GameDataManager.Instance().SelectedStageDifficult;
 
         _stageLogMgr.SetStageStartLog(_stageId,_stageDifficulty);
 
@@ -1131,7 +1131,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     {
         pathStopAnim.ShowFadeOutAnim(pos);
         // The connect guide shows only until its local flag is set. This method does not set it.
-        if (TALVOZODataManager.Instance().GetGuildLocalData(TALVOZODefine.FirstConnectWarn) == 0)
+        if (GameDataManager.Instance().GetLocalPrefas(TALVOZODefine.FirstConnectWarn) == 0)
         {
             showConnectGuide();
         }
@@ -1209,7 +1209,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         // or the guide, whatever the flags say.
         if ((!_isClearAnyBall && !_isFreezeNewBall || !_gameLogic.HasBallToOperate()))
         {
-            if (!_gameLogic.HasBallToOperate() && TALVOZODataManager.Instance().GetGuildLocalData(TALVOZODefine.GuideNewBallInEmpty) == 0)
+            if (!_gameLogic.HasBallToOperate() && GameDataManager.Instance().GetLocalPrefas(TALVOZODefine.GuideNewBallInEmpty) == 0)
             {
                 GameGuideManager guideMng = GameGuideManager.SharedGameGuideManagerManager();
                 guideMng.BeginNewGuide(TALVOZODefine.GuideNewBallInEmpty, guideNewBallInEmpty);
@@ -1488,7 +1488,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     {
         GameGuideManager guideMng = GameGuideManager.SharedGameGuideManagerManager();
         guideMng.BeginNewGuide(TALVOZODefine.FirstClearNext);
-        TALVOZODataManager.Instance().SetGuildLocalData(TALVOZODefine.FirstClearBoard, 1);
+        GameDataManager.Instance().SetLocalPrefas(TALVOZODefine.FirstClearBoard, 1);
         cbBallMoveToDone();
     }
 
@@ -1685,7 +1685,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             {
                 if (!_gameLogic.HasBallToOperate())
                 {
-                    if (TALVOZODataManager.Instance().GetGuildLocalData(TALVOZODefine.GuideNewBallInEmpty) == 0)
+                    if (GameDataManager.Instance().GetLocalPrefas(TALVOZODefine.GuideNewBallInEmpty) == 0)
                     {
                         GameGuideManager guideMng = GameGuideManager.SharedGameGuideManagerManager();
                         guideMng.BeginNewGuide(TALVOZODefine.GuideNewBallInEmpty, guideNewBallInEmpty);
@@ -1703,7 +1703,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
                     _boardAnimMgr.StopperRemoveAnim();
                     SetScreenClickable(true);
                 }
-                else if (TALVOZODataManager.Instance().GetGuildLocalData(TALVOZODefine.NewBallGuideID) == 0)
+                else if (GameDataManager.Instance().GetLocalPrefas(TALVOZODefine.NewBallGuideID) == 0)
                 {
                     GameGuideManager guideMng = GameGuideManager.SharedGameGuideManagerManager();
                     guideMng.BeginNewGuide(TALVOZODefine.NewBallGuideID, afterStep);
@@ -1715,7 +1715,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             }
             else if (!_gameLogic.HasBallToOperate())
             {
-                if (TALVOZODataManager.Instance().GetGuildLocalData(TALVOZODefine.GuideNewBallInEmpty) == 0)
+                if (GameDataManager.Instance().GetLocalPrefas(TALVOZODefine.GuideNewBallInEmpty) == 0)
                 {
                     GameGuideManager guideMng = GameGuideManager.SharedGameGuideManagerManager();
                     guideMng.BeginNewGuide(TALVOZODefine.GuideNewBallInEmpty, guideNewBallInEmpty);
@@ -1768,12 +1768,12 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
 
     void firstNewBallDone()
     {
-        TALVOZODataManager.Instance().SetGuildLocalData(TALVOZODefine.NewBallGuideID, 1);
+        GameDataManager.Instance().SetLocalPrefas(TALVOZODefine.NewBallGuideID, 1);
     }
     void guideNewBallInEmpty()
     {
         afterStep();
-        TALVOZODataManager.Instance().SetGuildLocalData(TALVOZODefine.GuideNewBallInEmpty, 1);
+        GameDataManager.Instance().SetLocalPrefas(TALVOZODefine.GuideNewBallInEmpty, 1);
     }
     private void afterStep()
     {
@@ -1797,7 +1797,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             float newBallFlyToBoardTime = NewBallFlyToBoardDuration;
             // While the new-ball guide is unseen, the flying sprites are collected so the guide
             // can highlight them once they land.
-            if (TALVOZODataManager.Instance().GetGuildLocalData(TALVOZODefine.NewBallGuideID) == 0)
+            if (GameDataManager.Instance().GetLocalPrefas(TALVOZODefine.NewBallGuideID) == 0)
             {
                 List<GameObject> lstNewBall = new List<GameObject>();
                 Vector3 posNewBall = uiNextTileManager.goFirePos.position;
@@ -2805,7 +2805,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     /// </summary>
     private void saveStageRecord()
     {
-        TALVOZODataManager dataManager = TALVOZODataManager.Instance();
+        GameDataManager dataManager = GameDataManager.Instance();
 
         TALVOZOStageRecord stageRecord = dataManager.GetStageRecord(_stagecofig.id);
         if (stageRecord == null)
@@ -2872,8 +2872,8 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         // The dialog is chosen by comparing SelectedStage with the last stage id. The record is
         // saved only after the dialog is built, so a replay dialog receives the record as it stood
         // before this win.
-        int curBestStage = TALVOZODataManager.Instance().SelectedStage;
-        int lastStageID = TALVOZODataManager.Instance().GetLastStageId();
+        int curBestStage = GameDataManager.Instance().SelectedStage;
+        int lastStageID = GameDataManager.Instance().GetLastStageId();
 
         if (_stageDifficulty == TALVOZOStageDifficulty.Branch)
         {
@@ -2891,7 +2891,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         {
             GameObject goDlg = TTPGameKit.TTPTools.createDialogObject(gameObject, prefabDialogGameWin, PlayerMapDefine.DIALOG_ZPOS);
             DialogGameWin dlgCom = goDlg.GetComponent<DialogGameWin>();
-            TALVOZOStageRecord stageRecord = TALVOZODataManager.Instance().GetStageRecord(curBestStage);
+            TALVOZOStageRecord stageRecord = GameDataManager.Instance().GetStageRecord(curBestStage);
 
             dlgCom.Show(_stagecofig, _stageDifficulty, stageRecord, _gameScore, delegateGoToHome, delegateRepeat, delegateNextStage);
         }
@@ -2924,7 +2924,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     {
         if (_stagecofig.stageMode == TALVOZOStageMode.Endless)
         {
-            TALVOZODataManager dataManager = TALVOZODataManager.Instance();
+            GameDataManager dataManager = GameDataManager.Instance();
             int score = _gameLogic.GetScore();
 
             List<int> lstEndlessRecord = dataManager.GetEndlessRecord();

@@ -39,8 +39,8 @@ public class WeiboFirstTimeLogin : LoginBase
             Debug.Log("cbWeiboAuthDone SetSocialToken//SetSocialTokenTime:" + weiboResult.ExpireTime);
             // Token and expiry are stored before the profile request so a later WeiboLogin can
             // reuse them without re-authorizing.
-            TALVOZODataManager.Instance().AccountData.SetSocialToken(weiboResult.Token);
-            TALVOZODataManager.Instance().AccountData.SetSocialTokenTime(weiboResult.ExpireTime);
+            GameDataManager.Instance().AccountData.SetSocialToken(weiboResult.Token);
+            GameDataManager.Instance().AccountData.SetSocialTokenTime(weiboResult.ExpireTime);
 
             getWeiboUserInfo();
         }
@@ -61,9 +61,9 @@ public class WeiboFirstTimeLogin : LoginBase
     {
         if (result.IsSuccess)
         {
-            TALVOZODataManager.Instance().SocialData.SetId(result.Id);
-            TALVOZODataManager.Instance().SocialData.SetName(result.Name);
-            TALVOZODataManager.Instance().SocialData.SetAvatarUrl(result.AvatarUrl);
+            GameDataManager.Instance().SocialData.SetId(result.Id);
+            GameDataManager.Instance().SocialData.SetName(result.Name);
+            GameDataManager.Instance().SocialData.SetAvatarUrl(result.AvatarUrl);
 
             // Friends are fetched only after the profile is stored, because loginToTalvozoServer
             // reads id, name and avatar from SocialData.
@@ -79,7 +79,7 @@ public class WeiboFirstTimeLogin : LoginBase
     {
         if (result.IsSuccess)
         {
-            TALVOZODataManager.Instance().SocialData.SetSNSFriends(result.lstFriendsId);
+            GameDataManager.Instance().SocialData.SetSNSFriends(result.lstFriendsId);
 
             weiboLoginDone();
         }
@@ -101,23 +101,23 @@ public class WeiboFirstTimeLogin : LoginBase
     {
         // Reuses the stored UserInfo when present so fields not overwritten below survive. A new
         // one is made only when none exists.
-        UserInfo userInfo = TALVOZODataManager.Instance().AccountData.GetUserInfo();
+        UserInfo userInfo = GameDataManager.Instance().AccountData.GetUserInfo();
         if (userInfo == null)
         {
             userInfo = new UserInfo();
         }
 
         userInfo.Platform = SNSPlatform.SinaWeibo;
-        userInfo.BindingId = TALVOZODataManager.Instance().SocialData.GetId();
-        userInfo.Name = TALVOZODataManager.Instance().SocialData.GetName();
+        userInfo.BindingId = GameDataManager.Instance().SocialData.GetId();
+        userInfo.Name = GameDataManager.Instance().SocialData.GetName();
         userInfo.AvatarType = AvatarType.HTTP;
-        userInfo.AvatarData = TALVOZODataManager.Instance().SocialData.GetAvatarUrl();
+        userInfo.AvatarData = GameDataManager.Instance().SocialData.GetAvatarUrl();
 
         // Saved before the server call so the account counts as a Weibo user even if the server
         // login then fails.
-        TALVOZODataManager.Instance().AccountData.SetUserInfo(userInfo);
+        GameDataManager.Instance().AccountData.SetUserInfo(userInfo);
 
-        List<string> lstFriends = TALVOZODataManager.Instance().SocialData.GetSNSFriends();
+        List<string> lstFriends = GameDataManager.Instance().SocialData.GetSNSFriends();
         login(userInfo.Platform, userInfo.BindingId, userInfo.Name, (int)userInfo.AvatarType, userInfo.AvatarData, lstFriends);
     }
 
@@ -127,8 +127,8 @@ public class WeiboFirstTimeLogin : LoginBase
         {
             // Friends are set before SetDataByLoginResult. Keep this order if that method reads
             // social data.
-            TALVOZODataManager.Instance().SocialData.SetTalvozoFriends(result.LstFriends);
-            TALVOZODataManager.Instance().SetDataByLoginResult(result);
+            GameDataManager.Instance().SocialData.SetTalvozoFriends(result.LstFriends);
+            GameDataManager.Instance().SetDataByLoginResult(result);
 
             enterGameOnline();
         }
@@ -147,8 +147,8 @@ public class WeiboFirstTimeLogin : LoginBase
         Debug.LogError("Weibo Login Error: " + code);
 
         // Clearing the token with expiry 0 makes the next Weibo login run full authorization.
-        TALVOZODataManager.Instance().AccountData.SetSocialToken(string.Empty);
-        TALVOZODataManager.Instance().AccountData.SetSocialTokenTime(0);
+        GameDataManager.Instance().AccountData.SetSocialToken(string.Empty);
+        GameDataManager.Instance().AccountData.SetSocialTokenTime(0);
 
         // Both the waiting mask and the loading screen are hidden so the error dialog is not
         // covered.

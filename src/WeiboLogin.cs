@@ -25,10 +25,10 @@ public class WeiboLogin : WeiboFirstTimeLogin
     void checkIsTokenExpire()
     {
         // get login info
-        string strSocialTokenTime = TALVOZODataManager.Instance().AccountData.GetSocialTokenTime();
+        string strSocialTokenTime = GameDataManager.Instance().AccountData.GetSocialTokenTime();
         // Assumes a stored UserInfo exists. The controller picks this class only when HasUserInfo
         // is true, and a null here would throw.
-        UserInfo userInfo = TALVOZODataManager.Instance().AccountData.GetUserInfo();
+        UserInfo userInfo = GameDataManager.Instance().AccountData.GetUserInfo();
         _oldWeiboId = userInfo.BindingId;
 
         TTPLogger.Log("checkIsTokenExpire: " + strSocialTokenTime);
@@ -47,7 +47,7 @@ public class WeiboLogin : WeiboFirstTimeLogin
 
             // The wrapper must hold the stored token before the profile request, since no
             // authorization ran in this branch.
-            WeiboWrapper.Instance().Token = TALVOZODataManager.Instance().AccountData.GetSocialToken();
+            WeiboWrapper.Instance().Token = GameDataManager.Instance().AccountData.GetSocialToken();
 
             getWeiboUserInfo();
             TTPLogger.Log("checkIsTokenExpire getWeiboUserInfo");

@@ -46,7 +46,7 @@ public class YijieIAP : MonoBehaviour
 	//设置登录结果监听
 	public void SetYiJieLoginResult ()
 	{
-		_gdMng = TALVOZODataManager.Instance ();
+		_gdMng = GameDataManager.Instance ();
 
 		initPayID ();
 
@@ -226,7 +226,7 @@ public class YijieIAP : MonoBehaviour
 	private int _GemB_PayMoney = 800;
 	private int _GemC_PayMoney = 1600;
 	private int _GemD_PayMoney = 3000;
-	private TALVOZODataManager _gdMng = null;
+	private GameDataManager _gdMng = null;
 	private ChargeableManager _chargeableMgr = null;
 	
 	private IndepedentBuyGemDialog _dialogChargeableCom = null;
@@ -353,7 +353,7 @@ public class YijieIAP : MonoBehaviour
 		{
 			takeGiftBox();
 
-			TALVOZODataManager.Instance().CompleteGuide(TALVOZODefine.BuyFirstGiftBoxRecord);
+			GameDataManager.Instance().AddDoneGuide(TALVOZODefine.BuyFirstGiftBoxRecord);
 		}
 
 		if (num > 0) {
@@ -509,7 +509,7 @@ public class YijieIAP : MonoBehaviour
 			payName = "Gem"+TALVOZODefine.ChargeGem4;
 		}
 
-		userId = TALVOZODataManager.Instance().AccountData.GetUserInfo().Id.ToString();
+		userId = GameDataManager.Instance().AccountData.GetUserInfo().Id.ToString();
 
 		string s = payName + "_" + userId;
 		Debug.Log ("PayInfoJson:" + s);

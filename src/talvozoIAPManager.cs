@@ -68,7 +68,7 @@ public class talvozoIAPManager : MonoBehaviour, talvozoIAPInterface {
     }
 
     public void SuccessBuy(string productId) {
-        TALVOZODataManager dataMgr = TALVOZODataManager.Instance();
+        GameDataManager dataMgr = GameDataManager.Instance();
         uint gemCount = 0;
         if (productId == TALVOZODefine.ProductIDGemA) {
             gemCount = TALVOZODefine.ChargeGem1;
@@ -84,7 +84,7 @@ public class talvozoIAPManager : MonoBehaviour, talvozoIAPInterface {
             dataMgr.AddGem(gemCount);
         } else if (productId == TALVOZODefine.ProductIDGiftBox) {
             takeGiftBox();
-            TALVOZODataManager.Instance().CompleteGuide(TALVOZODefine.BuyFirstGiftBoxRecord);
+            GameDataManager.Instance().AddDoneGuide(TALVOZODefine.BuyFirstGiftBoxRecord);
         }
         if (gemCount > 0) {
             //弹出对话

@@ -94,7 +94,7 @@ namespace WuZiLianZhu
 
 		public void OnBtnSkinClick()
 		{
-			int lastStageId = TALVOZODataManager.Instance ().GetLastStageId ();
+			int lastStageId = GameDataManager.Instance ().GetLastStageId ();
 			// The bag stays locked while lastStageId - 1 is below OpenBag; in that case only an
 			// alert is shown and the menu stays open.
 			if (lastStageId-1 < TALVOZODefine.OpenBag) {
@@ -104,7 +104,7 @@ namespace WuZiLianZhu
 				string confirmStr = LocalTextManager.SharedTextManager().GetText(154, TALVOZODefine.OpenBag.ToString() );
 				dialog.Show (titleStr, confirmStr, null, null, false, 1.3f);
 			} else {
-				List<TALVOZOItemData> datas = TALVOZODataManager.Instance ().GetGameItemList ();
+				List<TALVOZOItemData> datas = GameDataManager.Instance ().GetGameItemList ();
 				GameObject go = NORDETIATools.createDialogObject(transform.parent.gameObject, 
 					TALVOZOSpriteFactory.sharedPrefabManager().prefabDialogSkin, 
 					PlayerMapDefine.DIALOG_ZPOS, 0.1f);
@@ -117,7 +117,7 @@ namespace WuZiLianZhu
 
 		void updateOption()
 		{
-			OptionData option = TALVOZODataManager.Instance ().OptionData;
+			OptionData option = GameDataManager.Instance ().OptionData;
 			TALVOZOGameOperationType optionT = option.GetOperationType ();
 			// If the stored type is neither value, both toggles keep their previous state.
 			if (optionT == TALVOZOGameOperationType.DoubleCheck) {
@@ -128,10 +128,10 @@ namespace WuZiLianZhu
 				toggleOptionOnClick.value = true;
 			}
 
-			_musicSwitch = TALVOZODataManager.Instance ().OptionData.GetMusicSwitch ();
+			_musicSwitch = GameDataManager.Instance ().OptionData.GetMusicSwitch ();
 			setMusicSwitch (_musicSwitch);
 
-			_soundSwitch = TALVOZODataManager.Instance ().OptionData.GetSoundSwitch ();
+			_soundSwitch = GameDataManager.Instance ().OptionData.GetSoundSwitch ();
 			setSoundSwitch (_soundSwitch);
 
 			// Restart is unavailable in FindStage mode.
@@ -156,7 +156,7 @@ namespace WuZiLianZhu
 		public void OnToggleChangeToDoubleCheck()
 		{
 			if (UIToggle.current.value) {
-				OptionData option = TALVOZODataManager.Instance ().OptionData;
+				OptionData option = GameDataManager.Instance ().OptionData;
 				option.SetOperationType (TALVOZOGameOperationType.DoubleCheck);
 			}
 		}
@@ -164,7 +164,7 @@ namespace WuZiLianZhu
 		public void OnToggleOneClick()
 		{
 			if (UIToggle.current.value) {
-				OptionData option = TALVOZODataManager.Instance ().OptionData;
+				OptionData option = GameDataManager.Instance ().OptionData;
 				option.SetOperationType (TALVOZOGameOperationType.OneClick);
 			}
 		}
@@ -200,7 +200,7 @@ namespace WuZiLianZhu
 			// The music manager is updated and the choice is saved on every call, including the
 			// call from updateOption.
 			BackGroundMusicManager.sharedMusicManager().MusicSwitch(_musicSwitch);
-			TALVOZODataManager.Instance ().OptionData.SetMusicSwitch(_musicSwitch);
+			GameDataManager.Instance ().OptionData.SetMusicSwitch(_musicSwitch);
 		}
 
 		public void OnBtnSoundChange()
@@ -228,7 +228,7 @@ namespace WuZiLianZhu
 				_spSound.spriteName = "CloseButtonBg";
 			}
 			// Only the stored option is changed here.
-			TALVOZODataManager.Instance ().OptionData.SetSoundSwitch(_soundSwitch);
+			GameDataManager.Instance ().OptionData.SetSoundSwitch(_soundSwitch);
 		}
 
 		public void OnBtnDebugClick()

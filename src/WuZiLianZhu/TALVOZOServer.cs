@@ -365,7 +365,7 @@ namespace WuZiLianZhu
         /// The caller's coverData choice is sent along with the binding identity. The response is
         /// reported only as success or failure.
         /// </summary>
-        public void SetCoverData(SNSPlatform sns, string bindingId, string bindingName, int coverData,RestfulDelegate<BasicGameData> cb, RestfulApiErrorHandler thisErrorHandler = null)
+        public void SetCoverData(SNSPlatform sns, string bindingId, string bindingName, int coverData,RestfulDelegate<BasicData> cb, RestfulApiErrorHandler thisErrorHandler = null)
         {
             _cbSetCoverDataDone = cb;
             int iSNSType = (int)sns;
@@ -381,7 +381,7 @@ namespace WuZiLianZhu
         {
             try
             {
-                BasicGameData returnValue = new BasicGameData();
+                BasicData returnValue = new BasicData();
 
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
 
@@ -519,7 +519,7 @@ namespace WuZiLianZhu
                         mailItem.crateTime = System.Convert.ToInt32(mailInfo["createTime"]);
                         mailItem.status = System.Convert.ToInt32(mailInfo["status"]);
 
-                        mailItem.lstReward = TALVOZODataManager.Instance().GetMailRewardInStr(mailItem.mailContent);
+                        mailItem.lstReward = GameDataManager.Instance().GetMailRewardInStr(mailItem.mailContent);
 
                         returnValue.MailList.Add(mailItem);
 
@@ -570,6 +570,39 @@ namespace WuZiLianZhu
         void cbSetGemDone(string result)
         {
             commonResultHandler(result, ApiDefine.UrlSetPlayerGem, _cbSetGem);
+        }
+
+        public void SetLevel(int level, int exp, RestfulDelegate<IRestfulResult> cb = null)
+        {
+            _cbSetLevel = cb;
+            _restfulApiMng.SetPlayerLevel(token, level, exp, cbSetLevelDone, ErrorHandlerV3);
+        }
+
+        void cbSetLevelDone(string result)
+        {
+            commonResultHandler(result, ApiDefine.UrlSetPlayerLevel, _cbSetLevel);
+        }
+
+        public void SetExp(int exp, RestfulDelegate<IRestfulResult> cb = null)
+        {
+            _cbSetExp = cb;
+            _restfulApiMng.SetPlayerExp(token, exp, cbSetExpDone, ErrorHandlerV3);
+        }
+
+        void cbSetExpDone(string result)
+        {
+            commonResultHandler(result, ApiDefine.UrlSetPlayerExp, _cbSetExp);
+        }
+
+        public void SetPlayerBuilding(string buildingData, RestfulDelegate<IRestfulResult> cb = null)
+        {
+            _cbSetPlayerBuilding = cb;
+            _restfulApiMng.SetPlayerBuilding(token, buildingData, cbSetPlayerBuildingDone, ErrorHandlerV3);
+        }
+
+        void cbSetPlayerBuildingDone(string result)
+        {
+            commonResultHandler(result, ApiDefine.UrlSetPlayerBuildingData, _cbSetPlayerBuilding);
         }
 
         public void SetStaminaMax(uint staminaMax, RestfulDelegate<IRestfulResult> cb)
@@ -1596,10 +1629,10 @@ namespace WuZiLianZhu
             // Every successful response passes through here. If the game is currently offline, the
             // full local state is pushed to the server, which is how progress made offline gets
             // resynced once requests succeed again.
-            NetworkMode mode = TALVOZODataManager.Instance().OptionData.GetNetworkMode();
+            NetworkMode mode = GameDataManager.Instance().OptionData.GetNetworkMode();
             if (mode == NetworkMode.Offline)
             {
-                string data = TALVOZODataManager.Instance().GetSyncToServerData();
+                string data = GameDataManager.Instance().GetSyncToServerData();
                 // The resync's own callback only flips the mode back to Online. The result of
                 // SyncToServer itself reaches cbSyncToServer, which does not call this method, so
                 // the sync cannot trigger itself again.
@@ -1612,7 +1645,7 @@ namespace WuZiLianZhu
         {
             // Online is restored only after the sync request succeeds. If it fails, ErrorHandlerV3
             // keeps or sets offline mode and the next successful call tries again.
-            TALVOZODataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Online);
+            GameDataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Online);
         }
 
         #region ApiErrorHandler
@@ -1641,7 +1674,7 @@ namespace WuZiLianZhu
             // resyncs.
             if (errorType == TALVOZORestfulApiErrorType.HTTPError)
             {
-                TALVOZODataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Offline);
+                GameDataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Offline);
 
             }
             else if (errorType == TALVOZORestfulApiErrorType.InternalError)
@@ -1650,7 +1683,7 @@ namespace WuZiLianZhu
             }
             else if (errorType == TALVOZORestfulApiErrorType.DataConvertError)
             {
-                TALVOZODataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Offline);
+                GameDataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Offline);
             }
             else if (errorType == TALVOZORestfulApiErrorType.DataParseError)
             {
@@ -1660,7 +1693,7 @@ namespace WuZiLianZhu
                 // errors and code 99 are the only paths that pass true.
                 NetWorkErrorHandler.SharedInstance().ShowDialog(strTitle, errInfo, null, true);
                 // 同时设置为离线模式
-                TALVOZODataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Offline);
+                GameDataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Offline);
             }
         }
 
@@ -1803,7 +1836,7 @@ namespace WuZiLianZhu
         RestfulDelegate<IRestfulResult> _cbSetAccountInfo;
         RestfulDelegate<IRestfulResult> _cbSyncToServer;
         RestfulDelegate<BindingSNSResult> _cbBindingSNSDone;
-        RestfulDelegate<BasicGameData> _cbSetCoverDataDone;
+        RestfulDelegate<BasicData> _cbSetCoverDataDone;
         RestfulDelegate<RestfulResult> _cbSetSkinDone;
 
         RestfulDelegate<IRestfulResult> _cbSetGuildData;
@@ -1814,6 +1847,9 @@ namespace WuZiLianZhu
 
         RestfulDelegate<IRestfulResult> _cbSetGoldDone;
         RestfulDelegate<IRestfulResult> _cbSetGem;
+        RestfulDelegate<IRestfulResult> _cbSetLevel;
+        RestfulDelegate<IRestfulResult> _cbSetExp;
+        RestfulDelegate<IRestfulResult> _cbSetPlayerBuilding;
         RestfulDelegate<IRestfulResult> _cbSetStaminaMax;
         RestfulDelegate<IRestfulResult> _cbSetLastStageId;
         RestfulDelegate<IRestfulResult> _cbSetLastCollectTime;

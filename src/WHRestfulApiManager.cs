@@ -6,7 +6,7 @@ public class ApiDefine
 	public static string LocalUrl = "http://localhost:8888/wzlzserver/talvozo/index.php";
 	public static string TestUrl = "http://203.0.113.2:443/talvozo/index.php";
 	public static string OfficialUrl = "http://203.0.113.1/wzlzserver/talvozo/index.php";
-	public static string url = TestUrl;
+	public static string url = System.Environment.GetEnvironmentVariable("WUZILIANZHU_SERVER") ?? TestUrl; // the setting WUZILIANZHU_SERVER replaces the server
 
 	public static string LoginUrl = url + "/ApiV3/account/login";
 	public static string LoginUrlFake = url;

@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace WuZiLianZhu.Tests
+{
+    // The player's data rules, kept on this device (local storage, no server calls), each checked again
+    // after a reload from the PlayerPrefs file.
+    public class DataRulesTests
+    {
+        static GameDataManager data
+        {
+            get { return GameDataManager.Instance(); }
+        }
+
+        public DataRulesTests()
+        {
+            Environment.SetEnvironmentVariable(Application.DataFolderSetting, Game.NewDataFolder());
+            PlayerPrefs.SetInt(TALVOZODefine.KeyLastDataType, (int)DataStorageType.Local);
+            data.Init();
+            data.InitGamedata();
+        }
+
+        // The game starts again on a copy of the saved PlayerPrefs file.
+        static void reload()
+        {
+            string copy = Game.NewDataFolder();
+            File.Copy(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), Path.Combine(copy, "PlayerPrefs.json"));
+            Environment.SetEnvironmentVariable(Application.DataFolderSetting, copy);
+            data.Init();
+            data.InitGamedata();
+        }
+
+        [Fact]
+        public void ResourcesAreAddedAndSpentButNeverBelowZero()
+        {
+            data.AddGold(50);
+            data.ConsumeGold(300);
+            data.ConsumeGem(61);
+            data.ConsumeGem(20);
+            data.ConsumeStamina(5);
+            data.AddStamina(10);
+            reload();
+            Assert.Equal(new uint[] { 250, 40, 25 }, new[] { data.GetGold(), data.GetGem(), data.GetStamina() });
+            data.AddStamina(3, null, true);
+            data.ConsumeStamina(29);
+            Assert.Equal(28u, data.GetStamina());
+            // Gold gained counts towards its achievement.
+            AchievementItemStuct gold = data.GetAchievementItemList().Find(a => a.type == (int)TALVOZOAchievementType.CollectGold);
+            Assert.Equal(50, gold.progress);
+        }
+
+        [Fact]
+        public void StaminaComesBackOverTimeUpToTheMaximum()
+        {
+            long period = (long)(TALVOZODefine.StaminaRecoverSpeed * TimeSpan.TicksPerSecond);
+            data.ConsumeStamina(10);
+            Assert.True(DateTime.Now.Ticks - data.GetLastStaminaTime() < period);
+            long start = DateTime.Now.Ticks - period * 7 / 2;
+            data.SetLastStaminaTime(start);
+            data.UpdateStamina();
+            reload();
+            Assert.Equal(18u, data.GetStamina());
+            Assert.Equal(start + 3 * period, data.GetLastStaminaTime());
+            data.SetLastStaminaTime(start - 100 * period);
+            data.UpdateStamina();
+            Assert.Equal(25u, data.GetStamina());
+        }
+
+        [Fact]
+        public void StageRecordsAndTheLastStageAreKept()
+        {
+            data.CompleteNewStage(record(1, 300, false));
+            data.SetStageRecord(record(1, 500, true));
+            data.CompleteBranchStage(record(80, 100, false));
+            data.AddEndlessRecord(40);
+            data.AddEndlessRecord(70);
+            reload();
+            Assert.Equal(2, data.GetLastStageId());
+            TALVOZOStageRecord rec = data.GetStageRecord(1);
+            Assert.Equal((500, true), (rec.bestScore, rec.hard));
+            Assert.Equal(100, data.GetStageRecord(80).bestScore);
+            Assert.Null(data.GetStageRecord(2));
+            Assert.Equal(new[] { 70, 40, 0, 0, 0 }, data.GetEndlessRecord());
+        }
+
+        static TALVOZOStageRecord record(int id, int score, bool hard)
+        {
+            TALVOZOStageRecord rec = new TALVOZOStageRecord();
+            rec.id = id;
+            rec.star = 3;
+            rec.bestScore = score;
+            rec.hard = hard;
+            return rec;
+        }
+
+        [Fact]
+        public void ItemsAndToolsAreCountedAndUsedUp()
+        {
+            data.AddTool(GameToolBase.ToolType.Hammer, 3);
+            data.AddGameItem(TALVOZOGameItemType.GreenGem, 2);
+            data.DiscardItem(TALVOZOGameItemType.BlueGem, 5);
+            reload();
+            Assert.Equal(3, data.GetToolNum(GameToolBase.ToolType.Hammer));
+            Assert.Equal(7u, data.GetItemCount(TALVOZOGameItemType.GreenGem));
+            // An item used up leaves the list.
+            Assert.DoesNotContain(data.GetGameItemList(), i => i._type == TALVOZOGameItemType.BlueGem);
+            data.MinusTool(GameToolBase.ToolType.Hammer, 999);
+            Assert.Equal(0, data.GetToolNum(GameToolBase.ToolType.Hammer));
+        }
+    }
+}

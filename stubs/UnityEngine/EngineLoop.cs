@@ -138,6 +138,18 @@ namespace UnityEngine
             }
         }
 
+        // Sends a message by name to every active object, as a native plug-in's message does.
+        internal static void SendToAll(string name, object value)
+        {
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (go.activeInHierarchy)
+                {
+                    go.SendMessage(name, value);
+                }
+            }
+        }
+
         static void send(Behaviour b, string name)
         {
             if (b is MonoBehaviour)

@@ -29,10 +29,10 @@ public class EndlessModeConfig
 
 public class EndlessMode
 {
-    public static WuZiLianZhu.StageConfig GetStageConfig()
+    public static WuZiLianZhu.StageConfig GetStageConfig(int stageId)
     {
         WuZiLianZhu.StageConfig stageConfig = new WuZiLianZhu.StageConfig();
-        stageConfig.id = 0;
+        stageConfig.id = stageId;
         stageConfig.colorCount = 7;
         stageConfig.stageMode = TALVOZOStageMode.Endless;
         stageConfig.specificColor = "0";

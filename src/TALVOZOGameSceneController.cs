@@ -352,7 +352,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
 
         if (_stageDifficulty == TALVOZOStageDifficulty.Endless)
         {
-            stageCfg = EndlessModeHelper.GetStageConfig(_stageId);
+            stageCfg = EndlessMode.GetStageConfig(_stageId);
         }
         else
         {
@@ -2928,7 +2928,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             int score = _gameLogic.GetScore();
 
             List<int> lstEndlessRecord = dataManager.GetEndlessRecord();
-            if (EndlessModeHelper.IsInBestScore(score, lstEndlessRecord))
+            if (EndlessMode.IsInBestScore(score, lstEndlessRecord))
             {
             }
             showEndlessModeFinishDialog();

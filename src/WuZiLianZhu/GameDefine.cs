@@ -44,6 +44,7 @@ namespace WuZiLianZhu
     {
         Invisible = -1,
         Empty = 0,
+        Enabled = 1,
         Stone = 3,
         Occupied = 7
     }
@@ -127,7 +128,7 @@ namespace WuZiLianZhu
 
     public enum SpaceTileType
     {
-        Clapboard = 0,
+        ClapBoard = 0,
         Gateway = 1,
         GatewayPair = 2,
     }

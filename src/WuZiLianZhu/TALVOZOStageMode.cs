@@ -11,5 +11,6 @@ namespace WuZiLianZhu
 		Endless,
 		Score,
 		Clear,
-		TimeLimit }
+		TimeLimit,
+		FindStage }
 }

@@ -6,7 +6,8 @@ namespace WuZiLianZhu
 {
 	/// <summary>
 	/// Reads the game's config from Resources/. Only the stage lookups (and the endless-mode levels
-	/// EndlessMode reads) are here so far; the other config tables come with their own issues.
+	/// EndlessMode reads) and the player levels are here so far; the other config tables come with
+	/// their own issues.
 	/// </summary>
 	public class TALVOZOConfigManager
 	{
@@ -65,6 +66,23 @@ namespace WuZiLianZhu
 			string text = Resources.Load<TextAsset>("EndlessModeConfig").text;
 			List<EndlessModeConfig> lstCfg = JsonSerializer.Deserialize<List<EndlessModeConfig>>(text, new JsonSerializerOptions { IncludeFields = true });
 			return lstCfg.Find(cfg => cfg.Level == level);
+		}
+
+		/// <summary>
+		/// The exp that fills each player level, from Resources/LevelConfig.json: a list, level 1
+		/// first. Its last level is the top one; a level past it needs what the top one needs.
+		/// </summary>
+		public int GetFullExpOfLevel(int lv){
+			List<int> lstExp = levelExp();
+			return lstExp[System.Math.Min(lv, lstExp.Count) - 1];
+		}
+
+		public int GetMaxLevel(){
+			return levelExp().Count;
+		}
+
+		static List<int> levelExp(){
+			return JsonSerializer.Deserialize<List<int>>(Resources.Load<TextAsset>("LevelConfig").text);
 		}
 
 		static int num(JsonElement e, string name){

@@ -52,6 +52,14 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void ExpFillsTheLevelsInTurn()
+        {
+            data.AddExp(250);
+            reload();
+            Assert.Equal((2, 150), (data.GetLevel(), data.GetExp()));
+        }
+
+        [Fact]
         public void StaminaComesBackOverTimeUpToTheMaximum()
         {
             long period = (long)(TALVOZODefine.StaminaRecoverSpeed * TimeSpan.TicksPerSecond);

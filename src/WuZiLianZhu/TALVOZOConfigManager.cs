@@ -21,6 +21,16 @@ namespace WuZiLianZhu
 		}
 
 		/// <summary>
+		/// The tables are read from Resources/ when they are first asked for, so the login screen and
+		/// the game have nothing to load before they start.
+		/// </summary>
+		public void InitBaseConfig(){
+		}
+
+		public void Init(){
+		}
+
+		/// <summary>
 		/// Reads Resources/StageConfig/&lt;difficulty&gt;/&lt;id&gt;.json; null when the stage has no
 		/// data for that difficulty. Each call gives a new config.
 		/// </summary>

@@ -1,6 +1,7 @@
 // Stand-in for the host program that runs the game (the Unity player): it loads the first scene (the
 // "UI Root (2D)/Camera/Anchor/Panel" nodes, Panel holding the game's start component), then runs frames
 // on the virtual clock as typed commands ask, and prints what happens and the game's log:
+// PATH is a "/" path from a root or from an active object named by its first part.
 //   tree [PATH]              the active objects under PATH with their components and texts
 //   click PATH               clicks that object as NGUI does (OnPress, then OnClick)
 //   call TYPE.METHOD [ARG]   calls a public method of the live component TYPE, as a scene binding does
@@ -120,9 +121,22 @@ namespace Player
             }
         }
 
-        static GameObject find(string path)
+        // A path from a root, or from an active object found by the name of its first part.
+        static GameObject lookup(string path)
         {
             GameObject go = GameObject.Find(path);
+            string[] parts = path.Split(new[] { '/' }, 2);
+            if (go == null && parts.Length == 2 && GameObject.Find(parts[0]) != null)
+            {
+                Transform t = GameObject.Find(parts[0]).transform.Find(parts[1]);
+                go = t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+            }
+            return go;
+        }
+
+        static GameObject find(string path)
+        {
+            GameObject go = lookup(path);
             if (go == null)
             {
                 throw new HostError("no active object " + path);
@@ -190,7 +204,7 @@ namespace Player
             // The path may hold spaces: the longest leading part that names an input is the path.
             for (int i = rest.Length; i > 0; i = rest.LastIndexOf(' ', i - 1))
             {
-                GameObject go = GameObject.Find(rest.Substring(0, i));
+                GameObject go = lookup(rest.Substring(0, i));
                 UIInput field = go == null ? null : go.ComponentsOf<UIInput>().FirstOrDefault();
                 if (field != null)
                 {

@@ -18,6 +18,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
+            public Action action;
             public float time;
         }
 
@@ -469,6 +470,12 @@ namespace UnityEngine
             invokes.Add(new Invocation { owner = owner, method = method, time = time + delay });
         }
 
+        // Runs an action of a stand-in after a delay on the virtual clock.
+        internal static void Schedule(float delay, Action action)
+        {
+            invokes.Add(new Invocation { action = action, time = time + delay });
+        }
+
         internal static void CancelInvokes(MonoBehaviour owner)
         {
             invokes.RemoveAll(i => i.owner == (object)owner);
@@ -559,7 +566,11 @@ namespace UnityEngine
             foreach (Invocation i in invokes.Where(i => i.time <= time).OrderBy(i => i.time).ToList())
             {
                 invokes.Remove(i);
-                if (!i.owner.destroyed)
+                if (i.action != null)
+                {
+                    i.action();
+                }
+                else if (!i.owner.destroyed)
                 {
                     CallMethod(i.owner, i.method, null);
                 }

@@ -41,8 +41,7 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            Object o = other as Object;
-            return (other == null || o != null) && this == o;
+            return ReferenceEquals(this, other);
         }
 
         public override int GetHashCode()

@@ -33,6 +33,22 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void OptionsStartAtTheirDefaultsAndAreKeptAcrossARestart()
+        {
+            OptionData options = new OptionData().InitFromPlayerPrefs();
+            Assert.Equal((NetworkMode.Online, LanguageType.Chinese, true), (options.GetNetworkMode(), options.GetLanguageType(), options.GetMusicSwitch()));
+            options.SetNetworkMode(NetworkMode.Offline);
+            options.SetLanguage(LanguageType.English);
+            options.SetMusicSwitch(false);
+            options.SetSoundSwitch(false);
+            options.SetOperationType(TALVOZOGameOperationType.DoubleCheck);
+            reload();
+            options = new OptionData().InitFromPlayerPrefs();
+            Assert.Equal((NetworkMode.Offline, LanguageType.English, false, false, TALVOZOGameOperationType.DoubleCheck),
+                (options.GetNetworkMode(), options.GetLanguageType(), options.GetMusicSwitch(), options.GetSoundSwitch(), options.GetOperationType()));
+        }
+
+        [Fact]
         public void ResourcesAreAddedAndSpentButNeverBelowZero()
         {
             data.AddGold(50);

@@ -8,6 +8,7 @@ namespace WuZiLianZhu.Tests
     static class TestServer
     {
         public static GameServer.Server Server;
+        public static string Url;
 
         [ModuleInitializer]
         internal static void Start()
@@ -15,7 +16,8 @@ namespace WuZiLianZhu.Tests
             int port = GameServer.Server.FreePort();
             Server = new GameServer.Server();
             Server.Start(port);
-            Environment.SetEnvironmentVariable("WUZILIANZHU_SERVER", "http://127.0.0.1:" + port + "/talvozo/index.php");
+            Url = "http://127.0.0.1:" + port + "/talvozo/index.php";
+            Environment.SetEnvironmentVariable("WUZILIANZHU_SERVER", Url);
         }
     }
 }

@@ -9,7 +9,6 @@ using WuZiLianZhu;
 public delegate void BuildingClickDelegate(GameObject go);
 public delegate void BuildingDragDelegate(GameObject go, Vector2 delta);
 public delegate void BuildingPressDelegate(GameObject go, bool state);
-public delegate void CbBuildingShopItemIconClick(BuildingShopItemIcon bsii);
 
 public delegate void On2DBuildingClickDelegate(SpriteBuildingBase sprtBuilding);
 public delegate void OnBuildingClickDelegate(SpriteBuildingBase3D sprtBuilding);

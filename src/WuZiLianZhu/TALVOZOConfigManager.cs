@@ -6,8 +6,8 @@ namespace WuZiLianZhu
 {
 	/// <summary>
 	/// Reads the game's config from Resources/. Only the stage lookups (and the endless-mode levels
-	/// EndlessMode reads) and the player levels are here so far; the other config tables come with
-	/// their own issues.
+	/// EndlessMode reads), the player levels, the buildings and the game items are here so far; the
+	/// other config tables come with their own issues.
 	/// </summary>
 	public class TALVOZOConfigManager
 	{
@@ -83,6 +83,95 @@ namespace WuZiLianZhu
 
 		static List<int> levelExp(){
 			return JsonSerializer.Deserialize<List<int>>(Resources.Load<TextAsset>("LevelConfig").text);
+		}
+
+		/// <summary>
+		/// The buildings, from Resources/BuildingConfig.json: "Buildings" lists each type as the shop
+		/// shows it, "Levels" holds each BuildingType's levels (a value left out is 0). A building
+		/// bought from the shop starts at level 0. The code gives no numbers for the levels, so the
+		/// file's are plain ones: levels up to 3; level L costs 100 L gold and 5 (L - 1) gems, gives
+		/// 10 L exp and needs town hall level L; it makes 10 L gold, or 5 L stamina, every 600 s
+		/// (600 s and 5 stamina as BuildingBase's comment counts); going on to level L + 1 takes
+		/// 60 (L + 1) s; the warehouse holds 20 L items; the research lab opens at stage 6 and the
+		/// endless entrance at stage 10, as TALVOZODefine opens them.
+		/// </summary>
+		public List<BuildingConfig> GetBuildingConfigList(){
+			return buildings().GetProperty("Buildings").Deserialize<List<BuildingConfig>>(fields);
+		}
+
+		public BuildingConfig GetBuildingConfig(int id){
+			return GetBuildingConfigList().Find(cfg => cfg.id == id);
+		}
+
+		/// <summary>
+		/// null when the type has no such level, which is how the buildings know their top level.
+		/// </summary>
+		public BuildingConfigBase GetConfigBase(BuildingType bt, int level){
+			return levelConfig<BuildingConfigBase>(bt, level);
+		}
+
+		public TownHallConfig GetTownHallConfig(int level){
+			return levelConfig<TownHallConfig>(BuildingType.TOWN_HALL, level);
+		}
+
+		public StageCenterConfig GetStageCenterConfig(int level){
+			return levelConfig<StageCenterConfig>(BuildingType.STAGE_CENTER, level);
+		}
+
+		public StaminaRoomConfig GetStaminaRoomConfig(int level){
+			return levelConfig<StaminaRoomConfig>(BuildingType.STAMINA_ROOM, level);
+		}
+
+		public GoldMineConfig GetGoldMineConfig(int level){
+			return levelConfig<GoldMineConfig>(BuildingType.GOLD_MINE, level);
+		}
+
+		public WareHouseConfig GetWareHosueConfig(int level){
+			return levelConfig<WareHouseConfig>(BuildingType.WAREHOUSE, level);
+		}
+
+		public AdHouseConfig GetAdHouseConfig(int level){
+			return levelConfig<AdHouseConfig>(BuildingType.AD_HOUSE, level);
+		}
+
+		public AchievementIslandConfig GetAchievementIslandConfig(int level){
+			return levelConfig<AchievementIslandConfig>(BuildingType.ACHIEVEMENT_ISLAND, level);
+		}
+
+		public ResearchLabConfig GetResearchLabConfig(int level){
+			return levelConfig<ResearchLabConfig>(BuildingType.RESEARCH_LAB, level);
+		}
+
+		public RankCenterConfig GetRankCenterConfig(int level){
+			return levelConfig<RankCenterConfig>(BuildingType.RANK_CENTER, level);
+		}
+
+		public EndlessEntranceConfig GetEntranceConfig(int level){
+			return levelConfig<EndlessEntranceConfig>(BuildingType.ENTRANCE, level);
+		}
+
+		public PostOfficeConfig GetPostOfficeConfig(int level){
+			return levelConfig<PostOfficeConfig>(BuildingType.POSTOFFICE, level);
+		}
+
+		/// <summary>
+		/// The item's names and icon from Resources/GameItemConfig.json, keyed by the type's name;
+		/// null for a type the file does not list. The names there are plain ones: the code gives none.
+		/// </summary>
+		public TALVOZOGameItem GetGameItemConfig(TALVOZOGameItemType gameType){
+			Dictionary<string, TALVOZOGameItem> items = JsonSerializer.Deserialize<Dictionary<string, TALVOZOGameItem>>(Resources.Load<TextAsset>("GameItemConfig").text, fields);
+			TALVOZOGameItem item;
+			return items.TryGetValue(gameType.ToString(), out item) ? item : null;
+		}
+
+		static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
+
+		static JsonElement buildings(){
+			return JsonDocument.Parse(Resources.Load<TextAsset>("BuildingConfig").text).RootElement;
+		}
+
+		static T levelConfig<T>(BuildingType type, int level) where T : BuildingConfigBase {
+			return buildings().GetProperty("Levels").GetProperty(type.ToString()).Deserialize<List<T>>(fields).Find(cfg => cfg.level == level);
 		}
 
 		static int num(JsonElement e, string name){

@@ -12,5 +12,7 @@ namespace WuZiLianZhu{
 		public static float MAP_TILE_WIDTH = 64f;
 		public static Vector3 MAP_3D_LEFT_BOTTOM_POS = Vector3.zero;
 		public static float MAP_3D_GRID_LENGTH = 1f;
+		// The last level in Resources/BuildingConfig.json.
+		public static int BUILDING_MAX_LEVEL = 3;
 	}
 }

@@ -53,11 +53,6 @@ namespace UnityEngine
             return !(lhs == rhs);
         }
 
-        public static Color operator *(Color c, float f)
-        {
-            return new Color(c.r * f, c.g * f, c.b * f, c.a * f);
-        }
-
         public override bool Equals(object other)
         {
             return other is Color && this == (Color)other;
@@ -67,28 +62,10 @@ namespace UnityEngine
         {
             return r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1;
         }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32((byte)(Mathf.Clamp01(c.r) * 255), (byte)(Mathf.Clamp01(c.g) * 255), (byte)(Mathf.Clamp01(c.b) * 255), (byte)(Mathf.Clamp01(c.a) * 255));
-        }
     }
 
-    [Serializable]
     public struct Color32
     {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte r, byte g, byte b, byte a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
     }
 
     public enum ColorSpace

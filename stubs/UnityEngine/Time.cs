@@ -7,11 +7,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; }
 
-        public static float time
-        {
-            get { return EngineLoop.time; }
-        }
-
         public static float unscaledDeltaTime
         {
             get { return EngineLoop.FrameTime; }

@@ -17,10 +17,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y) : this(x, y, 0f)
-        {
-        }
-
         public static Vector3 zero
         {
             get { return new Vector3(0, 0, 0); }
@@ -131,11 +127,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         public Vector3 eulerAngles;
-
-        public static Quaternion identity
-        {
-            get { return new Quaternion(); }
-        }
 
         public static Quaternion Euler(float x, float y, float z)
         {

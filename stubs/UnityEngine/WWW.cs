@@ -86,11 +86,6 @@ namespace UnityEngine
             get { return body == null ? string.Empty : Encoding.UTF8.GetString(body); }
         }
 
-        public byte[] bytes
-        {
-            get { return body; }
-        }
-
         public Texture2D texture
         {
             get { return new Texture2D(); }

@@ -468,6 +468,12 @@ public class GameDataManager
     	_accountData.SetUserId( data.UserId );
     	_accountData.SetLastStageId( (int)data.LastStageId );
     	_accountData.UpdateStageData( data.Star , data.Rainbow , data.Wing );
+    	UserInfo user = _accountData.GetUserInfo();
+    	if( user != null )
+    	{
+    		user.CrtSkin = data.CrtSkin;
+    		_accountData.SetUserInfo( user );
+    	}
     	IsInitial = true;
     }
     #endregion

@@ -73,10 +73,6 @@ namespace GameServer
                         return sync(p);
                     case "resetgamedata":
                         return reset(p);
-                    case "searchaccountbyusername":
-                        return ok(accounts.Find(a => Account.Str(a.Data["username"]) == Account.Str(p["username"]))?.Profile());
-                    case "searchaccountbybindingid":
-                        return ok(accounts.Find(a => a.Bindings.Any(b => b.EndsWith(":" + Account.Str(p["bindingId"]))))?.Profile());
                 }
                 Account me = byToken(Account.Str(p["token"]));
                 if (me == null)
@@ -122,10 +118,6 @@ namespace GameServer
                     return setCover(me, p);
                 case "searchaccountbyid":
                     return ok(find(id)?.Profile());
-                case "getgamedata":
-                    return ok(me.Data.DeepClone());
-                case "getguilddata":
-                    return ok(new JsonObject { ["guildId"] = me.Data["guildId"]?.DeepClone(), ["inGuild"] = me.Data["inGuild"]?.DeepClone(), ["allGameData"] = me.Data["allGameData"]?.DeepClone() });
                 case "getplayerlastcollecttime":
                     return ok(new JsonObject { ["lastCollectTime"] = me.Data["lastCollectTime"]?.DeepClone() });
                 case "getannouncement":
@@ -171,14 +163,6 @@ namespace GameServer
                         ["id"] = stageId, ["playerid"] = me.Id, ["bestscore"] = Account.Num(rec?["bestScore"]), ["star"] = Account.Num(rec?["star"]),
                         ["hard"] = Account.Num(rec?["hard"]) != 0 ? "1" : "0", ["superstar"] = Account.Num(rec?["superStar"]) != 0 ? "1" : "0",
                     });
-                case "getlocalstagedata":
-                    return ok(me.Records.DeepClone());
-                case "getstagerank":
-                case "getstagerankwithfriends":
-                    // Best score on the stage, highest first; with friends: only me and my friends.
-                    IEnumerable<Account> played = accounts.Where(a => a.Record(stageId) != null && (action == "getstagerank" || a == me || me.Friends.Contains(a.Id)));
-                    return ok(new JsonArray(played.Select(a => profile(a, "bestScore", Account.Num(a.Record(stageId)["bestScore"])))
-                        .OrderByDescending(o => Account.Num(o["bestScore"])).ToArray()));
                 case "getrank":
                     // Everyone by stars, then rainbows, wings, id; start and end are 1-based ranks, both included.
                     List<Account> all = accounts.OrderByDescending(a => a.Star).ThenByDescending(a => a.Rainbow).ThenByDescending(a => a.Wing).ThenBy(a => a.Id).ToList();
@@ -205,8 +189,6 @@ namespace GameServer
                     return ok(null);
                 case "getfriendrequestlist":
                     return ok(new JsonObject { ["requests"] = profiles(me.Requests.Select(find).Where(a => a != null)) });
-                case "getmyfriendrequestlist":
-                    return ok(new JsonObject { ["requests"] = profiles(accounts.Where(a => a.Requests.Contains(me.Id))) });
                 case "approvefriendrequest":
                     return approve(me, id) ? ok(null) : fail("no such request");
                 case "approveallrequest":

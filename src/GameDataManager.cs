@@ -52,6 +52,8 @@ public class GameDataManager
     // The stage the player chose on the map, which the game scene plays.
     public int SelectedStage { get; set; }
     public TALVOZOStageDifficulty SelectedStageDifficult { get; set; }
+    // The rewards of the stage just won, for the map to credit when it comes back; null when none.
+    public StageRewardConfig ToGetStageReward { get; set; }
     
    
 

@@ -174,6 +174,16 @@ namespace WuZiLianZhu
 			return items.TryGetValue(gameType.ToString(), out item) ? item : null;
 		}
 
+		/// <summary>
+		/// The rewards of a stage from Resources/StageRewardConfig.json, a list keyed by "id"; null for
+		/// a stage the file does not list. The code gives no rewards, so the file's are invented: stage
+		/// N gives 50 N gold, and some stages gems, stamina or a tool besides.
+		/// </summary>
+		public StageRewardConfig GetStageRewardConfig(int stageId){
+			List<StageRewardConfig> lstCfg = JsonSerializer.Deserialize<List<StageRewardConfig>>(Resources.Load<TextAsset>("StageRewardConfig").text, fields);
+			return lstCfg.Find(cfg => cfg.id == stageId);
+		}
+
 		static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
 
 		static JsonElement buildings(){

@@ -881,6 +881,17 @@ public class GameDataManager
         return _accountData.GetGameItemList();
     }
     #endregion
+
+    #region Skin
+    public void SetSkin(int skinId)
+    {
+    	_accountData.SetSkin(skinId);
+    	if( _dataStorageType == DataStorageType.Server)
+        {
+        	TALVOZOServer.SharedServer().SetSkin(skinId);
+        }
+    }
+    #endregion
     
 	#region Warehouse
 	public bool CanAddNewItem()

@@ -16,6 +16,12 @@ namespace WuZiLianZhu.Tests
 
         public DataRulesTests()
         {
+            fresh();
+        }
+
+        // A new player's data, in a data folder of its own.
+        internal static void fresh()
+        {
             Environment.SetEnvironmentVariable(Application.DataFolderSetting, Game.NewDataFolder());
             PlayerPrefs.SetInt(TALVOZODefine.KeyLastDataType, (int)DataStorageType.Local);
             data.Init();
@@ -23,7 +29,7 @@ namespace WuZiLianZhu.Tests
         }
 
         // The game starts again on a copy of the saved PlayerPrefs file.
-        static void reload()
+        internal static void reload()
         {
             string copy = Game.NewDataFolder();
             File.Copy(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), Path.Combine(copy, "PlayerPrefs.json"));

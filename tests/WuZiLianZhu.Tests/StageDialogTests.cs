@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -21,21 +19,14 @@ namespace WuZiLianZhu.Tests
 
         public StageDialogTests()
         {
-            Environment.SetEnvironmentVariable(Application.DataFolderSetting, Game.NewDataFolder());
-            PlayerPrefs.SetInt(TALVOZODefine.KeyLastDataType, (int)DataStorageType.Local);
-            data.Init();
-            data.InitGamedata();
+            DataRulesTests.fresh();
             lab.LoadResearchList();
         }
 
-        // The game starts again on a copy of the saved PlayerPrefs file, and the map loads the lab.
+        // The game starts again on the saved data, and the map loads the lab.
         static void reload()
         {
-            string copy = Game.NewDataFolder();
-            File.Copy(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), Path.Combine(copy, "PlayerPrefs.json"));
-            Environment.SetEnvironmentVariable(Application.DataFolderSetting, copy);
-            data.Init();
-            data.InitGamedata();
+            DataRulesTests.reload();
             lab.LoadResearchList();
         }
 

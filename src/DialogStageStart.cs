@@ -45,7 +45,11 @@ public class DialogStageStart : NORDETIADialogBase {
 		goStar2.SetActive(star >= 2);
 		goStar3.SetActive(star >= 3);
 
-		rewardDisplay.Init(TALVOZOConfigManager.sharedConfigManager().GetStageRewardConfig(config.id));
+		// A stage the reward config does not list gives nothing, and RewardItemDisplay wants a config.
+		StageRewardConfig reward = TALVOZOConfigManager.sharedConfigManager().GetStageRewardConfig(config.id);
+		if (reward != null) {
+			rewardDisplay.Init(reward);
+		}
 
 		doShowDialog();
 	}

@@ -98,7 +98,7 @@ public class BuildingBasePanel : MonoBehaviour
 			bool flag = false;
 			foreach( var item in dic )
 			{
-				if(item.Key == (int)ResourceType.STAMINA)
+				if(item.Key == (int)TALVOZOResourceType.Stamina)
 				{
 					if(flag == false)
 					{
@@ -107,7 +107,7 @@ public class BuildingBasePanel : MonoBehaviour
 						flag = true;
 					}
 				}
-				else if(item.Key == (int)ResourceType.GOLD)
+				else if(item.Key == (int)TALVOZOResourceType.Golds)
 				{
 					if(flag == false)
 					{
@@ -122,7 +122,7 @@ public class BuildingBasePanel : MonoBehaviour
 						break;
 					}
 				}
-				else if(item.Key == (int)ResourceType.GEM)
+				else if(item.Key == (int)TALVOZOResourceType.Gem)
 				{
 					if(flag == false)
 					{

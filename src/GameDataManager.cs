@@ -933,7 +933,7 @@ public class GameDataManager
 		}
         else
         {
-        	AddGameItem((TALVOZOGameItemType)rewardItemID);//add those stone rewards...
+        	AddGameItem((TALVOZOGameItemType)rewardItemID, rewardCount);//add those stone rewards...
 			bSuccess = true;
         }
 		return bSuccess;

@@ -88,7 +88,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		initSettingPanel();
 
 		UILoading.sharedIntance().PlayHideAnim();
-		UIWaitingMask.sharedIntance().Hide();
+		UIWaitingMask.Intance().Hide();
 
 
         if (_guideMng.HasGuideRunning() && !isCloseguide)
@@ -418,7 +418,28 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		playCollectResource(pos, resourceType, value);
 	}
 	
+	/// <summary>
+	/// The value is the player's at once, by its type (gold, gem, stamina, else an item such as a
+	/// badge), so it is kept even if the effects never finish: it pops up over the building and its
+	/// icon flies to its counter, whose panel plays when it arrives.
+	/// </summary>
 	void playCollectResource (Vector3 pos, int resourceType, int value) {
+		GameDataManager.Instance().AddRewards(resourceType, value);
+		playPopResource(pos, resourceType, value);
+
+		GameObject go = TALVOZOSpriteFactory.sharedPrefabManager().CreateResourceIcon(this.gameObject);
+		go.transform.position = new Vector3(pos.x, pos.y, 0f);
+		go.GetComponent<ResourceMoveAnim>().Play(resourceType, value, 1f, 0f, 40f, cbResourceArrive);
+	}
+
+	void cbResourceArrive (Vector3 targetPos, int resourceType, int value) {
+		if (resourceType == (int)TALVOZOResourceType.Golds) {
+			playGoldChangeAnim();
+		} else if (resourceType == (int)TALVOZOResourceType.Gem) {
+			playGemChangeAnim();
+		} else if (resourceType == (int)TALVOZOResourceType.Stamina) {
+			playStaminaChangeAnim();
+		}
 	}
 	
 	void playPopResource (Vector3 pos, int resourceType, int value) {
@@ -1315,6 +1336,8 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
             doAfterStagePlay();
             return;
 		}
+		// Credited below once: the next resume finds no reward.
+		GameDataManager.Instance().ToGetStageReward = null;
 		
 		//get icon
 		GameObject goSelectStage = getCurrentSelectStageIcon();
@@ -1446,7 +1469,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 	
 	public void OnBtnResetClick() {
         _gdMng.Reset();
-        nordetiaSceneManager.sharedSceneManager().popScene();
+        TALVOZOSceneManager.SharedSceneManager().PopToLoginScene();
 	}
 	
 	public void OnBtnAddLastStege() {
@@ -1518,18 +1541,18 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
     void testWaitingIcon ()
     {
 
-        if (UIWaitingMask.sharedIntance().IsShow())
+        if (UIWaitingMask.Intance().IsShow())
         {
-            UIWaitingMask.sharedIntance().Hide();
+            UIWaitingMask.Intance().Hide();
         }
         else {
-            UIWaitingMask.sharedIntance().Show();
+            UIWaitingMask.Intance().Show();
             Invoke("HideUIWaitingMask", 3f);
         }
     }
     
     void HideUIWaitingMask () { 
-        UIWaitingMask.sharedIntance().Hide();
+        UIWaitingMask.Intance().Hide();
     }
 
     void testEndlessMode()
@@ -1553,7 +1576,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		GameObject goStage = GetStageIcon (TestMoveCameraToStage);
 		Vector3 pos = goStage.transform.position;
 		MapTouchController mapController = this.gameObject.GetComponent<MapTouchController>();
-		mapController.MoveCameraToStageIcon (pos);
+		mapController.MoveCameraToStageIcon (pos, null);
 	}
 	
 	/// <summary>

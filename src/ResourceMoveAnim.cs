@@ -61,29 +61,29 @@ public class ResourceMoveAnim : MonoBehaviour
 		// bottom-right point.
 		Vector3 startPos = Vector3.zero;
 
-		if (resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_Star)
+		if (resourceType == (int)TALVOZOGameItemType.Star)
 		{
 			//星星位置
 			startPos = new Vector3 (-400.0f, 910, 0.0f);
 
-		} else if (resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_Rainbow) {
+		} else if (resourceType == (int)TALVOZOGameItemType.Rainbow) {
 			//彩虹位置
 			startPos = new Vector3 (85, 910, 0.0f);
 
-		} else if (resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_Wing) {
+		} else if (resourceType == (int)TALVOZOGameItemType.Wing) {
 			//羽毛位置
 			startPos = new Vector3 (-231, 910, 0.0f);
 
 		}
-		else if (resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_BlueEgg) {
+		else if (resourceType == (int)TALVOZOGameItemType.BlueEgg) {
 			//蓝蛋
 			startPos = new Vector3 (-494, 772, 0.0f);
 
-		}else if (resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_GreenEgg) {
+		}else if (resourceType == (int)TALVOZOGameItemType.GreenEgg) {
 			//绿蛋
 			startPos = new Vector3 (-494, 691, 0.0f);
 
-		}else if (resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_RedEgg) {
+		}else if (resourceType == (int)TALVOZOGameItemType.RedEgg) {
 			//红蛋
 			startPos = new Vector3 (-494, 624, 0.0f);
 
@@ -165,29 +165,29 @@ public class ResourceMoveAnim : MonoBehaviour
 		if (_callback != null) {
 
 			Vector3 targetPos = Vector3.zero;
-			if (_resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_Star)
+			if (_resourceType == (int)TALVOZOGameItemType.Star)
 			{
 				//星星位置
 				targetPos = new Vector3 (-400.0f, 860, 0.0f);
 
-			} else if (_resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_Rainbow) {
+			} else if (_resourceType == (int)TALVOZOGameItemType.Rainbow) {
 				//彩虹位置
 				targetPos = new Vector3 (155, 840, 0.0f);
 
-			} else if (_resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_Wing) {
+			} else if (_resourceType == (int)TALVOZOGameItemType.Wing) {
 				//羽毛位置
 				targetPos = new Vector3 (-181, 840, 0.0f);
 
 			}
-			else if (_resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_BlueEgg) {
+			else if (_resourceType == (int)TALVOZOGameItemType.BlueEgg) {
 				//蓝蛋
 				targetPos = new Vector3 (-433, 803, 0.0f);
 
-			}else if (_resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_GreenEgg) {
+			}else if (_resourceType == (int)TALVOZOGameItemType.GreenEgg) {
 				//绿蛋
 				targetPos = new Vector3 (-433, 721, 0.0f);
 
-			}else if (_resourceType == (int)TALVOZOGameItemType.TALVOZO_GameItemType_RedEgg) {
+			}else if (_resourceType == (int)TALVOZOGameItemType.RedEgg) {
 				//红蛋
 				targetPos = new Vector3 (-433, 660, 0.0f);
 

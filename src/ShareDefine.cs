@@ -69,7 +69,12 @@ public enum TALVOZOResourceType
     Stamina = 3,
     Star = 17,
     Rainbow = 18,
-    Wing = 19
+    Wing = 19,
+    // The badge a won stage gives by its difficulty (normal, hard, super star): the player's star,
+    // rainbow and wing, as the building conditions count them.
+    Badge1 = Star,
+    Badge2 = Rainbow,
+    Badge3 = Wing
 }
 
 public enum TALVOZOResearchLabItemState
@@ -119,6 +124,10 @@ public enum TALVOZOGameItemType
     Rainbow = 18,
     Wing = 19,
     temp20 = 20,
+    // The eggs ResourceMoveAnim flies to their counters; the code gives no numbers, these follow on.
+    BlueEgg = 21,
+    GreenEgg = 22,
+    RedEgg = 23,
 
     SkinOriginalStyle = 91,
     SkinPinkStyle = 92,

@@ -24,6 +24,7 @@ public class TALVOZOSceneManager : MonoBehaviour
     public UIWaitingMask uiWaitingMask;
     public WeiboWrapper weiboWrapper;
     public TALVOZOSpriteFactory spriteFactory;
+    public AppEvents appEvents;
 
     static TALVOZOSceneManager _sharedSceneManager;
 
@@ -62,8 +63,7 @@ public class TALVOZOSceneManager : MonoBehaviour
     public void PushPlayerMapScene()
     {
         popAllScenes();
-        // The map's controller comes with the map's own issue; until then the map scene is its prefab.
-        nordetiaSceneManager.sharedSceneManager().pushScene<ttpSceneControllerBase>(prefabPlayerMapScene, 0);
+        nordetiaSceneManager.sharedSceneManager().pushScene<PlayerMapSceneController>(prefabPlayerMapScene, 0);
     }
 
     /// <summary>
@@ -74,9 +74,18 @@ public class TALVOZOSceneManager : MonoBehaviour
         nordetiaSceneManager.sharedSceneManager().pushScene<ttpSceneControllerBase>(prefabGameScene, stageId);
     }
 
+    /// <summary>
+    /// The map shows again (its onResume plays the stage's reward and, by PopGameSceneOption, takes
+    /// the camera home or to the current stage); option 3 then plays the same stage again, the
+    /// stage the player chose (GameDataManager.SelectedStage).
+    /// </summary>
     public void PopGameScene()
     {
         nordetiaSceneManager.sharedSceneManager().popScene();
+        if (PopGameSceneOption == 3)
+        {
+            PushGameScene(GameDataManager.Instance().SelectedStage);
+        }
     }
 
     public void PopToLoginScene()

@@ -9,6 +9,24 @@ public class TALVOZOSpriteFactory : MonoBehaviour
     public GameObject prefabDialogLoadingHelp;
     public GameObject prefabClickBlock;
 
+    // The map's 3D buildings, the building any other type is made from, and the map's effects.
+    public GameObject prefabSpriteMapTile;
+    public GameObject prefabSpriteTownHall3D;
+    public GameObject prefabSpriteStageCenter3D;
+    public GameObject prefabStaminaRooom3D;
+    public GameObject prefabGoldMine3D;
+    public GameObject prefabWareHouse3D;
+    public GameObject prefabAdHouse3D;
+    public GameObject prefabAchievementIsland3D;
+    public GameObject prefabRankCenter3D;
+    public GameObject prefabResearchLab3D;
+    public GameObject prefabEntrance3D;
+    public GameObject prefabPostOffice3D;
+    public GameObject prefabBuildingCommon;
+    public GameObject prefabPopResource;
+    public GameObject prefabLevelUp;
+    public GameObject prefabResourceIcon;
+
     static TALVOZOSpriteFactory _sharedPrefabManager;
 
     public static TALVOZOSpriteFactory sharedPrefabManager()
@@ -29,6 +47,35 @@ public class TALVOZOSpriteFactory : MonoBehaviour
     public GameObject CreateDialogLoadingHelp(GameObject parent)
     {
         return NGUITools.AddChild(parent, prefabDialogLoadingHelp);
+    }
+
+    public GameObject CreateBuildingCommon(GameObject goNodeBuilding)
+    {
+        return NGUITools.AddChild(goNodeBuilding, prefabBuildingCommon);
+    }
+
+    /// <summary>
+    /// The "+value" that pops up over a collected building (UIPopResourceItem).
+    /// </summary>
+    public GameObject CreatePopResource(GameObject parent)
+    {
+        return NGUITools.AddChild(parent, prefabPopResource);
+    }
+
+    /// <summary>
+    /// The dialog of a finished upgrade (DialogUpgradeComplete).
+    /// </summary>
+    public GameObject CreateLevelUp(GameObject parent)
+    {
+        return NGUITools.AddChild(parent, prefabLevelUp);
+    }
+
+    /// <summary>
+    /// A collected resource's icon that flies to its counter (ResourceMoveAnim).
+    /// </summary>
+    public GameObject CreateResourceIcon(GameObject parent)
+    {
+        return NGUITools.AddChild(parent, prefabResourceIcon);
     }
 
     /// <summary>

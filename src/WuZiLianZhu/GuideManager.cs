@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 namespace WuZiLianZhu
 {
@@ -37,6 +38,47 @@ namespace WuZiLianZhu
         public bool HasGuideRunning()
         {
             return _crtGuideId > 0;
+        }
+
+        /// <summary>
+        /// The guides' table is not in Resources/ (the guides come with their own issue), so there
+        /// is no guide to start: null, as the map reads a missing table.
+        /// </summary>
+        public List<int> GetAllGuideID()
+        {
+            return null;
+        }
+
+        public List<int> GetCompleteGuideList()
+        {
+            return GameDataManager.Instance().GetCompleteGuideList();
+        }
+
+        /// <summary>
+        /// The guide the player stopped in, which the map starts again on entering.
+        /// </summary>
+        public int GetGuideStage()
+        {
+            return GameDataManager.Instance().GetGuideStage();
+        }
+
+        public void BeginNewGuide(int guideId)
+        {
+            _crtGuideId = guideId;
+        }
+
+        /// <summary>
+        /// The building (by its English name) and the stage the running guide's step points at;
+        /// the steps come with the guides' table, so none is named yet.
+        /// </summary>
+        public string GetClickBuilding()
+        {
+            return string.Empty;
+        }
+
+        public int GetClickStage()
+        {
+            return 0;
         }
     }
 }

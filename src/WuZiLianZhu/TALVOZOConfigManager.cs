@@ -184,6 +184,14 @@ namespace WuZiLianZhu
 			return lstCfg.Find(cfg => cfg.id == stageId);
 		}
 
+		/// <summary>
+		/// The map's guides have no table in Resources/ yet (they come with their own issue): null,
+		/// so no guide triggers.
+		/// </summary>
+		public TALVOZOGuideConfig GetGuideConfig(int guideId){
+			return null;
+		}
+
 		static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
 
 		static JsonElement buildings(){

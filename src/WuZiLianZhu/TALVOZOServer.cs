@@ -169,6 +169,9 @@ namespace WuZiLianZhu
                 returnValue.Stamina = System.Convert.ToUInt32(data["stamina"]);
                 returnValue.StaminaMax = System.Convert.ToUInt32(data["staminaMax"]);
                 returnValue.LastStageId = System.Convert.ToUInt32(data["lastStageId"]);
+                returnValue.Level = System.Convert.ToUInt32(data["level"]);
+                returnValue.Exp = System.Convert.ToUInt32(data["exp"]);
+                returnValue.PlayerMap = System.Convert.ToString(data["building"]);
                 returnValue.Star = System.Convert.ToInt32(data["star"]);
                 returnValue.Rainbow = System.Convert.ToInt32(data["rainbow"]);
                 returnValue.Wing = System.Convert.ToInt32(data["wing"]);

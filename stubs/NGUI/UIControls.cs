@@ -80,12 +80,29 @@ public class UIPopupList : UIWidgetContainer
             if (mSelectedItem != value)
             {
                 mSelectedItem = value;
-                UIPopupList previous = current;
+                // current stays this list after the change, so a handler the scene binds to it,
+                // called afterwards with the host's call, reads the list as NGUI would hand it over.
                 current = this;
                 EventDelegate.Execute(onChange);
-                current = previous;
             }
         }
+    }
+
+    // A popup list of a scene that is not written (a placeholder) lists two blank entries, named by
+    // their place, for the scene's code to pick from.
+    void Awake()
+    {
+        if (gameObject.isPlaceholder && items.Count == 0)
+        {
+            items.Add("0");
+            items.Add("1");
+        }
+    }
+
+    // A click picks the next entry, as choosing it from the opened list does.
+    void OnClick()
+    {
+        value = items[(items.IndexOf(value) + 1) % items.Count];
     }
 
     public void AddItem(string text)

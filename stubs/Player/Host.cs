@@ -1,7 +1,8 @@
 // Stand-in for the host program that runs the game (the Unity player): it loads the first scene (the
 // "UI Root (2D)/Camera/Anchor/Panel" nodes, Panel holding the game's start component), then runs frames
 // on the virtual clock as typed commands ask, and prints what happens and the game's log:
-// PATH is a "/" path from a root or from an active object named by its first part.
+// PATH is a "/" path from a root or from an active object named by its first part; NAME[N] is the
+// N-th of the children that share that name.
 //   tree [PATH]              the active objects under PATH with their components and texts
 //   click PATH               clicks that object as NGUI does (OnPress, then OnClick)
 //   call TYPE.METHOD [ARG]   calls a public method of the live component TYPE, as a scene binding does
@@ -121,17 +122,33 @@ namespace Player
             }
         }
 
-        // A path from a root, or from an active object found by the name of its first part.
+        // A path from a root, or from an active object found by the name of its first part. A part
+        // NAME[N] is the N-th (from 0) active child of that name, where siblings share a name.
         static GameObject lookup(string path)
         {
             GameObject go = GameObject.Find(path);
             string[] parts = path.Split(new[] { '/' }, 2);
             if (go == null && parts.Length == 2 && GameObject.Find(parts[0]) != null)
             {
-                Transform t = GameObject.Find(parts[0]).transform.Find(parts[1]);
+                Transform t = GameObject.Find(parts[0]).transform;
+                foreach (string part in parts[1].Split('/'))
+                {
+                    t = t == null ? null : child(t, part);
+                }
                 go = t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
             }
             return go;
+        }
+
+        static Transform child(Transform parent, string part)
+        {
+            int index = 0;
+            int open = part.LastIndexOf('[');
+            if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
+            {
+                part = part.Substring(0, open);
+            }
+            return parent.Cast<Transform>().Where(c => c.gameObject.name == part && c.gameObject.activeSelf).Skip(index).FirstOrDefault();
         }
 
         static GameObject find(string path)

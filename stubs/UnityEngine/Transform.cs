@@ -107,9 +107,20 @@ namespace UnityEngine
             return t;
         }
 
+        // On a placeholder (a scene node or prefab whose content is not written) a direct child the
+        // code asks for by name and that is absent is a blank placeholder of that name, as the real
+        // node would have held it.
         public Transform FindChild(string name)
         {
-            return Find(name);
+            Transform t = Find(name);
+            if (t == null && gameObject.isPlaceholder && !name.Contains("/"))
+            {
+                GameObject go = new GameObject(name);
+                go.isPlaceholder = true;
+                go.transform.SetParentKeepLocal(this);
+                t = go.transform;
+            }
+            return t;
         }
 
         public IEnumerator GetEnumerator()

@@ -103,7 +103,8 @@ namespace WuZiLianZhu
 		/// 10 L exp and needs town hall level L; it makes 10 L gold, or 5 L stamina, every 600 s
 		/// (600 s and 5 stamina as BuildingBase's comment counts); going on to level L + 1 takes
 		/// 60 (L + 1) s; the warehouse holds 20 L items; the research lab opens at stage 6 and the
-		/// endless entrance at stage 10, as TALVOZODefine opens them.
+		/// endless entrance at stage 10, as TALVOZODefine opens them. The stage center goes on to level
+		/// 5 the same way, as the map's debug menu sets it.
 		/// </summary>
 		public List<BuildingConfig> GetBuildingConfigList(){
 			return buildings().GetProperty("Buildings").Deserialize<List<BuildingConfig>>(fields);

@@ -1,0 +1,250 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace WuZiLianZhu.Tests
+{
+    // The town map, played through the host after a guest's first login, against a server stand-in
+    // of its own (the guest's account is this device's).
+    public class MapTests : IDisposable
+    {
+        const string Map = "prefabPlayerMapScene(Clone)";
+        const string Hud = Map + "/hudInfo/";
+        const string Shop = "goGrid/prefabBuildingShopItemIcon(Clone)";
+
+        readonly GameServer.Server server = new GameServer.Server();
+        readonly string folder = Game.NewDataFolder();
+        Game game;
+
+        public MapTests()
+        {
+            int port = GameServer.Server.FreePort();
+            server.Start(port);
+            Environment.SetEnvironmentVariable("WUZILIANZHU_SERVER", "http://127.0.0.1:" + port + "/talvozo/index.php");
+            game = new Game(folder);
+            run("call LoginSceneController.OnBtnLoginClick", "wait 2", "input goDlgChangePlayerInfo(Clone)/inputName 小明",
+                "click btnAvatarBoy", "call DialogChangePlayerInfo.btnOkClick", "wait 1");
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+            server.Stop();
+            Environment.SetEnvironmentVariable("WUZILIANZHU_SERVER", TestServer.Url);
+        }
+
+        string run(params string[] commands)
+        {
+            return game.Run(commands);
+        }
+
+        // The game started again on its data, the returning guest entering the map.
+        void restart()
+        {
+            game.Dispose();
+            game = new Game(folder);
+            run("call LoginSceneController.OnBtnLoginClick", "wait 2");
+        }
+
+        string label(string path)
+        {
+            return Regex.Match(run("tree " + path), "UILabel \"([^\"]*)\"").Groups[1].Value;
+        }
+
+        int gold
+        {
+            get { return int.Parse(label(Hud + "lblGold")); }
+        }
+
+        int gem
+        {
+            get { return int.Parse(label(Hud + "lblGem")); }
+        }
+
+        // The shop's icons in their order: stage center, stamina room, gold mine, warehouse, ...
+        string buy(int icon)
+        {
+            return run("call TownHallSprite3D.onBuildingClick", "call PlayerMapSceneController.OnBuildingPanelEnterClick",
+                "click " + Shop + "[" + icon + "]/goCollider", "call DialogBuildingShop.btnBuyClick", "wait 1", "tree");
+        }
+
+        // The game's own types in its load context, where the tests set what the game scene sets.
+        Type gameType(string name)
+        {
+            AssemblyLoadContext context = (AssemblyLoadContext)typeof(Game).GetField("context", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+            return context.Assemblies.First(a => a.GetName().Name == "WuZiLianZhu").GetType(name);
+        }
+
+        // A method of GameDataManager's instance; a number stands for an enum value.
+        object data(string method, params object[] args)
+        {
+            Type t = gameType("GameDataManager");
+            MethodInfo m = t.GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
+            ParameterInfo[] ps = m.GetParameters();
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (ps[i].ParameterType.IsEnum)
+                {
+                    args[i] = Enum.ToObject(ps[i].ParameterType, args[i]);
+                }
+            }
+            return m.Invoke(t.GetMethod("Instance").Invoke(null, null), args);
+        }
+
+        void setPopOption(int option)
+        {
+            gameType("TALVOZOSceneManager").GetField("PopGameSceneOption").SetValue(null, option);
+        }
+
+        [Fact]
+        public void ANewPlayerEntersTheFirstMapWithItsTownHallAndTheHud()
+        {
+            string tree = run("tree");
+            Assert.Contains(Map, tree);
+            Assert.DoesNotContain("prefabLoginScene(Clone)", tree);
+            Assert.Contains("goNodeBuilding\n    prefabSpriteTownHall3D(Clone) [TownHallSprite3D]", tree);
+            Assert.Equal(200, gold);
+            Assert.Equal(60, gem);
+            Assert.Equal("25/25", label(Hud + "lblStamina"));
+            Assert.Equal("1/100", label(Hud + "lblStageProgress"));
+            // No stage center yet, so no stage icons.
+            Assert.DoesNotContain("Stage (1)", tree);
+        }
+
+        [Fact]
+        public void TheShopPlacesABuildingForItsGoldAndRefusesWithoutEnoughGold()
+        {
+            Assert.Contains("prefabGoldMine3D(Clone)", buy(2));
+            Assert.Equal(100, gold);
+            Assert.Contains("prefabStaminaRooom3D(Clone)", buy(1));
+            Assert.Equal(0, gold);
+            string tree = buy(3);
+            Assert.Contains("lblContent [UILabel \"需要100金币，现有0金币\"]", tree);
+            Assert.DoesNotContain("prefabWareHouse3D(Clone)", tree);
+
+            restart();
+            tree = run("tree goNodeBuilding");
+            Assert.Contains("prefabGoldMine3D(Clone)", tree);
+            Assert.Contains("prefabStaminaRooom3D(Clone)", tree);
+            Assert.Equal(0, gold);
+        }
+
+        [Fact]
+        public void AReadyGoldMineIsCollectedOnceAndTheGoldIsKept()
+        {
+            buy(2);
+            // Built in 60 s; the tap that ends the building shows the completion dialog.
+            Assert.Contains("UISprite GoldMine", run("wait 65", "call GoldMineSprite3D.onBuildingClick", "tree " + Map + "/prefabLevelUp(Clone)"));
+            run("wait 3", "call PlayerMapSceneController.OnBtnSetAllBuildingResourceDoneClick", "wait 2", "call GoldMineSprite3D.onBuildingClick", "wait 1");
+            Assert.Equal(110, gold);
+            run("call GoldMineSprite3D.onBuildingClick", "wait 1");
+            Assert.Equal(110, gold);
+
+            restart();
+            Assert.Equal(110, gold);
+        }
+
+        [Fact]
+        public void AnUpgradeTakesItsCostRunsItsTimeAndIsSkippedWithGemsUnlessItsConditionsFail()
+        {
+            run("call PlayerMapSceneController.OnBtnAddGold");
+            buy(2);
+            Assert.Equal(1100, gold);
+            // The new gold mine builds for 60 s; skipping costs 2 gems, refused with 1.
+            data("SetGem", 1u, null);
+            Assert.Contains("\"宝石不足\"", run("call PlayerMapSceneController.OnBuildingPanelSkipClick", "wait 1", "tree"));
+            Assert.Equal(1, gem);
+            run("call PlayerMapSceneController.OnBtnAddGem", "call PlayerMapSceneController.OnBuildingPanelSkipClick", "wait 2");
+            Assert.Equal(49, gem);
+            Assert.Contains("\"建造完成\"", run("call GoldMineSprite3D.onBuildingClick", "tree " + Map + "/prefabLevelUp(Clone)"));
+
+            // Its level 2 needs town hall level 2.
+            string tree = run("wait 3", "call GoldMineSprite3D.onBuildingClick", "call PlayerMapSceneController.OnBuildingPanelUpgradeClick", "call DialogBuildingUpgrade.btnOkClick", "tree " + Map);
+            Assert.Contains("\"需要市政厅2级，现在1级\"", tree);
+            Assert.Equal(1100, gold);
+
+            // The town hall's level 2 costs 200 gold and 5 gems and takes 120 s; skipping the 117 s or so left costs 3 gems.
+            run("call DialogBuildingUpgrade.btnCloseClick", "wait 1", "call TownHallSprite3D.onBuildingClick", "call PlayerMapSceneController.OnBuildingPanelUpgradeClick",
+                "call DialogTownHallUpgrade.btnOkClick", "wait 2");
+            Assert.Equal(900, gold);
+            Assert.Equal(44, gem);
+            Assert.Matches("^1分5[6-8]秒$", label("prefabSpriteTownHall3D(Clone)/lblRemainingTime"));
+            run("call PlayerMapSceneController.OnBuildingPanelSkipClick", "wait 2");
+            Assert.Equal(41, gem);
+            Assert.Contains("\"升级完成\"", run("call TownHallSprite3D.onBuildingClick", "tree " + Map + "/prefabLevelUp(Clone)"));
+        }
+
+        [Fact]
+        public void TheMenuSwitchesTheLanguageAndGoesBackToLogin()
+        {
+            run("click popupListLanguager", "call PlayerMapSceneController.OnLanguageSwitch", "call TownHallSprite3D.onBuildingClick");
+            Assert.Equal("Town Hall [ffec8b](Lv1)", label("goBuildingBasePanel/lblBuildingName"));
+            string tree = run("call PlayerMapSceneController.OnBtnBackToLoginClick", "wait 1", "tree");
+            Assert.Contains("prefabLoginScene(Clone)", tree);
+            Assert.DoesNotContain(Map, tree);
+        }
+
+        [Fact]
+        public void TheDebugMenuAddsAndClearsAndResets()
+        {
+            run("call PlayerMapSceneController.OnBtnDebugClick", "call PlayerMapSceneController.OnBtnAddGold", "call PlayerMapSceneController.OnBtnAddGem",
+                "call PlayerMapSceneController.OnBtnAddStamina");
+            Assert.Equal(1200, gold);
+            Assert.Equal(110, gem);
+            Assert.Equal("75/25", label(Hud + "lblStamina"));
+            run("call PlayerMapSceneController.OnBtnAddAllItem");
+            Assert.Equal(5, data("GetToolNum", 0));
+            run("call PlayerMapSceneController.OnBtnClearAllItem");
+            Assert.Equal(0, data("GetToolNum", 0));
+            run("call PlayerMapSceneController.OnBtnAddLastStege");
+            Assert.Equal("当前：6", label(Map + "/lblCrtLastStageId"));
+
+            string tree = run("call PlayerMapSceneController.OnBtnResetClick", "wait 1", "tree");
+            Assert.Contains("prefabLoginScene(Clone)", tree);
+            Assert.DoesNotContain(Map, tree);
+            Assert.Equal(1, data("GetLastStageId"));
+        }
+
+        [Fact]
+        public void TheStageCenterAtLevelFiveAndTheStageIconsUpToTheLastStage()
+        {
+            buy(0);
+            string tree = run("wait 65", "call StageCenterSprite3D.onBuildingClick", "wait 4", "tree goNodeStage");
+            Assert.Contains("Stage (1)\n    prefabStage(Clone) [StageIcon3D, iTween]\n      lblStageId [UILabel \"1\"]\n      goCollider [UIEventListener]\n      goOpenState\n      goCurrentState\n", tree);
+            Assert.Contains("Stage (2)\n    prefabStage(Clone) [StageIcon3D, iTween]\n      lblStageId [UILabel \"2\"]\n      goCollider [UIEventListener]\n      goLockState\n", tree);
+            run("call PlayerMapSceneController.OnBtnSetStageCenterLv5", "wait 1");
+            restart();
+            Assert.Contains("prefabLv5(Clone)", run("tree prefabSpriteStageCenter3D(Clone)"));
+        }
+
+        [Fact]
+        public void BackFromAWonStageTheMapCreditsTheRewardOnceAndTheOptionIsFollowed()
+        {
+            buy(0);
+            run("wait 65", "call StageCenterSprite3D.onBuildingClick", "wait 4");
+            run("click goNodeStage/Stage (1)/prefabStage(Clone)/goCollider", "call DialogStageStart.btnOkClick", "wait 1");
+            Assert.Contains("prefabGameScene(Clone)", run("tree"));
+
+            // The game scene has won stage 1: its reward (50 gold) and the Normal badge wait for the map.
+            Type gdm = gameType("GameDataManager");
+            Type cfg = gameType("WuZiLianZhu.TALVOZOConfigManager");
+            object reward = cfg.GetMethod("GetStageRewardConfig").Invoke(cfg.GetMethod("sharedConfigManager").Invoke(null, null), new object[] { 1 });
+            gdm.GetProperty("ToGetStageReward").SetValue(gdm.GetMethod("Instance").Invoke(null, null), reward);
+            setPopOption(2);
+            string tree = run("call TALVOZOSceneManager.PopGameScene", "wait 5", "tree");
+            Assert.DoesNotContain("prefabGameScene(Clone)", tree);
+            Assert.Equal(150, gold);
+            Assert.Equal(1u, data("GetItemCount", 17));
+
+            run("call TALVOZOSceneManager.PushGameScene 1", "wait 1", "call TALVOZOSceneManager.PopGameScene", "wait 5");
+            Assert.Equal(150, gold);
+
+            // Option 3 plays the same stage again.
+            setPopOption(3);
+            Assert.Contains("prefabGameScene(Clone)", run("call TALVOZOSceneManager.PushGameScene 1", "wait 1", "call TALVOZOSceneManager.PopGameScene", "wait 1", "tree"));
+        }
+    }
+}

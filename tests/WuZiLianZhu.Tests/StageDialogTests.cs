@@ -1,3 +1,5 @@
+using System;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -101,6 +103,96 @@ namespace WuZiLianZhu.Tests
             Assert.Equal(new[] { 1, 150, 201, 1, 3, 2, 0, 0 }, new[] { reward.rewardType1, reward.rewardNum1, reward.rewardType2,
                 reward.rewardNum2, reward.rewardType3, reward.rewardNum3, reward.rewardType4, reward.rewardNum4 });
             Assert.Null(TALVOZOConfigManager.sharedConfigManager().GetStageRewardConfig(99));
+        }
+    }
+
+    // The dialogs as the map opens them, through the host, for a player whose town the server
+    // already holds: a town hall, a stage center, a warehouse, a research lab and the endless
+    // entrance, all at level 1, at stage 10 with 7 stamina.
+    public class StageDialogHostTests : IDisposable
+    {
+        const string Town = "{\"MapSize\":10,\"Buildings\":[{\"Type\":1,\"CID\":0,\"Lv\":1},{\"Type\":2,\"CID\":4,\"Lv\":1}," +
+            "{\"Type\":5,\"CID\":400,\"Lv\":1},{\"Type\":8,\"CID\":404,\"Lv\":1},{\"Type\":10,\"CID\":8,\"Lv\":1}]}";
+
+        readonly GameServer.Server server = new GameServer.Server();
+        readonly Game game;
+
+        public StageDialogHostTests()
+        {
+            int port = GameServer.Server.FreePort();
+            server.Start(port);
+            Environment.SetEnvironmentVariable("WUZILIANZHU_SERVER", "http://127.0.0.1:" + port + "/talvozo/index.php");
+            string device = SystemInfo.deviceUniqueIdentifier;
+            JsonObject login = server.Api.Handle("login", new JsonObject { ["bindingType"] = 0, ["bindingId"] = device, ["bindingName"] = "x",
+                ["avatar"] = "", ["avatarType"] = 0, ["deviceId"] = device, ["deviceName"] = "x", ["lstFriends"] = "" });
+            string token = login["data"]["token"].ToString();
+            server.Api.Handle("setbuildingdata", new JsonObject { ["token"] = token, ["building"] = Town });
+            server.Api.Handle("setstamina", new JsonObject { ["token"] = token, ["stamina"] = 7 });
+            server.Api.Handle("setplayerlaststageid", new JsonObject { ["token"] = token, ["lastStageId"] = 10 });
+            game = new Game(Game.NewDataFolder());
+            Assert.Contains("prefabPlayerMapScene(Clone)", game.Run("wait 1", "call LoginSceneController.OnBtnLoginClick", "wait 4", "tree"));
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+            server.Stop();
+            Environment.SetEnvironmentVariable("WUZILIANZHU_SERVER", TestServer.Url);
+        }
+
+        static string icon(int stageId)
+        {
+            return "click Stage (" + stageId + ")/prefabStage(Clone)/goCollider";
+        }
+
+        [Fact]
+        public void AStageIconOpensItsDialogAndStartingSpendsItsStaminaUntilTooLittleIsLeft()
+        {
+            Assert.DoesNotContain("DialogStageStart", game.Run(icon(11), "wait 1", "tree prefabPlayerMapScene(Clone)"));
+            string dialog = game.Run(icon(4), "wait 1", "tree prefabDialogStageStart(Clone)");
+            Assert.Contains("lblStageId [UILabel \"4\"]", dialog);
+            Assert.Contains("lblGoals [UILabel \"Caterpillar x1\"]", dialog);
+            Assert.Contains("lblNum [UILabel \"x200\"]", dialog);
+            Assert.Contains("prefabGameScene(Clone)", game.Run("call DialogStageStart.btnOkClick", "wait 1", "tree Panel"));
+            string map = game.Run("call TALVOZOSceneManager.PopGameScene", "wait 4", icon(4), "wait 1", "call DialogStageStart.btnOkClick", "wait 1", "tree prefabPlayerMapScene(Clone)");
+            Assert.Contains("lblStamina [UILabel \"2/25\"]", map);
+            Assert.Contains("lblContent [UILabel \"需要体力 5，现有 2\"]", map);
+            Assert.DoesNotContain("prefabGameScene(Clone)", game.Run("tree Panel"));
+        }
+
+        // A building's Enter, once the map's buildings take taps.
+        string enter(string building)
+        {
+            return game.Run("click " + building + "/goCollider", "wait 1", "call PlayerMapSceneController.OnBuildingPanelEnterClick", "wait 1");
+        }
+
+        [Fact(Skip = "needs the map's building taps")]
+        public void TheEntranceOpensTheEndlessDialogWithTheBestScoresAndStartsTheEndlessStage()
+        {
+            enter("prefabEntrance3D(Clone)");
+            Assert.Contains("lblScore1 [UILabel \"0\"]", game.Run("tree prefabDialogEndlessModeStart(Clone)"));
+            Assert.Contains("prefabGameScene(Clone)", game.Run("call DialogEndlessModeStart.btnOkClick", "wait 1", "tree Panel"));
+        }
+
+        [Fact(Skip = "needs the map's building taps")]
+        public void TheWarehouseListsTheStoredItemsAndItsCapacity()
+        {
+            enter("prefabWareHouse3D(Clone)");
+            string dialog = game.Run("click BlueGem", "tree prefabDialogWareHouse(Clone)");
+            Assert.Contains("lblCapacity [UILabel \"5/20\"]", dialog);
+            Assert.Contains("lblItemInfo [UILabel \"蓝宝石 x3\"]", dialog);
+        }
+
+        [Fact(Skip = "needs the map's building taps")]
+        public void TheResearchLabStartsAResearchThatRunsSkipsAndFinishes()
+        {
+            enter("prefabResearchLab3D(Clone)");
+            string row = game.Run("call DialogResearchLab.OnResearchClick 201", "wait 10", "tree Tools_Hammer");
+            Assert.Contains("lblTime [UILabel \"50s\"]", row);
+            Assert.Contains("lblGold [UILabel \"100\"]", game.Run("tree hudInfo"));
+            game.Run("call DialogResearchLab.OnSkipClick 201", "call DialogResearchLab.OnFinishClick 201", "wait 1");
+            Assert.Contains("btnResearch", game.Run("tree Tools_Hammer"));
+            Assert.Contains("lblGem [UILabel \"58\"]", game.Run("tree hudInfo"));
         }
     }
 }

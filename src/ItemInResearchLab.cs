@@ -35,7 +35,7 @@ public class ItemInResearchLab : MonoBehaviour
 		btnResearch.SetActive(_model._state == TALVOZOResearchLabItemState.Idle);
 		btnSkip.SetActive(isWork);
 		btnFinish.SetActive(_model._state == TALVOZOResearchLabItemState.Done);
-		lblTime.text = isWork ? (int)System.Math.Ceiling(_model._remainTime) + "s" : string.Empty;
+		lblTime.text = isWork ? UILogicTools.GetSecToTimeStr(_model._remainTime) : string.Empty;
 		lblSkipGem.text = isWork ? UILogicTools.GetSkipGem(_model._remainTime).ToString() : string.Empty;
 	}
 }

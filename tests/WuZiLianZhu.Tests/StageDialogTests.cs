@@ -188,7 +188,7 @@ namespace WuZiLianZhu.Tests
         {
             enter("prefabResearchLab3D(Clone)");
             string row = game.Run("call DialogResearchLab.OnResearchClick 201", "wait 10", "tree Tools_Hammer");
-            Assert.Contains("lblTime [UILabel \"50s\"]", row);
+            Assert.Matches("lblTime \\[UILabel \"(49|50)秒\"\\]", row);
             Assert.Contains("lblGold [UILabel \"100\"]", game.Run("tree hudInfo"));
             game.Run("call DialogResearchLab.OnSkipClick 201", "call DialogResearchLab.OnFinishClick 201", "wait 1");
             Assert.Contains("btnResearch", game.Run("tree Tools_Hammer"));

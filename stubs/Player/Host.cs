@@ -5,7 +5,8 @@
 // N-th of the children that share that name.
 //   tree [PATH]              the active objects under PATH with their components and texts
 //   click PATH               clicks that object as NGUI does (OnPress, then OnClick)
-//   call TYPE.METHOD [ARG]   calls a public method of the live component TYPE, as a scene binding does
+//   call TYPE.METHOD [ARG]   calls a public method of the live component TYPE, as a scene binding does;
+//                            a method that takes nothing, called with true or false, as a toggle does
 //   input PATH TEXT          types TEXT into that UIInput
 //   wait SECONDS             runs frames for that long
 //   quit
@@ -259,14 +260,34 @@ namespace Player
                 throw new HostError(name[0] + " has no public method " + name[1]);
             }
             object[] args = method.GetParameters().Select(p => argument(p.ParameterType, parts.Length > 1 ? parts[1] : null, target)).ToArray();
+            bool on;
             try
             {
-                method.Invoke(target, args);
+                if (args.Length == 0 && parts.Length > 1 && bool.TryParse(parts[1], out on))
+                {
+                    toggle((MonoBehaviour)target, name[1], on);
+                }
+                else
+                {
+                    method.Invoke(target, args);
+                }
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
             }
+        }
+
+        // A handler that takes nothing, called with true or false, is a toggle's: it runs as the
+        // scene's toggle bound to it runs it when switched on or off (UIToggle.current is that toggle).
+        static void toggle(MonoBehaviour target, string method, bool on)
+        {
+            GameObject go = new GameObject(method);
+            UIToggle t = go.AddComponent<UIToggle>();
+            t.value = !on;
+            t.onChange.Add(new EventDelegate(target, method));
+            t.value = on;
+            UnityEngine.Object.Destroy(go);
         }
 
         static object argument(Type type, string text, Component target)

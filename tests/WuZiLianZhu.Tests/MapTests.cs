@@ -178,10 +178,12 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
-        public void TheMenuSwitchesTheLanguageAndGoesBackToLogin()
+        public void TheMenuSwitchesTheLanguageHidesTheGuidesAndGoesBackToLogin()
         {
-            run("click popupListLanguager", "call PlayerMapSceneController.OnLanguageSwitch", "call TownHallSprite3D.onBuildingClick");
+            run("call PlayerMapSceneController.OnBtnMenuClick", "click popupListLanguager", "call PlayerMapSceneController.OnLanguageSwitch", "call TownHallSprite3D.onBuildingClick");
             Assert.Equal("Town Hall [ffec8b](Lv1)", label("goBuildingBasePanel/lblBuildingName"));
+            run("call PlayerMapSceneController.OnHideGuide true");
+            Assert.Matches("\"IsCloseGuide\": 1", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "PlayerPrefs.json")));
             string tree = run("call PlayerMapSceneController.OnBtnBackToLoginClick", "wait 1", "tree");
             Assert.Contains("prefabLoginScene(Clone)", tree);
             Assert.DoesNotContain(Map, tree);

@@ -249,4 +249,38 @@ namespace WuZiLianZhu.Tests
             Assert.Contains("prefabGameScene(Clone)", run("call TALVOZOSceneManager.PushGameScene 1", "wait 1", "call TALVOZOSceneManager.PopGameScene", "wait 1", "tree"));
         }
     }
+
+    // What collecting and the stage rewards credit, by type, kept on this device.
+    public class MapRewardRulesTests
+    {
+        static GameDataManager data
+        {
+            get { return GameDataManager.Instance(); }
+        }
+
+        public MapRewardRulesTests()
+        {
+            DataRulesTests.fresh();
+        }
+
+        [Fact]
+        public void ACollectedValueIsCreditedByItsTypeAndKept()
+        {
+            data.AddRewards((int)TALVOZOResourceType.Golds, 30);
+            data.AddRewards((int)TALVOZOResourceType.Gem, 5);
+            data.SetStamina(20);
+            // Stamina stops at the maximum, 25.
+            data.AddRewards((int)TALVOZOResourceType.Stamina, 10);
+            // A badge is the player's star, rainbow or wing; an item comes as many times as given.
+            data.AddRewards((int)TALVOZOResourceType.Badge2, 1);
+            data.AddRewards((int)TALVOZOGameItemType.SilverKey, 3);
+
+            DataRulesTests.reload();
+            Assert.Equal(230u, data.GetGold());
+            Assert.Equal(65u, data.GetGem());
+            Assert.Equal(25u, data.GetStamina());
+            Assert.Equal(1u, data.GetItemCount(TALVOZOGameItemType.Rainbow));
+            Assert.Equal(3u, data.GetItemCount(TALVOZOGameItemType.SilverKey));
+        }
+    }
 }

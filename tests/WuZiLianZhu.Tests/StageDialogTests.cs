@@ -111,8 +111,13 @@ namespace WuZiLianZhu.Tests
     // entrance, all at level 1, at stage 10 with 7 stamina.
     public class StageDialogHostTests : IDisposable
     {
-        const string Town = "{\"MapSize\":10,\"Buildings\":[{\"Type\":1,\"CID\":0,\"Lv\":1},{\"Type\":2,\"CID\":4,\"Lv\":1}," +
-            "{\"Type\":5,\"CID\":400,\"Lv\":1},{\"Type\":8,\"CID\":404,\"Lv\":1},{\"Type\":10,\"CID\":8,\"Lv\":1}]}";
+        // Each building was last collected now, so a tap selects it rather than collecting.
+        static string town()
+        {
+            string building = "{{\"Type\":{0},\"CID\":{1},\"Lv\":1,\"LastClickTime\":" + DateTime.Now.Ticks + ",\"LastClickTimeSecond\":" + DateTime.Now.Ticks + "}}";
+            return "{\"MapSize\":10,\"Buildings\":[" + string.Join(",", new[] { string.Format(building, 1, 0), string.Format(building, 2, 4),
+                string.Format(building, 5, 400), string.Format(building, 8, 404), string.Format(building, 10, 8) }) + "]}";
+        }
 
         readonly GameServer.Server server = new GameServer.Server();
         readonly Game game;
@@ -126,7 +131,7 @@ namespace WuZiLianZhu.Tests
             JsonObject login = server.Api.Handle("login", new JsonObject { ["bindingType"] = 0, ["bindingId"] = device, ["bindingName"] = "x",
                 ["avatar"] = "", ["avatarType"] = 0, ["deviceId"] = device, ["deviceName"] = "x", ["lstFriends"] = "" });
             string token = login["data"]["token"].ToString();
-            server.Api.Handle("setbuildingdata", new JsonObject { ["token"] = token, ["building"] = Town });
+            server.Api.Handle("setbuildingdata", new JsonObject { ["token"] = token, ["building"] = town() });
             server.Api.Handle("setstamina", new JsonObject { ["token"] = token, ["stamina"] = 7 });
             server.Api.Handle("setplayerlaststageid", new JsonObject { ["token"] = token, ["lastStageId"] = 10 });
             game = new Game(Game.NewDataFolder());
@@ -160,35 +165,35 @@ namespace WuZiLianZhu.Tests
             Assert.DoesNotContain("prefabGameScene(Clone)", game.Run("tree Panel"));
         }
 
-        // A building's Enter, once the map's buildings take taps.
+        // A tap on the building, then its panel's Enter.
         string enter(string building)
         {
-            return game.Run("click " + building + "/goCollider", "wait 1", "call PlayerMapSceneController.OnBuildingPanelEnterClick", "wait 1");
+            return game.Run("call " + building + ".onBuildingClick", "wait 1", "call PlayerMapSceneController.OnBuildingPanelEnterClick", "wait 1");
         }
 
-        [Fact(Skip = "needs the map's building taps")]
+        [Fact]
         public void TheEntranceOpensTheEndlessDialogWithTheBestScoresAndStartsTheEndlessStage()
         {
-            enter("prefabEntrance3D(Clone)");
+            enter("EntranceSprite3D");
             Assert.Contains("lblScore1 [UILabel \"0\"]", game.Run("tree prefabDialogEndlessModeStart(Clone)"));
             Assert.Contains("prefabGameScene(Clone)", game.Run("call DialogEndlessModeStart.btnOkClick", "wait 1", "tree Panel"));
         }
 
-        [Fact(Skip = "needs the map's building taps")]
+        [Fact]
         public void TheWarehouseListsTheStoredItemsAndItsCapacity()
         {
-            enter("prefabWareHouse3D(Clone)");
+            enter("WareHouseSprite3D");
             string dialog = game.Run("click BlueGem", "tree prefabDialogWareHouse(Clone)");
             Assert.Contains("lblCapacity [UILabel \"5/20\"]", dialog);
             Assert.Contains("lblItemInfo [UILabel \"蓝宝石 x3\"]", dialog);
         }
 
-        [Fact(Skip = "needs the map's building taps")]
+        [Fact]
         public void TheResearchLabStartsAResearchThatRunsSkipsAndFinishes()
         {
-            enter("prefabResearchLab3D(Clone)");
-            string row = game.Run("call DialogResearchLab.OnResearchClick 201", "wait 10", "tree Tools_Hammer");
-            Assert.Matches("lblTime \\[UILabel \"(49|50)秒\"\\]", row);
+            enter("ResearchLabSprite3D");
+            string row = game.Run("call DialogResearchLab.OnResearchClick 201", "wait 5", "tree Tools_Hammer");
+            Assert.Matches("lblTime \\[UILabel \"(54|55)秒\"\\]", row);
             Assert.Contains("lblGold [UILabel \"100\"]", game.Run("tree hudInfo"));
             game.Run("call DialogResearchLab.OnSkipClick 201", "call DialogResearchLab.OnFinishClick 201", "wait 1");
             Assert.Contains("btnResearch", game.Run("tree Tools_Hammer"));

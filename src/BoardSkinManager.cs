@@ -23,4 +23,22 @@ public class BoardSkinManager
     {
         return "AvatarFrame" + crtSkin;
     }
+
+    /// <summary>
+    /// The board's pictures (tiles, edges, the conduit) are in the atlas of the player's skin.
+    /// </summary>
+    public UIAtlas GetBoardAtals()
+    {
+        return TALVOZOSpriteFactory.sharedPrefabManager().UIAtlasElement;
+    }
+
+    public string GetPipeSpriteName()
+    {
+        return "Pipe" + GameDataManager.Instance().GetAccountData().GetCrtSkin();
+    }
+
+    public string GetTileSpriteName()
+    {
+        return "Tile" + GameDataManager.Instance().GetAccountData().GetCrtSkin();
+    }
 }

@@ -153,7 +153,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     [HideInInspector]
     private GameSceneFactory _gsFactory;
     private BoardEdgeCreator _edgeCreator;
-    private MovePathManager _movePathManager;
+    private MovePathMangager _movePathManager;
 
     #endregion 
 
@@ -163,7 +163,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
 
     void Awake ()
     {
-        _movePathManager = gameObject.GetComponent<MovePathManager>();
+        _movePathManager = gameObject.GetComponent<MovePathMangager>();
         _gameTools.Init(this);
         _gameSkill.Init(this);
         _boardAnimMgr.Init(this);

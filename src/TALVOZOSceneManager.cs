@@ -71,7 +71,7 @@ public class TALVOZOSceneManager : MonoBehaviour
     /// </summary>
     public void PushGameScene(int stageId)
     {
-        nordetiaSceneManager.sharedSceneManager().pushScene<ttpSceneControllerBase>(prefabGameScene, stageId);
+        nordetiaSceneManager.sharedSceneManager().pushScene<TALVOZOGameSceneController>(prefabGameScene, stageId);
     }
 
     /// <summary>

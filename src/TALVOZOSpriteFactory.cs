@@ -27,6 +27,33 @@ public class TALVOZOSpriteFactory : MonoBehaviour
     public GameObject prefabLevelUp;
     public GameObject prefabResourceIcon;
 
+    // The game scene's board sprites, the path it draws, its dialogs and effects, and the atlases of
+    // its labels.
+    public GameObject prefabBoardTile;
+    public GameObject prefabBallTile;
+    public GameObject prefabAnyBall;
+    public GameObject prefabWall;
+    public GameObject prefabJellyTile;
+    public GameObject prefabLivingTile;
+    public GameObject prefabInk;
+    public GameObject prefabInkBottle;
+    public GameObject prefabBomb;
+    public GameObject prefabStickGrenade;
+    public GameObject prefabSpaceBomb;
+    public GameObject prefabBox;
+    public GameObject prefabWindmill;
+    public GameObject prefabCoveredTile;
+    public GameObject prefabFloorTile;
+    public GameObject prefabSpaceTile;
+    public GameObject prefabBoardEdge;
+    public GameObject prefabPathEffect;
+    public GameObject prefabDialogNoSpace;
+    public GameObject prefabDialogSkin;
+    public GameObject prefabDialogConnectGuide;
+    public GameObject prefabHourglassScreenEffect;
+    public UIAtlas UIAtlasCommon;
+    public UIAtlas UIAtlasElement;
+
     static TALVOZOSpriteFactory _sharedPrefabManager;
 
     public static TALVOZOSpriteFactory sharedPrefabManager()
@@ -84,5 +111,13 @@ public class TALVOZOSpriteFactory : MonoBehaviour
     public GameObject CreateClickBlock(GameObject parent)
     {
         return NGUITools.AddChild(parent, prefabClickBlock);
+    }
+
+    /// <summary>
+    /// The first move's hint that a ball moves along a free path (DialogConnectGuide).
+    /// </summary>
+    public GameObject CreateDialogConnectGuide(GameObject parent)
+    {
+        return NGUITools.AddChild(parent, prefabDialogConnectGuide);
     }
 }

@@ -79,6 +79,15 @@ namespace WuZiLianZhu
 		}
 
 		/// <summary>
+		/// The endless stage as the game scene names it.
+		/// </summary>
+		public EndlessConfig GetEndlessConfigByStageId(int stageId){
+			EndlessConfig cfg = new EndlessConfig();
+			cfg.Name = LocalTextManager.SharedTextManager().GetText(606, stageId.ToString());
+			return cfg;
+		}
+
+		/// <summary>
 		/// The exp that fills each player level, from Resources/LevelConfig.json: a list, level 1
 		/// first. Its last level is the top one; a level past it needs what the top one needs.
 		/// </summary>

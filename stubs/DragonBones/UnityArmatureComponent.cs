@@ -7,6 +7,7 @@ namespace DragonBones
     public class Armature
     {
         public string name;
+        public readonly Animation animation = new Animation();
     }
 
     public class WorldClock

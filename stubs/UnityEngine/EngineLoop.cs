@@ -260,6 +260,21 @@ namespace UnityEngine
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
+        // A field of a component type that the object or one above it holds is linked to that one,
+        // as a scene links a child's field to the controller it belongs to.
+        static Component linkedAbove(Transform t, Type type)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Component found = t.gameObject.components.Find(x => !x.destroyed && type.IsInstanceOfType(x));
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
         // Gives each null serialized GameObject or component field of a component made in a scene or
         // prefab a blank child named after the field; fields named prefab* are prefab assets outside
         // the scene. Arrays and lists of them are left empty: the code only walks them.
@@ -283,6 +298,10 @@ namespace UnityEngine
                     if (element != null && typeof(Object).IsAssignableFrom(element))
                     {
                         f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
+                    }
+                    else if (typeof(Component).IsAssignableFrom(f.FieldType) && linkedAbove(c.transform, f.FieldType) != null)
+                    {
+                        f.SetValue(c, linkedAbove(c.transform, f.FieldType));
                     }
                     else if (f.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract))
                     {

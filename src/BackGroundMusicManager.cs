@@ -1,0 +1,23 @@
+/// <summary>
+/// The background music, on or off as the player's option says.
+/// </summary>
+public class BackGroundMusicManager
+{
+    static BackGroundMusicManager _sharedMusicManager;
+
+    public static BackGroundMusicManager sharedMusicManager()
+    {
+        if (_sharedMusicManager == null)
+        {
+            _sharedMusicManager = new BackGroundMusicManager();
+        }
+        return _sharedMusicManager;
+    }
+
+    public bool IsPlaying { get; private set; }
+
+    public void MusicSwitch(bool musicSwitch)
+    {
+        IsPlaying = musicSwitch;
+    }
+}

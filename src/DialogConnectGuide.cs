@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+using WuZiLianZhu;
+
+public class DialogConnectGuide : MonoBehaviour
+{
+    public void Show(Action close)
+    {
+    }
+}

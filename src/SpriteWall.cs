@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using UnityEngine;
+using WuZiLianZhu;
+
+/// <summary>
+/// A wall on a cell.
+/// </summary>
+public class SpriteWall : SpriteTile
+{
+    public void SetWallTile(WallTile newTile)
+    {
+        _tile = newTile;
+        goSprite.GetComponent<UISprite>().spriteName = "Wall_" + newTile.GetLevel();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TALVOZOGameToolsController : MonoBehaviour
+{
+    public void Init(TALVOZOGameSceneController controller)
+    {
+    }
+
+    public void CreateItemList()
+    {
+    }
+}

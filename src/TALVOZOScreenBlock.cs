@@ -1,0 +1,23 @@
+/// <summary>
+/// Blocks the whole screen's touches while a scene loads or animates.
+/// </summary>
+public class TALVOZOScreenBlock
+{
+    static TALVOZOScreenBlock mInst = null;
+
+    public static TALVOZOScreenBlock sharedBlockManager()
+    {
+        if (mInst == null)
+        {
+            mInst = new TALVOZOScreenBlock();
+        }
+        return mInst;
+    }
+
+    public bool IsBlocked { get; private set; }
+
+    public void SetScreenBlock(bool isBlock)
+    {
+        IsBlocked = isBlock;
+    }
+}

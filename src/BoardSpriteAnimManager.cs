@@ -21,13 +21,10 @@ public class BoardSpriteAnimManager : MonoBehaviour
         _controller = controller;
     }
 
-    // A sprite that goes leaves its node at once, so later lookups by coordinate miss it.
     void remove(GameObject go)
     {
-        if (go == null)
-            return;
-        go.transform.parent = null;
-        Destroy(go);
+        if (go != null)
+            Destroy(go);
     }
 
     GameObject[] spriteNodes()
@@ -181,7 +178,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
     public void PlayConveyorAnim()
     {
         foreach (Transform child in _controller.goNodeFloorTile.transform)
-            iTween.RotateAdd(child.gameObject, iTween.Hash("z", 360f, "time", 0.3f));
+            iTween.RotateAdd(child.gameObject, iTween.Hash("amount", new Vector3(0, 0, 360), "time", 0.3f));
     }
 
     public void PlayInkBottleAnim(List<SpecialTile> lstAnimInkBottle)

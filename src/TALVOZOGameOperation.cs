@@ -177,15 +177,18 @@ public class TALVOZOGameOperation
     }
 
     /// <summary>
-    /// Walls, creatures, clouds and the fixed pieces take only a chosen tool.
+    /// A bomb moves like a ball; walls, creatures, clouds and the fixed pieces take only a chosen tool.
     /// </summary>
     public void OnCommonTilePress(GameObject go, bool isPressed)
     {
-        if (isPressed && !isBlocked())
+        if (go.GetComponent<SpriteMovableTile>() != null)
+            onPiecePress(go, isPressed);
+        else if (isPressed && !isBlocked())
             useTool(go);
     }
 
     public void OnCommonTileDrag(GameObject go, Vector2 delta)
     {
+        onPieceDrag(go, delta);
     }
 }

@@ -78,7 +78,7 @@ public class UIStageGoalPanel : MonoBehaviour
 
     public void PlayGoalsCompleteAnim(float delay)
     {
-        iTween.ScaleTo(goTopMission, iTween.Hash("scale", new Vector3(1.2f, 1.2f, 1.2f), "time", delay, "looptype", iTween.LoopType.pingPong));
+        iTween.ScaleTo(goTopMission, iTween.Hash("scale", new Vector3(1.2f, 1.2f, 1.2f), "time", delay));
     }
 
     public void ShowTopMission()
@@ -94,10 +94,7 @@ public class UIStageGoalPanel : MonoBehaviour
     public void ClearGoal()
     {
         foreach (StageClearGoalItem item in _lstItem)
-        {
-            item.transform.parent = null;
             Destroy(item.gameObject);
-        }
         _lstItem.Clear();
         _lstGoalType.Clear();
     }

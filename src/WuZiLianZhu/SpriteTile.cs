@@ -14,13 +14,17 @@ namespace WuZiLianZhu
 
 		protected TileBase _tile;
 
+		void Awake()
+		{
+			goSpriteRed.SetActive(false);
+		}
+
 		/// <summary>
 		/// Binds the sprite to its tile and hands the collider's press and drag to the operation.
 		/// </summary>
 		public void Init(TileBase tile, SpritePressDelegate pressCallBack, SpriteDragDelegate dragCallback)
 		{
 			_tile = tile;
-			goSpriteRed.SetActive(false);
 			UIEventListener listener = UIEventListener.Get(goCollider);
 			listener.onPress = (go, flag) => { if (pressCallBack != null) pressCallBack(gameObject, flag); };
 			listener.onDrag = (go, delta) => { if (dragCallback != null) dragCallback(gameObject, delta); };
@@ -48,7 +52,7 @@ namespace WuZiLianZhu
 
 		public void DelayPlayShakeRotaion(float delay)
 		{
-			iTween.RotateAdd(goSprite, iTween.Hash("z", 10f, "time", 0.2f, "delay", delay, "looptype", iTween.LoopType.pingPong));
+			iTween.RotateAdd(goSprite, iTween.Hash("amount", new Vector3(0, 0, 10), "time", 0.2f, "delay", delay));
 		}
 
 		/// <summary>

@@ -1,5 +1,5 @@
-// Stand-in for the maker's kit object pool: a pooled clone of a prefab is hidden instead of destroyed
-// and shown again for the next request for that prefab.
+// Stand-in for the maker's kit object pool: a pooled clone of a prefab is hidden and taken out of the
+// scene instead of destroyed, and comes back for the next request for that prefab.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,6 +41,7 @@ public static class ObjectPoolManager
             return;
         }
         gameObject.SetActive(false);
+        gameObject.transform.SetParentKeepLocal(null);
         if (!free.ContainsKey(prefab))
         {
             free[prefab] = new Stack<GameObject>();

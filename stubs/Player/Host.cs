@@ -246,7 +246,7 @@ namespace Player
                 throw new HostError("call TYPE.METHOD [ARG]");
             }
             Type type = typeof(Host).Assembly.GetTypes().FirstOrDefault(t => t.Name == name[0] && typeof(Component).IsAssignableFrom(t));
-            Component target = type == null ? null : (Component)UnityEngine.Object.FindObjectOfType(type);
+            Component target = type == null ? null : (Component)UnityEngine.Object.FindObjectOfType(type) ?? hidden(type);
             if (target == null)
             {
                 throw new HostError("no live component " + name[0]);
@@ -276,6 +276,14 @@ namespace Player
             {
                 Debug.LogException(e.InnerException);
             }
+        }
+
+        // A hidden panel of a shown scene (its parent active), as the scene's button that opens it
+        // reaches it (InGameMenu.Show).
+        static Component hidden(Type type)
+        {
+            return EngineLoop.objects.Where(go => !go.activeSelf && go.transform.parent != null && go.transform.parent.gameObject.activeInHierarchy)
+                .SelectMany(go => go.ComponentsOf<Component>()).FirstOrDefault(type.IsInstanceOfType);
         }
 
         // A handler that takes nothing, called with true or false, is a toggle's: it runs as the

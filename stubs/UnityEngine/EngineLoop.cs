@@ -39,7 +39,7 @@ namespace UnityEngine
             public float time;
         }
 
-        static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<Doomed> doomed = new List<Doomed>();
@@ -305,7 +305,9 @@ namespace UnityEngine
                     }
                     else if (f.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract))
                     {
-                        GameObject go = new GameObject(f.Name);
+                        // A placeholder another component of the object already has under that name is the same node.
+                        Transform named = c.transform.Cast<Transform>().FirstOrDefault(t => t.gameObject.isPlaceholder && t.gameObject.name == f.Name);
+                        GameObject go = named != null ? named.gameObject : new GameObject(f.Name);
                         go.isPlaceholder = true;
                         if (f.Name.StartsWith("prefab", StringComparison.OrdinalIgnoreCase))
                         {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's GameObject: components, active state and lookup by name or "/" path.
 // A placeholder (a blank stand-in for a scene node or prefab whose content is not written) answers
-// GetComponent<T>() by adding T when it is absent, as the real prefab would have held it.
+// GetComponent<T>() by adding T when neither it nor another of its kind is there, as the real prefab would have held it.
 using System;
 using System.Collections.Generic;
 
@@ -82,11 +82,25 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !components.Exists(c => sameKind(c.GetType(), type)))
             {
                 return AddComponent(type);
             }
             return null;
+        }
+
+        // A prefab holds one component of a kind: two scripts sharing a base class of their own (a
+        // ball's and a bomb's sprite) are not both on it.
+        static bool sameKind(Type held, Type asked)
+        {
+            for (Type b = held.BaseType; b != null && b != typeof(MonoBehaviour) && b != typeof(Behaviour) && b != typeof(Component); b = b.BaseType)
+            {
+                if (b.IsAssignableFrom(asked))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         internal List<T> ComponentsOf<T>()

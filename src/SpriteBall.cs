@@ -10,6 +10,12 @@ public class SpriteBall : SpriteMovableTile
 {
     public GameObject goTrail;
 
+    protected override void Awake()
+    {
+        base.Awake();
+        goTrail.SetActive(false);
+    }
+
     public BallTile GetBall()
     {
         return (BallTile)_tile;

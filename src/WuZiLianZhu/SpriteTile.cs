@@ -14,7 +14,7 @@ namespace WuZiLianZhu
 
 		protected TileBase _tile;
 
-		void Awake()
+		protected virtual void Awake()
 		{
 			goSpriteRed.SetActive(false);
 		}
@@ -75,11 +75,13 @@ namespace WuZiLianZhu
 		}
 
 		/// <summary>
-		/// Moves the sprite to its tile's cell (a conveyor or the wind moved the tile); the time it takes.
+		/// Moves the sprite to the cell its tile crawled or drifted to, renamed after it as the scene
+		/// names its sprites ("x_y" at the end); the time it takes.
 		/// </summary>
 		public float MoveToNewPos()
 		{
 			float time = 0.3f;
+			name = name.Substring(0, name.Length - 3) + _tile.GetCoordString();
 			iTween.MoveTo(gameObject, iTween.Hash("position", TALVOZOGameSceneController.GetPosByTile(_tile), "islocal", true, "time", time));
 			return time;
 		}

@@ -74,9 +74,10 @@ public class BoardSpriteAnimManager : MonoBehaviour
 
     public void DestroyBall(List<BallTile> lstBall, bool isShowBubbleScore)
     {
+        // The sprites go at the frame's end: the scene reads the cleared balls' places after this.
         foreach (BallTile ball in lstBall)
         {
-            remove(_controller.GetBallByTile(ball));
+            Destroy(_controller.GetBallByTile(ball));
         }
     }
 

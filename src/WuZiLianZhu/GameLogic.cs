@@ -556,6 +556,91 @@ namespace WuZiLianZhu
 		}
 		#endregion
 
+		#region tools
+		StepResult toolResult(TileBase at, ClearResult cr){
+			StepResult result = new StepResult();
+			result.tileFrom = at;
+			result.tileTo = at;
+			result.lstPathSegment = null;
+			result.clearResult = cr;
+			result.gameStatus = getStatus();
+			return result;
+		}
+
+		/// <summary>
+		/// A tool that clears as a blast does: the hammer the cell, the cross bomb its row and column,
+		/// the chain bomb every ball of the colour of the ball on the cell.
+		/// </summary>
+		public StepResult UseBombTool(GameToolBase.ToolType tool, TileBase at){
+			BallTile ball = _board.GetBall(at.GetX(), at.GetY());
+			List<TileBase> lstArea = tool == GameToolBase.ToolType.Hammer ? new List<TileBase> { new TileBase(at.GetX(), at.GetY()) }
+				: tool == GameToolBase.ToolType.CrossBomb ? bombArea(BombType.CrossEliminate, at, BallColor.Red)
+				: ball == null ? new List<TileBase>() : bombArea(BombType.SameColorEliminate, at, ball.GetColor());
+			return toolResult(at, clear(new List<BallTile>(), lstArea, null));
+		}
+
+		/// <summary>
+		/// The skill clears every ball of the colour the board holds most of.
+		/// </summary>
+		public StepResult UseSkill(){
+			BallTile most = null;
+			int max = 0;
+			foreach (BallTile ball in _board._lstBalls) {
+				int count = _board._lstBalls.FindAll(b => !b.IsRainbow() && b.GetColor() == ball.GetColor()).Count;
+				if (count > max) {
+					max = count;
+					most = ball;
+				}
+			}
+			return most == null ? toolResult(new TileBase(0, 0), new ClearResult()) : UseBombTool(GameToolBase.ToolType.ChainBomb, most);
+		}
+
+		/// <summary>
+		/// The wand turns the ball on the cell into a rainbow ball; null when no ball is there.
+		/// </summary>
+		public ChangeResult UseWand(TileBase at){
+			BallTile ball = _board.GetBall(at.GetX(), at.GetY());
+			if (ball == null) {
+				return null;
+			}
+			ChangeResult cr = new ChangeResult();
+			BallTile rainbow = new BallTile(at.GetX(), at.GetY(), BallType.Rainbow);
+			_board.RemoveTile(ball);
+			_board.AddTile(rainbow);
+			record(cr, ball, rainbow);
+			return cr;
+		}
+
+		/// <summary>
+		/// Change place swaps the pieces on two cells; null unless both hold a piece the player could
+		/// move.
+		/// </summary>
+		public ChangeResult UseChangePlace(TileBase first, TileBase last){
+			TileBase a = getMovable(first);
+			TileBase b = getMovable(last);
+			if (a == null || b == null || a == b) {
+				return null;
+			}
+			ChangeResult cr = new ChangeResult();
+			TileBase copyA = a.CopyTo(b.GetX(), b.GetY());
+			TileBase copyB = b.CopyTo(a.GetX(), a.GetY());
+			_board.RemoveTile(a);
+			_board.RemoveTile(b);
+			_board.AddTile(copyA);
+			_board.AddTile(copyB);
+			record(cr, a, copyA);
+			record(cr, b, copyB);
+			return cr;
+		}
+
+		/// <summary>
+		/// The lines a tool's change made clear, as after a move to the cell.
+		/// </summary>
+		public StepResult ClearAfterTool(TileBase at){
+			return toolResult(at, clearLines(at));
+		}
+		#endregion
+
 		#region clears
 		static readonly int[,] _lines = { { 1, 0 }, { 0, 1 }, { 1, 1 }, { 1, -1 } };
 

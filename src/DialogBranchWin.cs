@@ -1,10 +1,6 @@
-using System;
-using UnityEngine;
-using WuZiLianZhu;
-
-public class DialogBranchWin : MonoBehaviour
+/// <summary>
+/// The win dialog of a branch stage: as DialogGameWin (the scene gives it no record).
+/// </summary>
+public class DialogBranchWin : DialogGameWin
 {
-    public void Show(StageConfig stagecofig, TALVOZOStageDifficulty stageDifficulty, TALVOZOStageRecord stageRecord, int gameScore, Action delegateGoToHome, Action delegateRepeat, Action delegateNextStage)
-    {
-    }
 }

@@ -1,10 +1,28 @@
 using System;
 using UnityEngine;
-using WuZiLianZhu;
+using TTPGameKit;
 
-public class DialogConnectGuide : MonoBehaviour
+/// <summary>
+/// The hint shown when a ball cannot reach the cell tapped: a ball moves only along free cells.
+/// OK closes it for good (its local flag is set) and runs the callback given, if any.
+/// </summary>
+public class DialogConnectGuide : TTPDialogBase
 {
+    public UILabel lblContent;
+
     public void Show(Action close)
     {
+        lblContent.text = LocalTextManager.SharedTextManager().GetText(610);
+        if (close != null)
+        {
+            _cbClose = () => close();
+        }
+        doShowDialog();
+    }
+
+    public override void btnOkClick(GameObject go)
+    {
+        GameDataManager.Instance().SetLocalPrefas(TALVOZODefine.FirstConnectWarn, 1);
+        base.btnOkClick(go);
     }
 }

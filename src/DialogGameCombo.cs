@@ -1,10 +1,15 @@
-using System;
 using UnityEngine;
-using WuZiLianZhu;
 
+/// <summary>
+/// The combo popup over the board: "Combo xN", gone after the time given.
+/// </summary>
 public class DialogGameCombo : MonoBehaviour
 {
-    public void Show(int num, float delay)
+    public UILabel lblCombo;
+
+    public void Show(int num, float duration)
     {
+        lblCombo.text = LocalTextManager.SharedTextManager().GetText(611, num);
+        Destroy(gameObject, duration);
     }
 }

@@ -2801,7 +2801,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     /// <summary>
     /// A new record starts with this run's score. An existing one keeps the higher of the old and
     /// new best. Hard and SuperStar flags are only ever set to true here, never cleared. The star
-    /// field is written as 3 in both branches.
+    /// field keeps the most stars a win's score earned.
     /// </summary>
     private void saveStageRecord()
     {
@@ -2813,14 +2813,14 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             stageRecord = new TALVOZOStageRecord();
             stageRecord.id = _stagecofig.id;
             stageRecord.bestScore = _gameScore;
-            stageRecord.star = 3;
+            stageRecord.star = getStar();
             stageRecord.hard = false;
             stageRecord.superStar = false;
         }
         else
         {
             int star = getStar();
-            stageRecord.star = 3;
+            stageRecord.star = star > stageRecord.star ? star : stageRecord.star;
             stageRecord.bestScore = _gameScore > stageRecord.bestScore ? _gameScore : stageRecord.bestScore;
             if (_stageDifficulty == TALVOZOStageDifficulty.Hard)
             {

@@ -27,5 +27,12 @@ namespace WuZiLianZhu
 		public List<TileBase> lstTiles = new List<TileBase>();
 		public List<TileBase> lstInvisibleTiles = new List<TileBase>();
 		public List<TALVOZOStageClearGoal> lstClearGoal = new List<TALVOZOStageClearGoal>();
+
+		/// <summary>
+		/// The stars a score earns: one from star1, two from star2, three from star3.
+		/// </summary>
+		public int GetStar(int score){
+			return score >= star3 ? 3 : score >= star2 ? 2 : score >= star1 ? 1 : 0;
+		}
 	}
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class BoardRulesTests
 {
     // rows[y][x]: '.' empty, r/b/g/y a ball of that colour, '*' a rainbow ball, '#' a Primary wall.
-    static StageConfig Stage(TALVOZOStageMode mode, params string[] rows)
+    internal static StageConfig Stage(TALVOZOStageMode mode, params string[] rows)
     {
         var cfg = new StageConfig { stageMode = mode, colorCount = 4, star1 = 50 };
         for (int y = 0; y < rows.Length; y++)
@@ -20,7 +20,7 @@ public class BoardRulesTests
         return cfg;
     }
 
-    static GameLogic Game(StageConfig cfg, params TileBase[] tiles)
+    internal static GameLogic Game(StageConfig cfg, params TileBase[] tiles)
     {
         cfg.lstTiles.AddRange(tiles);
         return new GameLogic().initWithConfig(cfg);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 
@@ -38,6 +39,28 @@ namespace WuZiLianZhu.Tests
                 execute.Invoke(host, new object[] { command });
             }
             return output.ToString().Substring(start);
+        }
+
+        // The game's own types in its load context, where the tests set what the game sets.
+        public Type GameType(string name)
+        {
+            return context.Assemblies.First(a => a.GetName().Name == "WuZiLianZhu").GetType(name);
+        }
+
+        // A method of GameDataManager's instance; a number stands for an enum value.
+        public object Data(string method, params object[] args)
+        {
+            Type t = GameType("GameDataManager");
+            MethodInfo m = t.GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
+            ParameterInfo[] ps = m.GetParameters();
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (ps[i].ParameterType.IsEnum)
+                {
+                    args[i] = Enum.ToObject(ps[i].ParameterType, args[i]);
+                }
+            }
+            return m.Invoke(t.GetMethod("Instance").Invoke(null, null), args);
         }
 
         public void Dispose()

@@ -71,27 +71,14 @@ namespace WuZiLianZhu.Tests
                 "click " + Shop + "[" + icon + "]/goCollider", "call DialogBuildingShop.btnBuyClick", "wait 1", "tree");
         }
 
-        // The game's own types in its load context, where the tests set what the game scene sets.
         Type gameType(string name)
         {
-            AssemblyLoadContext context = (AssemblyLoadContext)typeof(Game).GetField("context", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
-            return context.Assemblies.First(a => a.GetName().Name == "WuZiLianZhu").GetType(name);
+            return game.GameType(name);
         }
 
-        // A method of GameDataManager's instance; a number stands for an enum value.
         object data(string method, params object[] args)
         {
-            Type t = gameType("GameDataManager");
-            MethodInfo m = t.GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
-            ParameterInfo[] ps = m.GetParameters();
-            for (int i = 0; i < args.Length; i++)
-            {
-                if (ps[i].ParameterType.IsEnum)
-                {
-                    args[i] = Enum.ToObject(ps[i].ParameterType, args[i]);
-                }
-            }
-            return m.Invoke(t.GetMethod("Instance").Invoke(null, null), args);
+            return game.Data(method, args);
         }
 
         void setPopOption(int option)

@@ -122,16 +122,28 @@ namespace WuZiLianZhu.Tests
         readonly GameServer.Server server = new GameServer.Server();
         readonly Game game;
 
-        public StageDialogHostTests()
+        // This device's account as a login gets it from the server (a new token each time).
+        internal static JsonNode Login(GameServer.Server server)
+        {
+            string device = SystemInfo.deviceUniqueIdentifier;
+            return server.Api.Handle("login", new JsonObject { ["bindingType"] = 0, ["bindingId"] = device, ["bindingName"] = "x",
+                ["avatar"] = "", ["avatarType"] = 0, ["deviceId"] = device, ["deviceName"] = "x", ["lstFriends"] = "" })["data"];
+        }
+
+        // Starts the server with this device's account holding the town; gives the account's token.
+        internal static string StartWithTown(GameServer.Server server)
         {
             int port = GameServer.Server.FreePort();
             server.Start(port);
             Environment.SetEnvironmentVariable("WUZILIANZHU_SERVER", "http://127.0.0.1:" + port + "/talvozo/index.php");
-            string device = SystemInfo.deviceUniqueIdentifier;
-            JsonObject login = server.Api.Handle("login", new JsonObject { ["bindingType"] = 0, ["bindingId"] = device, ["bindingName"] = "x",
-                ["avatar"] = "", ["avatarType"] = 0, ["deviceId"] = device, ["deviceName"] = "x", ["lstFriends"] = "" });
-            string token = login["data"]["token"].ToString();
+            string token = Login(server)["token"].ToString();
             server.Api.Handle("setbuildingdata", new JsonObject { ["token"] = token, ["building"] = town() });
+            return token;
+        }
+
+        public StageDialogHostTests()
+        {
+            string token = StartWithTown(server);
             server.Api.Handle("setstamina", new JsonObject { ["token"] = token, ["stamina"] = 7 });
             server.Api.Handle("setplayerlaststageid", new JsonObject { ["token"] = token, ["lastStageId"] = 10 });
             game = new Game(Game.NewDataFolder());

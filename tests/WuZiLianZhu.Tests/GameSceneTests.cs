@@ -39,14 +39,6 @@ namespace WuZiLianZhu.Tests
                 .Select(m => m.Groups[1].Value));
         }
 
-        // The running game's rules.
-        dynamic logic()
-        {
-            dynamic scene = gameType("UnityEngine.Object").GetMethod("FindObjectOfType", new[] { typeof(Type) })
-                .Invoke(null, new object[] { gameType("TALVOZOGameSceneController") });
-            return scene.GetLogic();
-        }
-
         // The coordinates of a board list of the running game's logic.
         HashSet<string> board(string list, Func<dynamic, bool> which = null)
         {

@@ -5,9 +5,10 @@ using WuZiLianZhu;
 /// <summary>
 /// The tools under the board: one item (icon and count) for each tool the player owns that the
 /// item config names. A tap on an item chooses the tool: the hourglass works at once (no new balls
-/// after the next move); the others work on the next tap on the board, the change place on the
-/// next two. A used tool is taken from the player's stock and the list is made again, so a tool
-/// with none left is no longer offered.
+/// after the next move), and so does the time machine (the board as it was before the last move);
+/// the others work on the next tap on the board, the change place on the next two. A used tool is
+/// taken from the player's stock and the list is made again, so a tool with none left is no longer
+/// offered.
 /// </summary>
 public class TALVOZOGameToolsController : MonoBehaviour
 {
@@ -28,7 +29,7 @@ public class TALVOZOGameToolsController : MonoBehaviour
         TTPGameKit.TTPTools.clearNode(_controller.gridNodeItem.gameObject);
         foreach (TALVOZOItemData data in GameDataManager.Instance().GetGameItemList())
         {
-            if (data._type < TALVOZOGameItemType.Tools_Hammer || data._type > TALVOZOGameItemType.Tools_ChangePlace || data._count <= 0)
+            if (data._type < TALVOZOGameItemType.Tools_Hammer || data._type > TALVOZOGameItemType.Tools08 || data._count <= 0)
                 continue;
             GameObject goItem = NGUITools.AddChild(_controller.gridNodeItem.gameObject, prefabToolItem);
             goItem.name = ((GameToolBase.ToolType)(data._type - TALVOZOGameItemType.Tools_Hammer)).ToString();
@@ -46,6 +47,17 @@ public class TALVOZOGameToolsController : MonoBehaviour
             _controller.SetFreezeNewBall(true);
             Destroy(NGUITools.AddChild(_controller.goEffectNode, TALVOZOSpriteFactory.sharedPrefabManager().prefabHourglassScreenEffect), 1.0f);
             takeOne();
+            return;
+        }
+        if (_tool == GameToolBase.ToolType.TimeMachine)
+        {
+            if (_controller.GetLogic().TakeBackStep())
+            {
+                _controller.ClearBoard();
+                _controller.CreateBoard();
+                _controller.UpdateNextBalls();
+                takeOne();
+            }
             return;
         }
         _controller._gameOperation.SelectTool(useTool);

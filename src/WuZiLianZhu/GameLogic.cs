@@ -21,8 +21,7 @@ namespace WuZiLianZhu
 		int _score;
 		int _combo;
 		int _endlessLevel = 1;
-		// The board before the last move, for the tool that takes a move back (it comes with the
-		// game scene's tools).
+		// The board before the last move, for the tool that takes a move back.
 		Board _lastBoard;
 
 		static readonly Direction[] _sides = { Direction.ColUp, Direction.RowRight, Direction.ColDown, Direction.RowLeft };
@@ -569,14 +568,29 @@ namespace WuZiLianZhu
 
 		/// <summary>
 		/// A tool that clears as a blast does: the hammer the cell, the cross bomb its row and column,
-		/// the chain bomb every ball of the colour of the ball on the cell.
+		/// the big bang the nine cells around it, the chain bomb every ball of the colour of the ball
+		/// on the cell.
 		/// </summary>
 		public StepResult UseBombTool(GameToolBase.ToolType tool, TileBase at){
 			BallTile ball = _board.GetBall(at.GetX(), at.GetY());
 			List<TileBase> lstArea = tool == GameToolBase.ToolType.Hammer ? new List<TileBase> { new TileBase(at.GetX(), at.GetY()) }
 				: tool == GameToolBase.ToolType.CrossBomb ? bombArea(BombType.CrossEliminate, at, BallColor.Red)
+				: tool == GameToolBase.ToolType.BigBang ? bombArea(BombType.Area9Eliminate, at, BallColor.Red)
 				: ball == null ? new List<TileBase>() : bombArea(BombType.SameColorEliminate, at, ball.GetColor());
 			return toolResult(at, clear(new List<BallTile>(), lstArea, null));
+		}
+
+		/// <summary>
+		/// The time machine puts the board back as it was before the last move; false when there is
+		/// no move to take back.
+		/// </summary>
+		public bool TakeBackStep(){
+			if (_lastBoard == null) {
+				return false;
+			}
+			_board = _lastBoard;
+			_lastBoard = null;
+			return true;
 		}
 
 		/// <summary>

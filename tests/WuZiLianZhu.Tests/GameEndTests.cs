@@ -178,7 +178,7 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
-        public void TheBombToolsClearTheirAreaAndTheSkillTheColourMostHeld()
+        public void TheBombToolsClearTheirAreaTheTimeMachineTakesBackAMoveAndTheSkillClearsTheColourMostHeld()
         {
             string[] rows = { "rb.", "bgg", "g.#" };
             GameLogic g = game(rows);
@@ -188,6 +188,16 @@ namespace WuZiLianZhu.Tests
             Assert.Equal(TALVOZOGameStatus.InProgress, hammer.gameStatus);
             Assert.Single(game(rows).UseBombTool(GameToolBase.ToolType.Hammer, new TileBase(2, 2)).clearResult.lstWallTile);
             Assert.Equal(4, cleared(game(rows).UseBombTool(GameToolBase.ToolType.CrossBomb, new TileBase(0, 0))));
+            Assert.Equal(6, cleared(game(rows).UseBombTool(GameToolBase.ToolType.BigBang, new TileBase(1, 1))));
+
+            // The time machine takes back the last move only, and only once.
+            g = game(rows);
+            Assert.False(g.TakeBackStep());
+            g.SaveLastStep();
+            g.UseBombTool(GameToolBase.ToolType.Hammer, new TileBase(2, 1));
+            Assert.True(g.TakeBackStep());
+            Assert.Equal(6, g._board._lstBalls.Count);
+            Assert.False(g.TakeBackStep());
 
             g = game(rows);
             Assert.Equal(3, cleared(g.UseBombTool(GameToolBase.ToolType.ChainBomb, new TileBase(1, 1))));

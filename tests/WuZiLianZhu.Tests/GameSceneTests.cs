@@ -84,8 +84,8 @@ namespace WuZiLianZhu.Tests
             Assert.Contains("SpriteBall6_2 [SpriteBall]\n      goSprite [UISprite Ball_Red]", tree);
             Assert.Contains("StageClearGoalItem0 [StageClearGoalItem]\n        goNumber [UILabel \"0/5\"]", tree);
             Assert.Equal(3, nextBalls().Length);
-            // The stage's ten balls and the three that came at its start.
-            Assert.Equal(13, sprites("goNodeBall").Count);
+            // The stage starts with its own ten balls only.
+            Assert.Equal(10, sprites("goNodeBall").Count);
             Assert.Equal(board("_lstBalls"), sprites("goNodeBall"));
         }
 
@@ -109,32 +109,35 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
-        public void FiveInALineClearAndCountTheGoalAMoveThatClearsNothingBringsThePreviewedBalls()
+        public void FiveInALineClearScoreAndCountTheGoal()
         {
             play(1);
-            string[] next = nextBalls();
-            Dictionary<string, string> before = balls();
-            string to = free("7_7", "7_8", "8_7");
-            run("click SpriteBall6_6/goCollider", "click SpriteTile" + to + "/goCollider", "wait 3");
-            Dictionary<string, string> after = balls();
-            Assert.Equal(board("_lstBalls"), new HashSet<string>(after.Keys));
-            // The three new balls are the preview's, in cells that were empty.
-            string[] added = after.Keys.Except(before.Keys).Where(c => c != to).Select(c => after[c]).ToArray();
-            Assert.Equal(next.OrderBy(c => c), added.OrderBy(c => c));
-            Assert.Equal(3, nextBalls().Length);
-            Assert.Equal(0, (int)logic().GetScore());
-
             // Four reds stand in row 4 from 1_4; the fifth comes from 6_2.
-            string fifth = free("5_4", "0_4");
-            run("click SpriteBall6_2/goCollider", "click SpriteTile" + fifth + "/goCollider", "wait 3");
+            run("click SpriteBall6_2/goCollider", "click SpriteTile5_4/goCollider", "wait 3");
             HashSet<string> left = sprites("goNodeBall");
             Assert.DoesNotContain("1_4", left);
-            Assert.DoesNotContain(fifth, left);
+            Assert.DoesNotContain("5_4", left);
             Assert.Equal(board("_lstBalls"), left);
             Assert.True((int)logic().GetScore() > 0);
             Assert.Contains("goNumber [UILabel \"5/5\"]", run("tree stageGoalsPanel"));
         }
-    
+
+        [Fact]
+        public void AMoveThatClearsNothingBringsThePreviewedBalls()
+        {
+            play(1);
+            string[] next = nextBalls();
+            Dictionary<string, string> before = balls();
+            run("click SpriteBall6_6/goCollider", "click SpriteTile7_7/goCollider", "wait 3");
+            Dictionary<string, string> after = balls();
+            Assert.Equal(board("_lstBalls"), new HashSet<string>(after.Keys));
+            // The three new balls are the preview's, in cells that were empty.
+            string[] added = after.Keys.Except(before.Keys).Where(c => c != "7_7").Select(c => after[c]).ToArray();
+            Assert.Equal(next.OrderBy(c => c), added.OrderBy(c => c));
+            Assert.Equal(3, nextBalls().Length);
+            Assert.Equal(0, (int)logic().GetScore());
+        }
+
         [Fact]
         public void SpecialTilesPlayOnTheBoardAsTheRulesMoveThem()
         {

@@ -198,6 +198,12 @@ namespace WuZiLianZhu.Tests
             string dialog = game.Run("click BlueGem", "tree prefabDialogWareHouse(Clone)");
             Assert.Contains("lblCapacity [UILabel \"5/20\"]", dialog);
             Assert.Contains("lblItemInfo [UILabel \"蓝宝石 x3\"]", dialog);
+            // The debug menu's tools, the big bang and the time machine among them, are listed too.
+            game.Run("call DialogWareHouse.btnCloseClick", "wait 1", "call PlayerMapSceneController.OnBtnAddAllItem");
+            enter("WareHouseSprite3D");
+            dialog = game.Run("click Tools08", "tree prefabDialogWareHouse(Clone)");
+            Assert.Contains("lblCapacity [UILabel \"13/20\"]", dialog);
+            Assert.Contains("lblItemInfo [UILabel \"时光机 x5\"]", dialog);
         }
 
         [Fact]

@@ -14,10 +14,10 @@ public class BackGroundMusicManager
         return _sharedMusicManager;
     }
 
-    public bool IsPlaying { get; private set; }
+    bool _isPlaying;
 
     public void MusicSwitch(bool musicSwitch)
     {
-        IsPlaying = musicSwitch;
+        _isPlaying = musicSwitch;
     }
 }

@@ -14,10 +14,10 @@ public class TALVOZOScreenBlock
         return mInst;
     }
 
-    public bool IsBlocked { get; private set; }
+    bool _isBlock;
 
     public void SetScreenBlock(bool isBlock)
     {
-        IsBlocked = isBlock;
+        _isBlock = isBlock;
     }
 }

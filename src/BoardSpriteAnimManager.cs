@@ -36,7 +36,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
     // Removes the node's sprites whose tile is no longer on the board and redraws the others.
     void keepOnBoard<T>(GameObject node, List<T> lstOnBoard, System.Action<SpriteTile, T> redraw) where T : TileBase
     {
-        foreach (Transform child in new List<Transform>(childrenOf(node)))
+        foreach (Transform child in node.transform)
         {
             SpriteTile sp = child.gameObject.GetComponent<SpriteTile>();
             T onBoard = lstOnBoard.Find(t => t.IsCoordEqualTo(sp.GetTile()));
@@ -45,14 +45,6 @@ public class BoardSpriteAnimManager : MonoBehaviour
             else
                 redraw(sp, onBoard);
         }
-    }
-
-    static List<Transform> childrenOf(GameObject node)
-    {
-        List<Transform> lst = new List<Transform>();
-        foreach (Transform child in node.transform)
-            lst.Add(child);
-        return lst;
     }
 
     /// <summary>
@@ -104,7 +96,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
 
     public void UpdateDeadLiving(bool isShowBubbleScore)
     {
-        foreach (Transform child in childrenOf(_controller.goNodeLivingTile))
+        foreach (Transform child in _controller.goNodeLivingTile.transform)
         {
             if (child.gameObject.GetComponent<SpriteLiving>().IsDead())
                 remove(child.gameObject);
@@ -152,7 +144,7 @@ public class BoardSpriteAnimManager : MonoBehaviour
         foreach (SpecialTile bomb in lstExplodeBomb)
         {
             remove(_controller.GetSpecialTileObjectByTile(bomb));
-            foreach (Transform child in childrenOf(_controller.goNodeSpaceBomb))
+            foreach (Transform child in _controller.goNodeSpaceBomb.transform)
             {
                 if (child.gameObject.GetComponent<SpriteTile>().GetTile().IsCoordEqualTo(bomb))
                     remove(child.gameObject);

@@ -359,6 +359,20 @@ public class BoardRulesTests
         Assert.Equal(3, g.getNextGenerateTiles().Count);
     }
 
+    [Fact]
+    public void EveryStageOnTheMapStartsAsTheSceneStartsItAndHasAWayToWin()
+    {
+        for (int id = 1; id <= TALVOZODefine.TotalStageCount; id++)
+        {
+            StageConfig cfg = TALVOZOConfigManager.sharedConfigManager().getStageConfig(id, TALVOZOStageDifficulty.Normal);
+            GameLogic g = new GameLogic().initWithConfig(cfg);
+            StepResult start = cfg.isGenerateBallAtStartTime ? g.AfterStep() : g.NewGameStep();
+            Assert.Equal(TALVOZOGameStatus.InProgress, start.gameStatus);
+            Assert.NotEmpty(g._board._lstBalls);
+            Assert.True(cfg.stageMode == TALVOZOStageMode.Score ? cfg.star1 > 0 : cfg.lstClearGoal.Count > 0, "stage " + id);
+        }
+    }
+
     [Theory]
     [InlineData(TALVOZOStageDifficulty.Normal, 1, TALVOZOStageMode.Clear)]
     [InlineData(TALVOZOStageDifficulty.Normal, 2, TALVOZOStageMode.Score)]

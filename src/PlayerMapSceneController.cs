@@ -1332,7 +1332,9 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		TALVOZOStageDifficulty stageDifficulty = GameDataManager.Instance().SelectedStageDifficult;
 		
 		_mapTouchController.SetActive(false);
-		if (reward == null) {
+		// A repeat plays the stage again at once and the map stays hidden: the reward waits for
+		// the map to show.
+		if (reward == null || TALVOZOSceneManager.PopGameSceneOption == 3) {
             doAfterStagePlay();
             return;
 		}

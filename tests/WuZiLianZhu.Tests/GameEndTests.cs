@@ -105,6 +105,17 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void AFirstWinsRewardIsCreditedOnceWhenTheWinnerRepeatsTheStage()
+        {
+            playStage1();
+            game.Run("call InGameMenu.OnBtnSkipClick", "wait 6", "call DialogGameWin.btnRepeatClick", "wait 5");
+            Assert.Equal("250", label(game.Run("call InGameMenu.OnBtnEndClick", "wait 8", "tree hudInfo"), "lblGold"));
+
+            playStage1();
+            Assert.Equal("250", label(game.Run("call InGameMenu.OnBtnSkipClick", "wait 6", "call DialogGameWin.btnHomeClick", "wait 8", "tree hudInfo"), "lblGold"));
+        }
+
+        [Fact]
         public void TimeUpInATimeLimitStageShowsTheLoseDialogWhoseRepeatPlaysItAgain()
         {
             // Stage 3 on Normal, as its stage icon would select it.

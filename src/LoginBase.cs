@@ -80,6 +80,7 @@ public class LoginBase
         else
         {
             dataManager.AccountData.SetUserId(result.UserId);
+            setPlayerInfo();
             TALVOZOServer.SharedServer().SyncToServer(dataManager.GetSyncToServerData(), null);
         }
 
@@ -103,6 +104,7 @@ public class LoginBase
     void cbGuestLoginDone(LoginToTALVOZOServerResult result)
     {
         GameDataManager.Instance().AccountData.SetUserId(result.UserId);
+        setPlayerInfo();
         TALVOZOServer.SharedServer().SyncToServer(GameDataManager.Instance().GetSyncToServerData(), cbGuestDataSent);
     }
 
@@ -177,8 +179,19 @@ public class LoginBase
         NetWorkErrorHandler.SharedInstance().ShowDialog(LocalTextManager.SharedTextManager().GetText(604), "Binding Error: " + _bindingPlatform);
     }
 
+    /// <summary>
+    /// The server sync sends the player info: it takes the account's player (id, name, avatar) as
+    /// this login left it.
+    /// </summary>
+    void setPlayerInfo()
+    {
+        GameDataManager dataManager = GameDataManager.Instance();
+        dataManager.PlayerInfoData.Init(dataManager.AccountData.GetUserInfo(), null);
+    }
+
     protected void enterGameOnline()
     {
+        setPlayerInfo();
         GameDataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Online);
         UIWaitingMask.Intance().Hide();
         _controller.EnterGame();
@@ -186,6 +199,7 @@ public class LoginBase
 
     protected void enterGameOffline()
     {
+        setPlayerInfo();
         GameDataManager.Instance().OptionData.SetNetworkMode(NetworkMode.Offline);
         UIWaitingMask.Intance().Hide();
         _controller.EnterGame();

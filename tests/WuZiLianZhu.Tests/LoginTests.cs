@@ -85,6 +85,22 @@ namespace WuZiLianZhu.Tests
             onMap(tree);
         }
 
+        [Fact]
+        public void AReturningTouristSendsTheChosenNameAndAfterTheDebugResetLogsInWithoutAnAlert()
+        {
+            touristFirstStart();
+            string tree = start("wait 1", "call LoginSceneController.OnBtnLoginClick", "wait 3", "call PlayerMapSceneController.OnBtnAddGold",
+                "call PlayerMapSceneController.OnBtnResetClick", "wait 2", "call LoginSceneController.OnBtnLoginClick", "wait 3", "tree");
+            Assert.DoesNotContain("prefabDialogAlert(Clone)", tree);
+            Assert.Contains("lblGold [UILabel \"200\"]", tree);
+
+            tree = start("wait 1", "call LoginSceneController.OnBtnLoginClick", "wait 3", "tree");
+            Assert.DoesNotContain("prefabDialogAlert(Clone)", tree);
+            onMap(tree);
+            System.Text.Json.Nodes.JsonNode account = StageDialogHostTests.Login(server);
+            Assert.Equal(("小明", "LocalAvatarDog"), (account["username"].ToString(), account["avatar"].ToString()));
+        }
+
         [Theory]
         [InlineData("OnBtnWeiboLoginClick", "微博小红")]
         [InlineData("OnBtnWechatLogin", "微信小蓝")]

@@ -317,6 +317,16 @@ public class DialogBuildingUpgrade : TTPDialogBase
 
     private void initGoldMine()
     {
+        int currentLevel = _building._currentLv;
+        int nextLevel = currentLevel + 1;
+
+        GoldMineConfig crtConfig = TALVOZOConfigManager.sharedConfigManager().GetGoldMineConfig(currentLevel);
+        GoldMineConfig nextConfig = TALVOZOConfigManager.sharedConfigManager().GetGoldMineConfig(nextLevel);
+
+        spriteCrtResourceIcon.spriteName = "iconMoney";
+        spriteNextResourceIcon.spriteName = "iconMoney";
+        lblCrtResource.text = "x " + crtConfig.goldOutput;
+        lblNextResource.text = "x " + nextConfig.goldOutput;
     }
 
 

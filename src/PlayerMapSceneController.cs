@@ -1462,6 +1462,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		_gdMng.MinusTool (GameToolBase.ToolType.CrossBomb, 999);
         _gdMng.MinusTool(GameToolBase.ToolType.ChangePlace, 999);
         _gdMng.MinusTool(GameToolBase.ToolType.BigBang, 999);
+        _gdMng.MinusTool(GameToolBase.ToolType.TimeMachine, 999);
 	}
 	
 	public void OnBtnCloseDebugMenuClick() {

@@ -306,7 +306,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
 
 
         goNodeGameMenu.SetActive(false);
-        _boardAnimMgr._spStopper.gameObject.SetActive(false);
+        _boardAnimMgr._spStopper.gameObject.SetActive(GetStopperBlock());
         uiEndlessMode.gameObject.SetActive(false);
 
         if (effectRing != null)

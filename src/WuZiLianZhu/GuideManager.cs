@@ -41,8 +41,8 @@ namespace WuZiLianZhu
         }
 
         /// <summary>
-        /// The guides' table is not in Resources/ (the guides come with their own issue), so there
-        /// is no guide to start: null, as the map reads a missing table.
+        /// The map guides' table, steps and panel are not in the repo, so no map guide starts:
+        /// null, as the map reads a missing table.
         /// </summary>
         public List<int> GetAllGuideID()
         {

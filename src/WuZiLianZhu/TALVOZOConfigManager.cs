@@ -5,9 +5,9 @@ using System.Text.Json;
 namespace WuZiLianZhu
 {
 	/// <summary>
-	/// Reads the game's config from Resources/. Only the stage lookups (and the endless-mode levels
-	/// EndlessMode reads), the player levels, the buildings and the game items are here so far; the
-	/// other config tables come with their own issues.
+	/// Reads the game's config from Resources/: the stages, the endless-mode levels EndlessMode
+	/// reads, the player levels, the buildings, the game items and the stage rewards. The map
+	/// guides' table, steps and panel are not in the repo, so no map guide starts.
 	/// </summary>
 	public class TALVOZOConfigManager
 	{
@@ -111,7 +111,7 @@ namespace WuZiLianZhu
 		/// file's are plain ones: levels up to 3; level L costs 100 L gold and 5 (L - 1) gems, gives
 		/// 10 L exp and needs town hall level L; it makes 10 L gold, or 5 L stamina, every 600 s
 		/// (600 s and 5 stamina as BuildingBase's comment counts); going on to level L + 1 takes
-		/// 60 (L + 1) s; the warehouse holds 20 L items; the research lab opens at stage 6 and the
+		/// 60 (L + 1) s, but 60 s from level 1 as from level 0, the time the shop shows; the warehouse holds 20 L items; the research lab opens at stage 6 and the
 		/// endless entrance at stage 10, as TALVOZODefine opens them. The stage center goes on to level
 		/// 5 the same way, as the map's debug menu sets it.
 		/// </summary>
@@ -195,8 +195,7 @@ namespace WuZiLianZhu
 		}
 
 		/// <summary>
-		/// The map's guides have no table in Resources/ yet (they come with their own issue): null,
-		/// so no guide triggers.
+		/// The map guides' table, steps and panel are not in the repo: null, so no map guide starts.
 		/// </summary>
 		public TALVOZOGuideConfig GetGuideConfig(int guideId){
 			return null;

@@ -160,6 +160,7 @@ namespace WuZiLianZhu.Tests
             {
                 Assert.Contains(piece + " [", tree);
             }
+            Assert.Contains("_spStopper [UISprite", tree);
             int count = sprites("goNodeBall").Count;
             to = free("2_3", "3_2", "1_2");
             run("click SpriteBomb2_2/goCollider", "click SpriteTile" + to + "/goCollider", "wait 4");
@@ -168,6 +169,7 @@ namespace WuZiLianZhu.Tests
             Assert.Equal(board("_lstLivingTile"), sprites("goNodeLivingTile"));
             Assert.Equal(board("_lstCoveredTile"), sprites("goNodeCoveredTile"));
             Assert.Equal(count, sprites("goNodeBall").Count);
+            Assert.DoesNotContain("_spStopper [", run("tree " + Scene));
         }
     
         [Fact]

@@ -99,7 +99,7 @@ namespace WuZiLianZhu.Tests
             mine.Update(2);
             Assert.Equal(BuildingState.UPGRADE_IN_FINISH, mine._currentState);
             mine.UpgradeDone();
-            Assert.Equal((1, BuildingState.NORMAL, 600f, 120f, 10), (mine._currentLv, mine._currentState, mine._resourceOutputInterval, mine._totalUpgradeTime, mine.GetResource()[1]));
+            Assert.Equal((1, BuildingState.NORMAL, 600f, 60f, 10), (mine._currentLv, mine._currentState, mine._resourceOutputInterval, mine._totalUpgradeTime, mine.GetResource()[1]));
             Assert.Equal(10, data.GetExp());
         }
 

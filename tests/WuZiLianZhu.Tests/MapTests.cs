@@ -109,7 +109,7 @@ namespace WuZiLianZhu.Tests
             run("call PlayerMapSceneController.OnBtnAddAllItem");
             Assert.Equal(5, data("GetToolNum", 0));
             run("call PlayerMapSceneController.OnBtnClearAllItem");
-            Assert.Equal(0, data("GetToolNum", 0));
+            Assert.Equal(0, data("GetToolNum", 7));
             run("call PlayerMapSceneController.OnBtnAddLastStege");
             Assert.Equal("当前：6", label(Map + "/lblCrtLastStageId"));
 

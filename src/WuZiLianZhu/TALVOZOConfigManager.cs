@@ -111,9 +111,10 @@ namespace WuZiLianZhu
 		/// file's are plain ones: levels up to 3; level L costs 100 L gold and 5 (L - 1) gems, gives
 		/// 10 L exp and needs town hall level L; it makes 10 L gold, or 5 L stamina, every 600 s
 		/// (600 s and 5 stamina as BuildingBase's comment counts); going on to level L + 1 takes
-		/// 60 (L + 1) s, but 60 s from level 1 as from level 0, the time the shop shows; the warehouse holds 20 L items; the research lab opens at stage 6 and the
-		/// endless entrance at stage 10, as TALVOZODefine opens them. The stage center goes on to level
-		/// 5 the same way, as the map's debug menu sets it.
+		/// 60 (L + 1) s, but a bought building's level 1 goes on in 60 s as its level 0 does (the shop
+		/// shows level 1's time); the warehouse holds 20 L items; the research lab opens at stage 6
+		/// and the endless entrance at stage 10, as TALVOZODefine opens them. The stage center goes
+		/// on to level 5 the same way, as the map's debug menu sets it.
 		/// </summary>
 		public List<BuildingConfig> GetBuildingConfigList(){
 			return buildings().GetProperty("Buildings").Deserialize<List<BuildingConfig>>(fields);

@@ -23,7 +23,14 @@ namespace WuZiLianZhu.Tests
             {
                 run("call PlayerMapSceneController.OnBtnAddLastStege");
             }
-            return enter(stage);
+            string tree = enter(stage);
+            // Stage 1's four reds in a row make five with a new red at either end, which would win
+            // the stage by chance: it starts again until the preview holds no red.
+            while (stage == 1 && nextBalls().Contains("Ball_Red"))
+            {
+                tree = run("call InGameMenu.Show", "call InGameMenu.OnBtnResetClick", "wait 4", "tree " + Scene);
+            }
+            return tree;
         }
 
         string enter(int stage)
@@ -131,7 +138,8 @@ namespace WuZiLianZhu.Tests
             run("click SpriteBall6_6/goCollider", "click SpriteTile7_7/goCollider", "wait 3");
             Dictionary<string, string> after = balls();
             Assert.Equal(board("_lstBalls"), new HashSet<string>(after.Keys));
-            // The three new balls are the preview's, in cells that were empty.
+            // The three new balls are the preview's, in cells that were empty (6_6 too, once the ball left it).
+            before.Remove("6_6");
             string[] added = after.Keys.Except(before.Keys).Where(c => c != "7_7").Select(c => after[c]).ToArray();
             Assert.Equal(next.OrderBy(c => c), added.OrderBy(c => c));
             Assert.Equal(3, nextBalls().Length);
@@ -145,10 +153,9 @@ namespace WuZiLianZhu.Tests
             play(2);
             string to = free("5_5", "5_6", "6_5");
             run("click SpriteBall4_4/goCollider", "click SpriteTile" + to + "/goCollider", "wait 4");
-            HashSet<string> balls = sprites("goNodeBall");
-            Assert.DoesNotContain("0_0", balls);
-            Assert.Contains("1_0", balls);
-            Assert.Equal(board("_lstBalls"), balls);
+            // A new ball may land on 0_0 once it is empty.
+            Assert.Equal("Ball_Blue", balls()["1_0"]);
+            Assert.Equal(board("_lstBalls"), sprites("goNodeBall"));
             Assert.Contains("SpriteConveyor0_0 [SpriteTile]\n    goSprite [UISprite Conveyor_Conveyor_RowRight]", run("tree goNodeFloorTile"));
 
             // Stage 4: each piece stands where the rules have it; the bomb moves like a ball, and the

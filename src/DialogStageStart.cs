@@ -45,11 +45,7 @@ public class DialogStageStart : NORDETIADialogBase {
 		goStar2.SetActive(star >= 2);
 		goStar3.SetActive(star >= 3);
 
-		// A stage the reward config does not list gives nothing, and RewardItemDisplay wants a config.
-		StageRewardConfig reward = TALVOZOConfigManager.sharedConfigManager().GetStageRewardConfig(config.id);
-		if (reward != null) {
-			rewardDisplay.Init(reward);
-		}
+		rewardDisplay.Init(TALVOZOConfigManager.sharedConfigManager().GetStageRewardConfig(config.id));
 
 		doShowDialog();
 	}

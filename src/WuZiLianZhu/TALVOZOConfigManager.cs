@@ -187,8 +187,8 @@ namespace WuZiLianZhu
 
 		/// <summary>
 		/// The rewards of a stage from Resources/StageRewardConfig.json, a list keyed by "id"; null for
-		/// a stage the file does not list. The code gives no rewards, so the file's are invented: stage
-		/// N gives 50 N gold, and some stages gems, stamina or a tool besides.
+		/// a stage the file does not list. The code gives no rewards, so the file's are invented: every
+		/// stage has a row, stage N gives 50 N gold, and stages 1–4 gems, stamina or a tool besides.
 		/// </summary>
 		public StageRewardConfig GetStageRewardConfig(int stageId){
 			List<StageRewardConfig> lstCfg = JsonSerializer.Deserialize<List<StageRewardConfig>>(Resources.Load<TextAsset>("StageRewardConfig").text, fields);

@@ -102,7 +102,7 @@ namespace WuZiLianZhu.Tests
             StageRewardConfig reward = TALVOZOConfigManager.sharedConfigManager().GetStageRewardConfig(3);
             Assert.Equal(new[] { 1, 150, 201, 1, 3, 2, 0, 0 }, new[] { reward.rewardType1, reward.rewardNum1, reward.rewardType2,
                 reward.rewardNum2, reward.rewardType3, reward.rewardNum3, reward.rewardType4, reward.rewardNum4 });
-            Assert.Null(TALVOZOConfigManager.sharedConfigManager().GetStageRewardConfig(99));
+            Assert.Null(TALVOZOConfigManager.sharedConfigManager().GetStageRewardConfig(101));
         }
     }
 

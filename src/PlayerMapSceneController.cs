@@ -1051,6 +1051,10 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 	/// </summary>
 	void moveCameraToCurrentStage () {
 		GameObject goCrtStageIcon = GetLastStageIcon ();
+		// Every stage won: no icon has the last stage id, and the camera stays where it is.
+		if (goCrtStageIcon == null) {
+			return;
+		}
 		Vector3 crtStagePos = goCrtStageIcon.transform.position; 
 
 		MapTouchController mapController = this.gameObject.GetComponent<MapTouchController>();

@@ -116,6 +116,18 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void AfterTheLastStageIsWonNextAndTheStageCentersEnterLeaveTheMapWorking()
+        {
+            game.Data("SetLastStageId", 100, null);
+            game.Run("click Stage (100)/prefabStage(Clone)/goCollider", "wait 1", "call DialogStageStart.btnOkClick", "wait 5");
+            string run = game.Run("call InGameMenu.OnBtnSkipClick", "wait 6", "call DialogGameWin.btnNextClick", "wait 8",
+                "call StageCenterSprite3D.onBuildingClick", "wait 1", "call PlayerMapSceneController.OnBuildingPanelEnterClick", "wait 1");
+            Assert.DoesNotContain("Exception", run);
+            Assert.Equal(101, game.Data("GetLastStageId"));
+            Assert.Equal("100", label(game.Run("click Stage (100)/prefabStage(Clone)/goCollider", "wait 1", "tree prefabDialogStageStart(Clone)"), "lblStageId"));
+        }
+
+        [Fact]
         public void TimeUpInATimeLimitStageShowsTheLoseDialogWhoseRepeatPlaysItAgain()
         {
             // Stage 3 on Normal, as its stage icon would select it.

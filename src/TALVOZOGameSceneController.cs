@@ -2496,7 +2496,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     /// <summary>
     /// Reports whether the clear removed balls. One result counts only when it holds more than one
     /// ball. When it holds none or one, the chain of bomb results is followed only if bombs
-    /// exploded. Otherwise the flag is forced back to false. So callers see true only if some link
+    /// exploded and left a result. Otherwise the flag is forced back to false. So callers see true only if some link
     /// of the chain cleared two or more balls.
     /// </summary>
     private void HasClearBall(WuZiLianZhu.ClearResult clearResult, ref bool hasClearBall)
@@ -2508,7 +2508,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         }
         else
         {
-            if (clearResult.lstExplodeBomb.Count > 0)
+            if (clearResult.lstExplodeBomb.Count > 0 && clearResult.bombClearResult != null)
             {
                 HasClearBall(clearResult.bombClearResult, ref hasClearBall);
             }

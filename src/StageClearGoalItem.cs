@@ -194,8 +194,9 @@ public class StageClearGoalItem : MonoBehaviour {
 			iTween.ScaleTo (gameObject, iTween.Hash ("scale", size, "islocal", true, "time", duration, "easetype", iTween.EaseType.easeInBack));
 		}
 		iTween.MoveTo (gameObject, iTween.Hash ("position", pos, "islocal", true, "time", duration, "easetype", iTween.EaseType.easeInBack));
-		// goSprite is used here without a null check, unlike the scale step above.
-		iTween.MoveTo (goSprite, iTween.Hash ("position", _spriteAfterPos, "islocal", true, "time", duration, "easetype", iTween.EaseType.easeInBack));
+		if (goSprite != null) {
+			iTween.MoveTo (goSprite, iTween.Hash ("position", _spriteAfterPos, "islocal", true, "time", duration, "easetype", iTween.EaseType.easeInBack));
+		}
 		iTween.MoveTo (goNumber, iTween.Hash ("position", _labelAfterPos, "islocal", true, "time", duration, "easetype", iTween.EaseType.easeInBack));
 		iTween.ScaleTo (goNumber, iTween.Hash ("scale", _labelAfterSize, "islocal", true, "time", duration, "easetype", iTween.EaseType.easeInBack));
 		Invoke ("animMoveDone", duration);

@@ -132,7 +132,7 @@ public class MovePathMangager : MonoBehaviour
             float globalTime = timeStep + timeStep / 2;
 
             //把第一条线删除
-            Transform _firstChild = _controller.goEffectPathNode.transform.GetChild(0);
+            Transform _firstChild = _controller.goEffectPathNode.transform.childCount > 0 ? _controller.goEffectPathNode.transform.GetChild(0) : null;
             if (_firstChild != null)
             {
                 ObjectPoolManager.DestroyPooled(_firstChild.gameObject);

@@ -147,6 +147,24 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void TheMoveClearsAPathNotDrawnAndAGoalWithoutIconCountsInThePanel()
+        {
+            play(1);
+            Assert.DoesNotContain("Exception", run("call MovePathMangager.ClearPreStepPath true", "wait 1"));
+
+            // A goal of a kind that has no icon (reds in a line of three) moves into the panel all the same.
+            Type goal = gameType("WuZiLianZhu.TALVOZOStageClearGoal");
+            System.Collections.IList goals = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(goal));
+            goals.Add(Activator.CreateInstance(goal, (int)Enum.Parse(gameType("WuZiLianZhu.TALVOZOClearModeType"), "ElementALv3"), 3));
+            Type panel = gameType("UIStageGoalPanel");
+            panel.GetMethod("Init").Invoke(gameType("UnityEngine.Object").GetMethod("FindObjectOfType").Invoke(null, new object[] { panel }),
+                new object[] { null, goals, null });
+            string tree = run("wait 2", "tree stageGoalsPanel");
+            Assert.DoesNotContain("Exception", tree);
+            Assert.Contains("goNumber [UILabel \"0/3\"]", tree);
+        }
+
+        [Fact]
         public void SpecialTilesPlayOnTheBoardAsTheRulesMoveThem()
         {
             // Stage 2: the conveyor under 0_0 carries its ball along after a move.

@@ -46,6 +46,7 @@ namespace WuZiLianZhu
 		/// </summary>
 		public void Show()
 		{
+			CancelInvoke ();
 			gameObject.SetActive (true);
 
 			updateOption ();

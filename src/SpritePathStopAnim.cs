@@ -27,11 +27,13 @@ public class SpritePathStopAnim : MonoBehaviour
 		Hashtable ht = iTween.Hash ("scale", desScale, 
 			"time", ScaleTime, 
 			"easetype", iTween.EaseType.linear, 
+			"onupdate", "onAnimUpdate",
+			"onupdatetarget", gameObject,
 			"oncomplete", "onAnimComplete",
 			"oncompletetarget", gameObject
 		);
 
-		// Scales linearly to desScale over ScaleTime, then onAnimComplete hides the object.
+		// Scales linearly to desScale over ScaleTime, fading as it grows, then onAnimComplete hides the object.
 		iTween.ScaleTo (gameObject, ht);
 	}
 

@@ -11,14 +11,13 @@ public class BezierMoveAnimation : MonoBehaviour {
         Vector3 curPos = transform.localPosition;
         
         // middle position
-        float deviationX = curPos.x + Random.Range(deviation - 20, deviation);
+        float deviationX = Random.Range(deviation - 20, deviation);
         float deviationY = curPos.y + Random.Range(-deviation, -deviation + 20);
-        // Half the time x is negated after the offset is added, so the mirror is across x = 0 and
-        // not across the start point.
+        // Half the time the bend goes to the other side of the start point.
         if(Random.value > 0.5f)
             deviationX = -deviationX;
         // The middle point takes the target's z so the curve stays in the target's plane.
-        Vector3 midPos = new Vector3(deviationX, deviationY, desPos.z);
+        Vector3 midPos = new Vector3(curPos.x + deviationX, deviationY, desPos.z);
         
         // bezier move
         Vector3[] path = new Vector3[] {curPos, midPos, desPos};

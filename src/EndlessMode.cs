@@ -43,7 +43,7 @@ public class EndlessMode
         List<int> lstCoordIndex = new List<int>();
         while (true)
         {
-            int nTileIndex = Random.Range(0, 80);
+            int nTileIndex = Random.Range(0, 81);
             if (lstCoordIndex.Contains(nTileIndex) == false)
             {
                 lstCoordIndex.Add(nTileIndex);

@@ -142,10 +142,10 @@ namespace WuZiLianZhu{
 							_staminaUnitTotalTime = _resourceOutputInterval/_totalStamina;
 							_staminaUnitRemainTime = _remainTime % _staminaUnitTotalTime;
 							_currentStamina = (int)Mathf.FloorToInt((_resourceOutputInterval-_remainTime)/_staminaUnitTotalTime);
-							if(_currentStamina > 0){
+							if(_currentStamina > 0 && !_hasStaminaToGet){
 								_hasStaminaToGet = true;
 								_observer.UpdateSpriteInView();
-								return;
+								break;
 							}
 						}
 					}

@@ -86,6 +86,11 @@ namespace WuZiLianZhu.Tests
             // 5 stamina in 600 s: with 350 s left, 2 are ready and the next comes in 110 s.
             room.Update(150);
             Assert.Equal((true, 2, 110f), (room._hasStaminaToGet, room._currentStamina, room._staminaUnitRemainTime));
+            // The town hall's gold comes on its own interval while its stamina is ready.
+            TownHall hall = shown(new TownHall(0, 1));
+            hall.Update(120);
+            hall.Update(480);
+            Assert.Equal((true, true, true), (hall._hasStaminaToGet, hall._hasResourceToGet, hall._hasResourceToGet_second));
         }
 
         [Fact]

@@ -11,9 +11,8 @@ namespace WuZiLianZhu
 		
 		public RankCenter(int cid, int level):base(4, cid, level){
 			_type = BuildingType.RANK_CENTER;
-			// No SetConfig here, so GetConfig returns null until UpgradeDone loads the next
-			// level's config.
 			RankCenterConfig config = TALVOZOConfigManager.sharedConfigManager().GetRankCenterConfig(level);	
+			SetConfig(config);
 			_resourceOutputInterval = config.outputInterval;
 			_remainTime = _resourceOutputInterval;
 			_totalUpgradeTime = config.buildTotalTime;

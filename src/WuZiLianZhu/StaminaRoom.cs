@@ -11,10 +11,9 @@ namespace WuZiLianZhu{
 		
 		public StaminaRoom(int cid, int level):base(4, cid, level){
 			_type = BuildingType.STAMINA_ROOM;
-			// No SetConfig here, so GetConfig stays null until UpgradeDone; key 3 makes the output
-			// stamina, released unit by unit.
+			// Key 3 makes the output stamina, released unit by unit.
 			StaminaRoomConfig config = TALVOZOConfigManager.sharedConfigManager().GetStaminaRoomConfig(level);	
-			
+			SetConfig(config);
 			_resourceOutputInterval = config.outputInterval;
 			_totalUpgradeTime = config.buildTotalTime;
 			_remainTime = _resourceOutputInterval;

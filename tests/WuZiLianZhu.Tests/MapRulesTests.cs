@@ -94,6 +94,13 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void ARankCenterAndAStaminaRoomHoldTheirLevelsConfigFromTheStart()
+        {
+            Assert.Equal(20, new RankCenter(0, 2).GetConfig().goldOutput);
+            Assert.Equal(10, new StaminaRoom(0, 2).GetConfig().staminaOutPut);
+        }
+
+        [Fact]
         public void AnUpgradeRunsItsTimeThenTheTapRaisesTheLevel()
         {
             GoldMine mine = shown(new GoldMine(0, 0));

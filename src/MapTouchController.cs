@@ -226,12 +226,14 @@ public class MapTouchController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Public because iTween calls it by name; clearing the slot makes the callback fire once.
+	/// Public because iTween calls it by name; clearing the slot before the call makes the callback
+	/// fire once and keeps a callback that the call stores for another move.
 	/// </summary>
 	public void MoveCameraToStageIconDone(){
 		if(_cbMoveToLastStageDone != null){
-			_cbMoveToLastStageDone();
+			commonCallback cb = _cbMoveToLastStageDone;
 			_cbMoveToLastStageDone = null;
+			cb();
 		}
 	}
 	

@@ -120,6 +120,20 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void ACameraMoveStartedWhenAnotherEndsCallsItsOwnCallback()
+        {
+            dynamic touch = gameType("UnityEngine.Object").GetMethod("FindObjectOfType").Invoke(null, new object[] { gameType("MapTouchController") });
+            Type callback = gameType("TTPGameKit.TTPTools+commonCallback");
+            dynamic to = Activator.CreateInstance(gameType("UnityEngine.Vector3"), 0f, 0f, 30f);
+            bool done = false;
+            Action second = () => done = true;
+            Action first = () => touch.MoveCameraToLocalPos(to, 0.2f, 0f, (dynamic)Delegate.CreateDelegate(callback, second, "Invoke"));
+            touch.MoveCameraToLocalPos(to, 0.2f, 0f, (dynamic)Delegate.CreateDelegate(callback, first, "Invoke"));
+            run("wait 1");
+            Assert.True(done);
+        }
+
+        [Fact]
         public void TheStageCenterAtLevelFiveAndTheStageIconsUpToTheLastStage()
         {
             buy(0);

@@ -41,16 +41,16 @@ public class RewardItemDisplay : MonoBehaviour {
 		// Old children are removed first, so calling Init again does not stack icons.
 		Clear ();
 
-		if (!isShowStamina){
+		if (cfg != null){
 			// cfg is replaced by a compacted copy, so the count below and the slots used come from
 			// that copy.
-			hideStamina (ref cfg);
+			hideStamina (ref cfg, isShowStamina);
 		}
 		// The count picks the layout. Slot n is drawn only when it holds a non-zero type.
 		int count = getRewardCount (cfg);
 		if (count == 1) {
-			// After hideStamina no slot holds stamina; this check only matters when hideStamina
-			// was skipped and isShowStamina is false.
+			// After hideStamina no slot holds stamina unless it is shown, so this check always
+			// passes.
 			if (cfg.rewardType1 != STAMINA_TYPE || isShowStamina) {
 				GameObject child1 = NGUITools.AddChild (gameObject, prefabRewardItem);
 				RewardItem reward1 = child1.GetComponent<RewardItem> ();
@@ -119,33 +119,33 @@ public class RewardItemDisplay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Packs the non-stamina, non-empty rewards into the first slots, keeping their order. For
-	/// example, types (3,5,0,2) become (5,2,0,0).
+	/// Packs the non-empty rewards, stamina only when it is kept, into the first slots, keeping their
+	/// order. For example, types (3,5,0,2) become (5,2,0,0), or (3,5,2,0) with stamina kept.
 	/// </summary>
-	void hideStamina(ref StageRewardConfig cfg)
+	void hideStamina(ref StageRewardConfig cfg, bool keepStamina)
 	{
 		// A new config is built, so the caller's original object is not changed.
 		StageRewardConfig rewardCfg = new StageRewardConfig ();
 		List<StageRewardConfig> rewardT = new List<StageRewardConfig> ();
-		if (cfg.rewardType1 != STAMINA_TYPE && cfg.rewardType1 != NONE_TYPE) {
+		if ((keepStamina || cfg.rewardType1 != STAMINA_TYPE) && cfg.rewardType1 != NONE_TYPE) {
 			StageRewardConfig cfgValid = new StageRewardConfig ();
 			cfgValid.rewardType1 = cfg.rewardType1;
 			cfgValid.rewardNum1 = cfg.rewardNum1;
 			rewardT.Add (cfgValid);
 		}
-		if (cfg.rewardType2 != STAMINA_TYPE && cfg.rewardType2 != NONE_TYPE) {
+		if ((keepStamina || cfg.rewardType2 != STAMINA_TYPE) && cfg.rewardType2 != NONE_TYPE) {
 			StageRewardConfig cfgValid = new StageRewardConfig ();
 			cfgValid.rewardType1 = cfg.rewardType2;
 			cfgValid.rewardNum1 = cfg.rewardNum2;
 			rewardT.Add (cfgValid);
 		}
-		if (cfg.rewardType3 != STAMINA_TYPE && cfg.rewardType3 != NONE_TYPE) {
+		if ((keepStamina || cfg.rewardType3 != STAMINA_TYPE) && cfg.rewardType3 != NONE_TYPE) {
 			StageRewardConfig cfgValid = new StageRewardConfig ();
 			cfgValid.rewardType1 = cfg.rewardType3;
 			cfgValid.rewardNum1 = cfg.rewardNum3;
 			rewardT.Add (cfgValid);
 		}
-		if (cfg.rewardType4 != STAMINA_TYPE && cfg.rewardType4 != NONE_TYPE) {
+		if ((keepStamina || cfg.rewardType4 != STAMINA_TYPE) && cfg.rewardType4 != NONE_TYPE) {
 			StageRewardConfig cfgValid = new StageRewardConfig ();
 			cfgValid.rewardType1 = cfg.rewardType4;
 			cfgValid.rewardNum1 = cfg.rewardNum4;

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -175,6 +177,21 @@ namespace WuZiLianZhu.Tests
             Assert.Contains("lblStamina [UILabel \"2/25\"]", map);
             Assert.Contains("lblContent [UILabel \"需要体力 5，现有 2\"]", map);
             Assert.DoesNotContain("prefabGameScene(Clone)", game.Run("tree Panel"));
+        }
+
+        // Empty slots close up, stamina shows only when asked for, and no config shows no reward.
+        [Fact]
+        public void TheStageDialogsRewardsCloseUpAndNoConfigShowsNone()
+        {
+            game.Run(icon(4), "wait 1");
+            dynamic display = game.GameType("UnityEngine.Object").GetMethod("FindObjectOfType").Invoke(null, new object[] { game.GameType("RewardItemDisplay") });
+            dynamic reward = Activator.CreateInstance(game.GameType("WuZiLianZhu.StageRewardConfig"));
+            (reward.rewardType1, reward.rewardNum1, reward.rewardType3, reward.rewardNum3, reward.rewardType4, reward.rewardNum4) = (1, 150, 3, 2, 201, 1);
+            display.Init(reward, false, true);
+            string shown = game.Run("wait 1", "tree rewardDisplay");
+            Assert.Equal(new[] { "x150", "x2", "x1" }, Regex.Matches(shown, "lblNum \\[UILabel \"(x\\d+)\"").Select(m => m.Groups[1].Value));
+            display.Init(null);
+            Assert.DoesNotContain("RewardItem]", game.Run("wait 1", "tree rewardDisplay"));
         }
 
         // A tap on the building, then its panel's Enter.

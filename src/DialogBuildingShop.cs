@@ -194,7 +194,7 @@ public class DialogBuildingShop : NORDETIADialogBase
 		int stageNeed							= baseConfig.stage;
 
 		//townhall
-		if(baseConfig.townHallLevel > 0 && townhallLv < baseConfig.townHallLevel)
+		if((baseConfig.townHallLevel > 0 && townhallLv < baseConfig.townHallLevel) || (stageNeed > 0 && stage < stageNeed))
 		{
 			goNodeCondition.SetActive( true );
 			lblCondition.text					= "";

@@ -232,10 +232,9 @@ public class DialogBuildingUpgrade : TTPDialogBase
 
         goNodeCondition.SetActive(false);
         int lvHall = GameDataManager.Instance().GetTownHallLevel();
-        // The town hall notice appears whenever the next level is above the hall level, not by
-        // comparing against townHallLevel from the config; the message still prints that config
-        // value.
-        if (nextLevel > lvHall)
+        // The town hall notice appears when the next level's configured town hall level is above
+        // the hall level, and prints that config value.
+        if (buildingConfigBaseNext.townHallLevel > lvHall)
         {
             goNodeCondition.SetActive(true);
             lblCondition.text = LocalTextManager.SharedTextManager().GetText(44,LocalTextManager.SharedTextManager().GetText(5),buildingConfigBaseNext.townHallLevel.ToString());

@@ -97,13 +97,11 @@ public class DialogTownHallUpgrade : NORDETIADialogBase {
 		lblUpgradeTime.text = UILogicTools.GetSecToTimeStr(_building._totalUpgradeTime);
 		
 		int offsetX = 80;
-		// The title background width is taken from the label before its text is replaced, so it
-		// follows the previous title text.
-		int titleBgWidth = lblTitle.width + offsetX;
-		spriteTitleBG.width = titleBgWidth;
-		
 		// Building names sit in the text table at offset 4 plus the building type id.
 		lblTitle.text = LocalTextManager.SharedTextManager().GetText(4 + (int)_building._type);
+		// The title background width is taken from the label once it holds the building's name.
+		int titleBgWidth = lblTitle.width + offsetX;
+		spriteTitleBG.width = titleBgWidth;
 		
 		// At the maximum level nothing past the title and time is filled, so the level, cost and
 		// condition widgets keep their prefab contents.

@@ -190,8 +190,11 @@ public class UILoading : MonoBehaviour
 		{
 			_cbHideDone();
 		}
-		// The callback runs before Hide, so anything it shows may then be hidden again.
-		Hide();
+		// The callback runs before Hide; a show started since (by the callback or before it) stays.
+		if(!_isShow)
+		{
+			Hide();
+		}
 	}
 
 	void playHideAnim(GameObject go, Vector3 desPos, float delay)
@@ -215,13 +218,14 @@ public class UILoading : MonoBehaviour
 		_dialog = dialogLoading;
 	}
 
+	// A hide still under way closes nothing once a new show has started.
 	void hideLoading2()
 	{
-		if(dialogLoading != null)
+		if(dialogLoading != null && !_isShow)
 		{
 			dialogLoading.btnCloseClick(null);
 		}
-		if(_dialog != null)
+		if(_dialog != null && !_isShow)
 		{
 			_dialog.btnCloseClick(null);
 		}
@@ -238,8 +242,11 @@ public class UILoading : MonoBehaviour
 		{
 			createCloud();
 		}
-		// If the armature could not be built, it is still null here.
-		_armatureCloud.animation.Play("cloud1", 1);
+		// If the armature could not be built, it is still null here and no cloud plays.
+		if(_armatureCloud != null)
+		{
+			_armatureCloud.animation.Play("cloud1", 1);
+		}
 	}
 
 	void createCloud()
@@ -270,7 +277,7 @@ public class UILoading : MonoBehaviour
 
 	void hideLoading3()
 	{
-		if(_armatureCloud != null)
+		if(_armatureCloud != null && !_isShow)
 		{
 			_armatureCloud.animation.Play("cloud2", 1);
 		}

@@ -24,8 +24,8 @@ public class UIResearchTextAnim : MonoBehaviour {
 			if(_totalTime >= _intervalTime)
 			{
 				_totalTime = 0.0f;
-				// The count cycles 0 to 3, so the text shows the base text, then 1, then 2 dots,
-				// and a fourth step adds a third dot before it resets.
+				// The count cycles 0 to 2, so the text shows the base text, then 1, then 2 dots,
+				// before it resets.
 				if(_currentPointCount == 0)
 				{
 					_lblResearchText.text = LocalTextManager.SharedTextManager().GetText(97);
@@ -34,7 +34,7 @@ public class UIResearchTextAnim : MonoBehaviour {
 					_lblResearchText.text += ".";
 				}
 
-				if(_currentPointCount <= _totalPointCount)
+				if(_currentPointCount < _totalPointCount)
 				{
 					_currentPointCount++;
 				}else

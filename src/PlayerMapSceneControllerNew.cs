@@ -860,6 +860,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
         GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.CrossBomb, 999);
         GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.ChangePlace, 999);
         GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.BigBang, 999);
+        GameDataManager.Instance().MinusTool(WuZiLianZhu.GameToolBase.ToolType.TimeMachine, 999);
     }
 
     public void OnBtnCloseDebugMenuClick()
@@ -949,13 +950,14 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     public void OnAddAchievementClick()
     {
         string value = inputAchievement.value;
-        if (value == string.Empty)
+        int progress;
+        if (!int.TryParse(value, out progress))
         {
             return;
         }
 
 
-        AchievementManager.Instance().AddAchievementProgress((int)debugAchievementTye, int.Parse(value));
+        AchievementManager.Instance().AddAchievementProgress((int)debugAchievementTye, progress);
         GameDataManager.Instance().SaveAchievementsData();
 
         inputAchievement.value = string.Empty;

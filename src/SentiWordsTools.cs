@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class SentiWordsTools : MonoBehaviour {
-	private string[] _sentiWords;
+	private string[] _sentiWords = new string[0];
 
 	private IEnumerator LoadWWW() {
 
@@ -18,9 +18,9 @@ public class SentiWordsTools : MonoBehaviour {
 		yield return www;
 		if (!www.Equals(string.Empty) && !www.Equals(null)) {
 			Debug.Log(www.text);
-			// The file is one list split on the ideographic comma; a trailing newline stays
-			// attached to the last entry.
-			_sentiWords = www.text.Split('、');
+			// The file is one list split on the ideographic comma; a trailing newline is trimmed
+			// so it does not stick to the last entry.
+			_sentiWords = www.text.Trim().Split('、');
 		}
 	}
 
@@ -29,7 +29,7 @@ public class SentiWordsTools : MonoBehaviour {
 	}
 
 	public string CheckSentiWords(string str) {
-		// Until the load coroutine has finished, the list is still null.
+		// Until the load coroutine has finished, the list is empty and nothing matches.
 		foreach (string item in _sentiWords) {
 			// Empty and single-space entries are skipped because every string contains them.
 			if (str.Contains (item) && !item.Equals (string.Empty) && !item.Equals(" ")) {

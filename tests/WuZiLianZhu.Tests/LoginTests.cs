@@ -68,7 +68,10 @@ namespace WuZiLianZhu.Tests
             Assert.Contains("logo [UnityArmatureComponent]", tree);
             Assert.Contains("DialogChangePlayerInfo", run("call LoginSceneController.OnBtnLoginClick", "wait 2", "tree " + Dialog));
             Assert.Contains("\"请输入名字\"", run("call DialogChangePlayerInfo.btnOkClick", "tree " + Dialog + "/lblHint"));
-            Assert.Contains("\"名字不能包含“管理员”\"", run("input " + Dialog + "/inputName 管理员", "call DialogChangePlayerInfo.btnOkClick", "tree " + Dialog + "/lblHint"));
+            foreach (string word in new[] { "管理员", "GM" })
+            {
+                Assert.Contains("\"名字不能包含“" + word + "”\"", run("input " + Dialog + "/inputName " + word, "call DialogChangePlayerInfo.btnOkClick", "tree " + Dialog + "/lblHint"));
+            }
             return run("input " + Dialog + "/inputName 小明", "click btnAvatarDog", "call DialogChangePlayerInfo.btnOkClick", "wait 1", "tree");
         }
 
@@ -83,6 +86,17 @@ namespace WuZiLianZhu.Tests
             tree = run("call LoginSceneController.OnBtnLoginClick", "wait 3", "tree");
             Assert.DoesNotContain("DialogChangePlayerInfo", tree);
             onMap(tree);
+        }
+
+        [Fact]
+        public void ANameGivenInTheFrameTheDialogOpensIsTakenBeforeTheWordListHasLoaded()
+        {
+            start("call LoginSceneController.OnBtnLoginClick");
+            for (int i = 0; i < 150 && !run("tree " + Dialog).Contains("DialogChangePlayerInfo"); i++)
+            {
+                run("wait 0.03");
+            }
+            onMap(run("input " + Dialog + "/inputName 小明", "call DialogChangePlayerInfo.btnOkClick", "wait 1", "tree"));
         }
 
         [Fact]

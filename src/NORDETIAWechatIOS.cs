@@ -12,6 +12,8 @@ public class NORDETIAWechatIOS : NORDETIAWechatGameObject
 {
     private const string GetTokenAPIURL = "https://api.weixin.qq.com/sns/oauth2/access_token";
 
+    private SNSDelegate<ISNSResult> _cbLogin;
+
     #region iOS方法
     [DllImport("__Internal", EntryPoint = "NORDETIAWechatIOSInit")]
     private static extern bool NORDETIAWechatIOSInit(string appId);
@@ -24,10 +26,15 @@ public class NORDETIAWechatIOS : NORDETIAWechatGameObject
     public override void Init(SNSInitDone cb)
     {
         NORDETIAWechatIOSInit(NORDETIAWechatSettings.AppID);
+        if (cb != null)
+        {
+            cb();
+        }
     }
 
     public override void Login(SNSDelegate<ISNSResult> cb)
     {
+        _cbLogin = cb;
         Login();
     }
 
@@ -81,7 +88,15 @@ public class NORDETIAWechatIOS : NORDETIAWechatGameObject
         catch (Exception e)
         {
             UnityEngine.Debug.LogError(e);
+            if (_cbLogin != null)
+            {
+                _cbLogin(new WechatWrapper.WechatAccountInfoResult { IsSuccess = false, strErr = e.Message });
+            }
             return;
+        }
+        if (_cbLogin != null)
+        {
+            _cbLogin(new WechatWrapper.WechatAccountInfoResult { IsSuccess = true });
         }
     }
 }

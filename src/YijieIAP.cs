@@ -300,6 +300,7 @@ public class YijieIAP : MonoBehaviour
 	public void PayResult (string result)
 	{
 		isCharging = false;
+		_productId = null;
 		Debug.Log ("------------PayResult=" + result);
 		
 		SFJSONObject jsonObject = new SFJSONObject (result);

@@ -283,9 +283,7 @@ public class YijieIAP : MonoBehaviour
 			isCharging = false;
 			return;
 		}
-		if (paySucessCb != null) {
-			_paySucessCb = paySucessCb;
-		}
+		_paySucessCb = paySucessCb;
 		_payName = buykey;
 
 		using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {

@@ -474,9 +474,15 @@ public class YijieIAP : MonoBehaviour
 	
 	public static string executeHttpGet (string str)
 	{
-		WebClient MyWebClient = new WebClient ();
-		byte[] pageData = MyWebClient.DownloadData (str);
-		return System.Text.Encoding.UTF8.GetString (pageData);
+		using (WebClient MyWebClient = new WebClient ()) {
+			try {
+				byte[] pageData = MyWebClient.DownloadData (str);
+				return System.Text.Encoding.UTF8.GetString (pageData);
+			} catch (WebException e) {
+				Debug.LogError (e);
+				return null;
+			}
+		}
 	}
 #endregion
 

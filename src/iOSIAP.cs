@@ -140,8 +140,15 @@ public class iOSIAP : MonoBehaviour, IStoreListener
 	
 	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args) 
 	{ 
+		// A purchase restored or left from an earlier launch comes before any buy call: the game's
+		// manager grants it, and while there is none the store delivers it again at the next launch.
+		if (_iapMgr == null) {
+			_iapMgr = talvozoIAPManager.Instance();
+		}
 		if (_iapMgr != null) {
 			_iapMgr.SuccessBuy(args.purchasedProduct.definition.id);
+		} else {
+			return PurchaseProcessingResult.Pending;
 		}
  
 		// Return a flag indicating whether this product has completely been received, or if the application needs  

@@ -99,29 +99,34 @@ public class talvozoAdManager  {
 	}
 
 	/// <summary>
-	/// The callback is stored even when no ad is available, so it may run later for a different
-	/// show.
+	/// With no ad available the callback runs at once, as after a failed show.
 	/// </summary>
 	public void PlayAd(TTPTools.commonCallback cb)
 	{
+		_cbCompleteWatchAd = cb;
+
 		if (HZIncentivizedAd.IsAvailable()) {
 			HZIncentivizedAd.Show();
-		} 
-
-		_cbCompleteWatchAd = cb;
+		} else {
+			fialedWatchAd();
+		}
 	}
 
 	private void completeWatchAd()
 	{
 		if (_cbCompleteWatchAd != null) {
-			_cbCompleteWatchAd ();
+			TTPTools.commonCallback cb = _cbCompleteWatchAd;
+			_cbCompleteWatchAd = null;
+			cb ();
 		}
 	}
 
 	private void fialedWatchAd()
 	{
 		if (_cbCompleteWatchAd != null) {			
-			_cbCompleteWatchAd ();
+			TTPTools.commonCallback cb = _cbCompleteWatchAd;
+			_cbCompleteWatchAd = null;
+			cb ();
 		}
 	}
 }

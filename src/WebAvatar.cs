@@ -26,5 +26,6 @@ public class WebAvatar : MonoBehaviour {
 		{
 			_texture = www.texture;
 		}
+		www.Dispose();
 	}
 }

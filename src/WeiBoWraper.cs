@@ -312,8 +312,7 @@ public class WeiboWraper : MonoBehaviour, ISocailNetwork
         
     }
     /// <summary>
-    /// On a parse or cast failure only an error is logged and the friend list callback is never
-    /// invoked.
+    /// On a parse or cast failure an error is logged and the friend list callback gets a failure.
     /// </summary>
     public void UnityMessage_FriendListDone(string json)
     {
@@ -350,6 +349,10 @@ public class WeiboWraper : MonoBehaviour, ISocailNetwork
         catch (System.Exception)
         {
             Debug.LogError("Parse Data Error In UnityMessage_FriendListDone() + " + json); 
+            if (_cbFriendList != null)
+            {
+                _cbFriendList(new WeiboFriendsResult { IsSuccess = false, strErr = "Parse Data Error: " + json });
+            }
         }
         
     }

@@ -324,8 +324,7 @@ public class WeiboWrapper : MonoBehaviour,ISocailNetwork
     /// <param name="json">様式如下{"ids":[5100132,5100131,5100133],"total_number":7}或{"err":"errorInfo"}</param>
     public void UnityMessage_FriendListDone(string json)
     {
-        // On any parse error the callback is never invoked, so callers waiting on it get no
-        // answer.
+        // On any parse error the callback gets a failure, so callers waiting on it get an answer.
         try
         {
         WeiboFriendsResult ret = new WeiboFriendsResult();
@@ -360,6 +359,8 @@ public class WeiboWrapper : MonoBehaviour,ISocailNetwork
         catch(Exception)
         {
             NORDETIALogger.LogError("Parse Data Error In UnityMessage_FriendListDone() + "+json);
+            if (_cbFriendList != null)
+                _cbFriendList(new WeiboFriendsResult { IsSuccess = false, strErr = "Parse Data Error: " + json });
         }
         }
 

@@ -283,9 +283,7 @@ public class YijieIAP : MonoBehaviour
 			isCharging = false;
 			return;
 		}
-		if (paySucessCb != null) {
-			_paySucessCb = paySucessCb;
-		}
+		_paySucessCb = paySucessCb;
 		_payName = buykey;
 
 		using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
@@ -300,6 +298,7 @@ public class YijieIAP : MonoBehaviour
 	public void PayResult (string result)
 	{
 		isCharging = false;
+		_productId = null;
 		Debug.Log ("------------PayResult=" + result);
 		
 		SFJSONObject jsonObject = new SFJSONObject (result);
@@ -475,9 +474,15 @@ public class YijieIAP : MonoBehaviour
 	
 	public static string executeHttpGet (string str)
 	{
-		WebClient MyWebClient = new WebClient ();
-		byte[] pageData = MyWebClient.DownloadData (str);
-		return System.Text.Encoding.UTF8.GetString (pageData);
+		using (WebClient MyWebClient = new WebClient ()) {
+			try {
+				byte[] pageData = MyWebClient.DownloadData (str);
+				return System.Text.Encoding.UTF8.GetString (pageData);
+			} catch (WebException e) {
+				Debug.LogError (e);
+				return null;
+			}
+		}
 	}
 #endregion
 

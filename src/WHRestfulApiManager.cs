@@ -121,18 +121,18 @@ public class ApiDefine
 		UrlSetSkin = url + "/ApiV3/GameLogic/setSkin";//设置皮肤
 		UrlSearchAccountByName = url + "/api/account/searchAccountByUsername";//按名搜索account
 		UrlSearchAccountByBindingId = url + "/api/account/searchAccountByBindingId";//按绑定id搜索account
-		UrlSetAccontInfo = url + "/api/account/setAccountInfo"; //改变昵称
+		UrlSetAccontInfo = url + "/ApiV3/account/setAccountInfo"; //改变昵称
 
 		UrlSyncToServer = url + "/ApiV3/account/syncToServer"; //账号同步用
 
-		UrlSetGuildData = url + "/api/guild/setGuildData";
-		UrlGetGuildData = url + "/api/guild/getGuildData";
+		UrlSetGuildData = url + "/ApiV3/guild/setGuildData";
+		UrlGetGuildData = url + "/ApiV3/guild/getGuildData";
 		UrlSetAchievement = url + "/apiV3/GameLogic/setAchievement";
 
 		UrlGetGameData = url + "/api/gameData/getGameData";
 		UrlGetFriendGameData = url + "/api/gameData/getFriendGameData";
-		UrlGetLastCollectTime = url + "/api/gameData/getPlayerLastCollectTime";
-		UrlGetAnnouncement = url + "/api/Announcement/getAnnouncement";
+		UrlGetLastCollectTime = url + "/ApiV3/gameLogic/getPlayerLastCollectTime";
+		UrlGetAnnouncement = url + "/ApiV3/Announcement/getAnnouncement";
         
 		UrlSetPlayerStamina = url + "/ApiV3/GameLogic/setStamina";
 		UrlSetPlayerStaminaMax = url + "/api/gameData/setPlayerStaminaMax";
@@ -142,14 +142,14 @@ public class ApiDefine
 
 		UrlSetStaminaFull = url + "/apiV3/GameLogic/setStaminaFull";
 
-		UrlSetGold = url + "/api/gameData/setPlayerGold";
-		UrlSetPlayerGem = url + "/api/gameData/setPlayerGem";
+		UrlSetGold = url + "/ApiV3/GameLogic/setPlayerGold";
+		UrlSetPlayerGem = url + "/ApiV3/GameLogic/setPlayerGem";
 		UrlSetPlayerLevel = url + "/api/gameData/setPlayerLevel";
 		UrlSetPlayerExp = url + "/api/gameData/setPlayerExp";
-		UrlSetPlayerGameItem = url + "/api/gameData/setPlayerGameItem"; //玩家道具
+		UrlSetPlayerGameItem = url + "/ApiV3/gameLogic/setPlayerGameItem"; //玩家道具
 		UrlSetPlayerGameTools = url + "/api/gameData/setPlayerGameTools"; //玩家道具
-		UrlSetPlayerLastCollectTime = url + "/api/gameData/setPlayerLastCollectTime";
-		UrlSetPlayerLastStageId = url + "/api/gameData/setPlayerLastStageId";
+		UrlSetPlayerLastCollectTime = url + "/ApiV3/gameLogic/setPlayerLastCollectTime";
+		UrlSetPlayerLastStageId = url + "/ApiV3/gameLogic/setPlayerLastStageId";
 		UrlSetPlayerMapSize = url + "/api/gameData/setPlayerMapSize"; //玩家基地编辑框大小
 
 		UrlAddGameItem = url + "/api/gameData/addGameItemV2";
@@ -157,7 +157,7 @@ public class ApiDefine
 		UrlMinusGameItem = url + "/api/gameData/minusGameItem";
 		UrlSetPlayerBuildingData = url + "/api/gameData/setBuildingData";
 
-		UrlSetResearchLabItem = url + "/api/gameData/setResearchLabItem";
+		UrlSetResearchLabItem = url + "/ApiV3/gameLogic/setLabItem";
 		UrlAddNewGameData = url + "/api/gameData/addNewGameData";
 		UrlResetNewGameData = url + "/ApiV3/gameLogic/resetGameData";
 
@@ -188,16 +188,16 @@ public class ApiDefine
 		getBuildingDataByPlayerIdAndTypeUrl = url + "/api/building/getBuildingDataByPlayerIdAndType";
 
 		UrlGetAllStageData = url + "/api/stage/getLocalStageData";
-		UrlAddNewStageData = url + "/api/stage/addNewStageData";
-		UrlUpdateStageData = url + "/api/stage/updateStageData";
-		UrlgetStageRank = url + "/api/stage/getStageRank";
-		UrlgetStageRankWithFriends = url + "/api/stage/getStageRankWithFriends";
-		UrlGetRank = url + "/api/stage/getRank";
+		UrlAddNewStageData = url + "/ApiV3/stage/addNewStageData";
+		UrlUpdateStageData = url + "/ApiV3/stage/updateStageData";
+		UrlgetStageRank = url + "/ApiV3/stage/getStageRank";
+		UrlgetStageRankWithFriends = url + "/ApiV3/stage/getStageRankWithFriends";
+		UrlGetRank = url + "/ApiV3/stage/getRank";
 		UrlGetEndlessRank = url + "/ApiV3/stage/getEndlessStageRank";
 		UrlSetEndlessStageRecord = url + "/ApiV3/stage/setEndlessStageRecord";
 		UrlGetStageData = url + "/api/stage/getStageData";
 
-		UrlSetStageLog = url + "/api/stageLog/addNewStageLog";
+		UrlSetStageLog = url + "/ApiV3/stageLog/addNewStageLog";
 		UrlYiJiePaySyncUrl = "http://203.0.113.1/wzlzserver/talvozo/index.php/ApiV3/Charge/sdkValid";
 		UrlGetRandomFriends = url + "/ApiV3/Friends/getRecommendFriends";
 		UrlSendMultiRequests = url + "/ApiV3/Friends/sendMultiRequests";

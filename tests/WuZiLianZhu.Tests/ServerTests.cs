@@ -112,6 +112,15 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void ResettingTheUrlsKeepsTheRoutesTheGameStartsWith()
+        {
+            System.Reflection.FieldInfo[] urls = typeof(ApiDefine).GetFields();
+            object[] before = Array.ConvertAll(urls, f => f.GetValue(null));
+            ApiDefine.ResetUrl();
+            Assert.Equal(before, Array.ConvertAll(urls, f => f.GetValue(null)));
+        }
+
+        [Fact]
         public void MailRewardsAreReadFromTheMailContent()
         {
             LoginToTALVOZOServerResult me = login(Guid.NewGuid().ToString());

@@ -187,10 +187,6 @@ public class GameDataManager
     		_dataStorageType = DataStorageType.Local;
     		PlayerPrefs.SetInt( TALVOZODefine.KeyLastDataType , (int)_dataStorageType);
     	}
-    	if( _cbInitDone != null)
-    	{
-    		_cbInitDone();
-    	}
     }
     public void InitFromServer()
     {
@@ -287,6 +283,8 @@ public class GameDataManager
     	else
     	{
     		weiboLoginError( result.strErr);
+    		NetWorkErrorHandler.SharedInstance().ShowDialog(TALVOZORestfulApiErrorType.InternalError , result.strErr , 
+    			switchInitFromLocal , InitFromServer );
     	}
     }
     private void cbWeiboUserInfoDone(ISNSAccountInfo result)
@@ -302,6 +300,8 @@ public class GameDataManager
     	else
     	{
     		weiboLoginError( result.strErr);
+    		NetWorkErrorHandler.SharedInstance().ShowDialog(TALVOZORestfulApiErrorType.InternalError , result.strErr , 
+    			switchInitFromLocal , InitFromServer );
     	}
     }
     private void cbFriendListDone(ISNSFriends result)
@@ -321,6 +321,8 @@ public class GameDataManager
     	else
     	{
     		weiboLoginError( result.strErr);
+    		NetWorkErrorHandler.SharedInstance().ShowDialog(TALVOZORestfulApiErrorType.InternalError , result.strErr , 
+    			switchInitFromLocal , InitFromServer );
     	}
     }
     private void weiboLoginError( string strErr)

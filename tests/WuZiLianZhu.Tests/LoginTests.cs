@@ -135,6 +135,18 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void AWeiboStartWithNoAccountSignedInOffersTheDataOnThisDevice()
+        {
+            Environment.SetEnvironmentVariable(Weibo, null);
+            start("call LoginSceneController.OnBtnWeiboLoginClick", "wait 2");
+            int done = 0;
+            game.Data("Init", 2, (Action)(() => done++));
+            // The sign-in's own alert, then the start's.
+            run("wait 1", "click Panel/prefabDialogAlert(Clone)[1]/btnOk");
+            Assert.Equal(1, done);
+        }
+
+        [Fact]
         public void ElevenTapsOnTheHiddenButtonTurnDebugModeOn()
         {
             start();

@@ -112,6 +112,20 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void AnInitOnThisDevicesDataRunsItsCallbackOnce()
+        {
+            data.SetDataByLoginResult(login(Guid.NewGuid().ToString()));
+            data.AddGold(7);
+            answer();
+            int done = 0;
+            // This device's data is sent to the server, and the game starts once.
+            PlayerPrefs.SetInt(TALVOZODefine.KeyLastDataType, (int)DataStorageType.Local);
+            data.Init(SNSPlatform.SinaWeibo, () => done++);
+            answer();
+            Assert.Equal((1, 207u), (done, data.GetGold()));
+        }
+
+        [Fact]
         public void ResettingTheUrlsKeepsTheRoutesTheGameStartsWith()
         {
             System.Reflection.FieldInfo[] urls = typeof(ApiDefine).GetFields();

@@ -799,9 +799,9 @@ namespace WuZiLianZhu
                     returnValue.BestScore = System.Convert.ToUInt32(data["bestscore"]);
                     returnValue.Star = System.Convert.ToUInt32(data["star"]);
                     returnValue.PlayerId = System.Convert.ToUInt32(data["playerid"]);
-                    // This compares a boxed object to the string "1" by reference, not by value.
-                    returnValue.Hard = System.Convert.ToBoolean(data["hard"] == "1");
-                    returnValue.SuperHard = System.Convert.ToBoolean(data["superstar"] == "1");
+                    // The flags come as "1" or "0".
+                    returnValue.Hard = System.Convert.ToString(data["hard"]) == "1";
+                    returnValue.SuperHard = System.Convert.ToString(data["superstar"]) == "1";
                 }
 
                 checkWhetherSyncToServer();

@@ -126,6 +126,20 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void AStageWonOnHardReadsBackAsHard()
+        {
+            data.SetDataByLoginResult(login(Guid.NewGuid().ToString()));
+            TALVOZOStageRecord rec = stage(1, 500);
+            rec.hard = true;
+            data.CompleteNewStage(rec);
+            answer();
+            IRestfulStageResult info = null;
+            server.GetStageInfo(1, r => info = r);
+            answer();
+            Assert.Equal((500u, true, false), (info.BestScore, info.Hard, info.SuperHard));
+        }
+
+        [Fact]
         public void ResettingTheUrlsKeepsTheRoutesTheGameStartsWith()
         {
             System.Reflection.FieldInfo[] urls = typeof(ApiDefine).GetFields();

@@ -613,6 +613,8 @@ public class GameDataManager
             {
                 OnGoldChange();
             }
+            if( cbSetGold!= null)
+	    		cbSetGold(null);
 
             return;
         }
@@ -693,6 +695,8 @@ public class GameDataManager
             {
                 OnGemChange();
             }
+            if( cbSetGem!= null)
+	    		cbSetGem(null);
 
             return;
         }
@@ -1200,6 +1204,21 @@ public class GameDataManager
     }
     void SetExp( int exp , RestfulDelegate<IRestfulResult> cb = null)
     {
+        GuideManager gui=GuideManager.SharedGuideManager();
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        {
+            gui._temporaryrData.exp = exp;
+
+            if(OnExpChange!=null)
+            {
+                OnExpChange();
+            }
+            if( cb != null)
+	    		cb(null);
+
+            return;
+        }
+
     	_accountData.SetExp((uint)exp);
         
         if(OnExpChange!=null)
@@ -1249,6 +1268,8 @@ public class GameDataManager
             {
                 OnLevelChange();
             }
+            if( cb != null)
+	    		cb(null);
 
             return;
         }

@@ -82,6 +82,22 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void WhileAGuideRunsItsCopyTakesTheChangesAndTheCallbacksRun()
+        {
+            GuideManager guide = GuideManager.SharedGuideManager();
+            guide._temporaryrData = new TemporaryPlayerData { level = 1 };
+            guide.BeginNewGuide(1);
+            int done = 0;
+            data.SetGold(500, r => done++);
+            data.SetGem(9, r => done++);
+            data.AddExp(50, r => done++);
+            data.AddExp(60, r => done++);
+            guide.BeginNewGuide(0);
+            Assert.Equal((4, 500, 9, 2, 10), (done, guide._temporaryrData.gold, guide._temporaryrData.gem, guide._temporaryrData.level, guide._temporaryrData.exp));
+            Assert.Equal((200u, 60u, 1, 0), (data.GetGold(), data.GetGem(), data.GetLevel(), data.GetExp()));
+        }
+
+        [Fact]
         public void StaminaComesBackOverTimeUpToTheMaximum()
         {
             long period = (long)(TALVOZODefine.StaminaRecoverSpeed * TimeSpan.TicksPerSecond);

@@ -1246,7 +1246,7 @@ public class GameDataManager
     	int newExp = exp;
     	while( true)
     	{
-    		if(newExp >= threshold)
+    		if(newExp >= threshold && lv < maxLv)
     		{
     			lv += 1;
     			newExp -= threshold;

@@ -79,6 +79,9 @@ namespace WuZiLianZhu.Tests
             data.AddExp(250);
             reload();
             Assert.Equal((2, 150), (data.GetLevel(), data.GetExp()));
+            // Level 10 is the last: the exp past it waits there.
+            data.AddExp(10000);
+            Assert.Equal((10, 5750), (data.GetLevel(), data.GetExp()));
         }
 
         [Fact]

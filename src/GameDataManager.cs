@@ -869,7 +869,11 @@ public class GameDataManager
     public void MinusGameItem( TALVOZOGameItemType item, int count = 1 , RestfulDelegate<IRestfulResult> cb = null )
     {
     	if( count <= 0)
+    	{
+    		if( cb!= null)
+    			cb(null);
     		return;
+    	}
     	_accountData.MinusGameItem(item,count);
     	if( _dataStorageType == DataStorageType.Server)
         {
@@ -970,14 +974,14 @@ public class GameDataManager
         }
         return count;
     }
-    public void DiscardItem(TALVOZOGameItemType itemID, int count)
+    public void DiscardItem(TALVOZOGameItemType itemID, int count, RestfulDelegate<IRestfulResult> cb = null)
     {
         uint itemCount = GetItemCount(itemID);
         if(count > itemCount)
         {
             count = (int)itemCount;
         }
-        MinusGameItem(itemID, count);
+        MinusGameItem(itemID, count, cb);
     }
 
     
@@ -1303,7 +1307,7 @@ public class GameDataManager
     public void MinusTool( GameToolBase.ToolType toolType , int count, RestfulDelegate<IRestfulResult> cb = null) 
     {
     	TALVOZOGameItemType itemType= (TALVOZOGameItemType)(201+(int)toolType);
-    	DiscardItem( itemType , count );
+    	DiscardItem( itemType , count , cb);
     }
 
     public int GetToolNum( GameToolBase.ToolType toolType)

@@ -155,8 +155,10 @@ namespace WuZiLianZhu.Tests
             Assert.Equal(7u, data.GetItemCount(TALVOZOGameItemType.GreenGem));
             // An item used up leaves the list.
             Assert.DoesNotContain(data.GetGameItemList(), i => i._type == TALVOZOGameItemType.BlueGem);
-            data.MinusTool(GameToolBase.ToolType.Hammer, 999);
-            Assert.Equal(0, data.GetToolNum(GameToolBase.ToolType.Hammer));
+            int done = 0;
+            data.MinusTool(GameToolBase.ToolType.Hammer, 999, r => done++);
+            data.MinusTool(GameToolBase.ToolType.Hammer, 1, r => done++);
+            Assert.Equal((0, 2), (data.GetToolNum(GameToolBase.ToolType.Hammer), done));
         }
     }
 }

@@ -186,6 +186,10 @@ public class AccountData
 
 	public void SetLastLoginTime(long time){
 
+		if (_userInfo == null) {
+			return;
+		}
+
 		_userInfo.LastLoginTime = time;
 
 		UnityEngine.PlayerPrefs.SetString (TALVOZODefine.KeyAccountData, _userInfo.ToJson());

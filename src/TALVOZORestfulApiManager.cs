@@ -138,7 +138,7 @@ public class TALVOZORestfulApiManager : MonoBehaviour
         commonCallbackString cb, RestfulApiErrorHandler cbErrorHandle = null)
     {
         string baseUri = ApiDefine.UrlSearchAccountByName;
-        string suffix = "?username=" + username;
+        string suffix = "?username=" + Uri.EscapeDataString(username);
         this.CallGetApi(baseUri + suffix, cb, cbErrorHandle);
     }
 

@@ -418,7 +418,7 @@ namespace WuZiLianZhu
         public void SetSkin(int skinId, RestfulDelegate < RestfulResult > cb = null, RestfulApiErrorHandler thisErrorHandler = null)
         {
             _cbSetSkinDone = cb;
-            _restfulApiMng.SetSkin(token,skinId, setSkinDone, ErrorHandlerV3);
+            _restfulApiMng.SetSkin(token,skinId, setSkinDone, thisErrorHandler ?? ErrorHandlerV3);
         }
 
         void setSkinDone(string result)
@@ -1229,7 +1229,7 @@ namespace WuZiLianZhu
         public void GetSignInfo(RestfulDelegate<SignResult> cb = null, RestfulApiErrorHandler thisErrorHandler = null)
         {
             _cbGetSignInfoDone = cb;
-            _restfulApiMng.GetSignInfo(token, getSignInfoDone, ErrorHandlerV3);
+            _restfulApiMng.GetSignInfo(token, getSignInfoDone, thisErrorHandler ?? ErrorHandlerV3);
         }
 
         void getSignInfoDone(string result)
@@ -1277,7 +1277,7 @@ namespace WuZiLianZhu
         public void SignDays(RestfulDelegate<RestfulResult> cb = null, RestfulApiErrorHandler thisErrorHandler = null)
         {
             _cbSignDaysDone = cb;
-            _restfulApiMng.SignDays(token, setSignDaysDone, ErrorHandlerV3);
+            _restfulApiMng.SignDays(token, setSignDaysDone, thisErrorHandler ?? ErrorHandlerV3);
         }
 
         void setSignDaysDone(string result)
@@ -1319,7 +1319,7 @@ namespace WuZiLianZhu
         public void ResignInfo(RestfulDelegate<RestfulResult> cb = null, RestfulApiErrorHandler thisErrorHandler = null)
         {
             _cbResignInfoDone = cb;
-            _restfulApiMng.ResignInfo(token, setResignInfoDone, ErrorHandlerV3);
+            _restfulApiMng.ResignInfo(token, setResignInfoDone, thisErrorHandler ?? ErrorHandlerV3);
         }
 
         void setResignInfoDone(string result)
@@ -1546,7 +1546,7 @@ namespace WuZiLianZhu
         public void SetEndlessScore(int stageId, int score, RestfulDelegate<SetEndlessScoreResult> cb = null, RestfulApiErrorHandler thisErrorHandler = null)
         {
             _cbSetEndlessScoreDone = cb;
-            _restfulApiMng.SetEndlessStageRecord(token, stageId, score, setEndlessScoreDone, ErrorHandlerV3);
+            _restfulApiMng.SetEndlessStageRecord(token, stageId, score, setEndlessScoreDone, thisErrorHandler ?? ErrorHandlerV3);
 
         }
 
@@ -1568,7 +1568,7 @@ namespace WuZiLianZhu
 
                 if (returnValue.IsSuccess == false)
                 {
-                    ErrorHandlerV3(TALVOZORestfulApiErrorType.InternalError, returnCode, ApiDefine.UrlSetSkin, result);
+                    ErrorHandlerV3(TALVOZORestfulApiErrorType.InternalError, returnCode, ApiDefine.UrlSetEndlessStageRecord, result);
                     return;
                 }
 
@@ -1581,7 +1581,7 @@ namespace WuZiLianZhu
             }
             catch (System.Exception excp)
             {
-                ErrorHandlerV3(TALVOZORestfulApiErrorType.DataParseError, 0, ApiDefine.UrlSetSkin, result);
+                ErrorHandlerV3(TALVOZORestfulApiErrorType.DataParseError, 0, ApiDefine.UrlSetEndlessStageRecord, result);
             }
         }
 
@@ -1924,9 +1924,8 @@ namespace WuZiLianZhu
             {
                 Announcement returnValue = new Announcement();
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
-                // Convert.ToBoolean on a number treats any non-zero code as success, so codes like
-                // 2 or 99 count as success here. Other handlers in this class require code == 1.
-                returnValue.IsSuccess = System.Convert.ToBoolean(jsonResult["code"]);
+                // As in the other handlers of this class, only code 1 is success.
+                returnValue.IsSuccess = System.Convert.ToInt32(jsonResult["code"]) == 1;
                 returnValue.strErr=System.Convert.ToString(jsonResult["err"]);
                 
                 Hashtable data = (Hashtable)jsonResult["data"];

@@ -187,10 +187,6 @@ public class GameDataManager
     		_dataStorageType = DataStorageType.Local;
     		PlayerPrefs.SetInt( TALVOZODefine.KeyLastDataType , (int)_dataStorageType);
     	}
-    	if( _cbInitDone != null)
-    	{
-    		_cbInitDone();
-    	}
     }
     public void InitFromServer()
     {
@@ -287,6 +283,8 @@ public class GameDataManager
     	else
     	{
     		weiboLoginError( result.strErr);
+    		NetWorkErrorHandler.SharedInstance().ShowDialog(TALVOZORestfulApiErrorType.InternalError , result.strErr , 
+    			switchInitFromLocal , InitFromServer );
     	}
     }
     private void cbWeiboUserInfoDone(ISNSAccountInfo result)
@@ -302,6 +300,8 @@ public class GameDataManager
     	else
     	{
     		weiboLoginError( result.strErr);
+    		NetWorkErrorHandler.SharedInstance().ShowDialog(TALVOZORestfulApiErrorType.InternalError , result.strErr , 
+    			switchInitFromLocal , InitFromServer );
     	}
     }
     private void cbFriendListDone(ISNSFriends result)
@@ -321,6 +321,8 @@ public class GameDataManager
     	else
     	{
     		weiboLoginError( result.strErr);
+    		NetWorkErrorHandler.SharedInstance().ShowDialog(TALVOZORestfulApiErrorType.InternalError , result.strErr , 
+    			switchInitFromLocal , InitFromServer );
     	}
     }
     private void weiboLoginError( string strErr)
@@ -611,6 +613,8 @@ public class GameDataManager
             {
                 OnGoldChange();
             }
+            if( cbSetGold!= null)
+	    		cbSetGold(null);
 
             return;
         }
@@ -691,6 +695,8 @@ public class GameDataManager
             {
                 OnGemChange();
             }
+            if( cbSetGem!= null)
+	    		cbSetGem(null);
 
             return;
         }
@@ -863,7 +869,11 @@ public class GameDataManager
     public void MinusGameItem( TALVOZOGameItemType item, int count = 1 , RestfulDelegate<IRestfulResult> cb = null )
     {
     	if( count <= 0)
+    	{
+    		if( cb!= null)
+    			cb(null);
     		return;
+    	}
     	_accountData.MinusGameItem(item,count);
     	if( _dataStorageType == DataStorageType.Server)
         {
@@ -964,14 +974,14 @@ public class GameDataManager
         }
         return count;
     }
-    public void DiscardItem(TALVOZOGameItemType itemID, int count)
+    public void DiscardItem(TALVOZOGameItemType itemID, int count, RestfulDelegate<IRestfulResult> cb = null)
     {
         uint itemCount = GetItemCount(itemID);
         if(count > itemCount)
         {
             count = (int)itemCount;
         }
-        MinusGameItem(itemID, count);
+        MinusGameItem(itemID, count, cb);
     }
 
     
@@ -1198,6 +1208,21 @@ public class GameDataManager
     }
     void SetExp( int exp , RestfulDelegate<IRestfulResult> cb = null)
     {
+        GuideManager gui=GuideManager.SharedGuideManager();
+        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        {
+            gui._temporaryrData.exp = exp;
+
+            if(OnExpChange!=null)
+            {
+                OnExpChange();
+            }
+            if( cb != null)
+	    		cb(null);
+
+            return;
+        }
+
     	_accountData.SetExp((uint)exp);
         
         if(OnExpChange!=null)
@@ -1225,7 +1250,7 @@ public class GameDataManager
     	int newExp = exp;
     	while( true)
     	{
-    		if(newExp >= threshold)
+    		if(newExp >= threshold && lv < maxLv)
     		{
     			lv += 1;
     			newExp -= threshold;
@@ -1247,6 +1272,8 @@ public class GameDataManager
             {
                 OnLevelChange();
             }
+            if( cb != null)
+	    		cb(null);
 
             return;
         }
@@ -1280,7 +1307,7 @@ public class GameDataManager
     public void MinusTool( GameToolBase.ToolType toolType , int count, RestfulDelegate<IRestfulResult> cb = null) 
     {
     	TALVOZOGameItemType itemType= (TALVOZOGameItemType)(201+(int)toolType);
-    	DiscardItem( itemType , count );
+    	DiscardItem( itemType , count , cb);
     }
 
     public int GetToolNum( GameToolBase.ToolType toolType)

@@ -79,6 +79,25 @@ namespace WuZiLianZhu.Tests
             data.AddExp(250);
             reload();
             Assert.Equal((2, 150), (data.GetLevel(), data.GetExp()));
+            // Level 10 is the last: the exp past it waits there.
+            data.AddExp(10000);
+            Assert.Equal((10, 5750), (data.GetLevel(), data.GetExp()));
+        }
+
+        [Fact]
+        public void WhileAGuideRunsItsCopyTakesTheChangesAndTheCallbacksRun()
+        {
+            GuideManager guide = GuideManager.SharedGuideManager();
+            guide._temporaryrData = new TemporaryPlayerData { level = 1 };
+            guide.BeginNewGuide(1);
+            int done = 0;
+            data.SetGold(500, r => done++);
+            data.SetGem(9, r => done++);
+            data.AddExp(50, r => done++);
+            data.AddExp(60, r => done++);
+            guide.BeginNewGuide(0);
+            Assert.Equal((4, 500, 9, 2, 10), (done, guide._temporaryrData.gold, guide._temporaryrData.gem, guide._temporaryrData.level, guide._temporaryrData.exp));
+            Assert.Equal((200u, 60u, 1, 0), (data.GetGold(), data.GetGem(), data.GetLevel(), data.GetExp()));
         }
 
         [Fact]
@@ -136,8 +155,10 @@ namespace WuZiLianZhu.Tests
             Assert.Equal(7u, data.GetItemCount(TALVOZOGameItemType.GreenGem));
             // An item used up leaves the list.
             Assert.DoesNotContain(data.GetGameItemList(), i => i._type == TALVOZOGameItemType.BlueGem);
-            data.MinusTool(GameToolBase.ToolType.Hammer, 999);
-            Assert.Equal(0, data.GetToolNum(GameToolBase.ToolType.Hammer));
+            int done = 0;
+            data.MinusTool(GameToolBase.ToolType.Hammer, 999, r => done++);
+            data.MinusTool(GameToolBase.ToolType.Hammer, 1, r => done++);
+            Assert.Equal((0, 2), (data.GetToolNum(GameToolBase.ToolType.Hammer), done));
         }
     }
 }

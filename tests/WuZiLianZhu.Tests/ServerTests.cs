@@ -112,6 +112,43 @@ namespace WuZiLianZhu.Tests
         }
 
         [Fact]
+        public void AnInitOnThisDevicesDataRunsItsCallbackOnce()
+        {
+            data.SetDataByLoginResult(login(Guid.NewGuid().ToString()));
+            data.AddGold(7);
+            answer();
+            int done = 0;
+            // This device's data is sent to the server, and the game starts once.
+            PlayerPrefs.SetInt(TALVOZODefine.KeyLastDataType, (int)DataStorageType.Local);
+            data.Init(SNSPlatform.SinaWeibo, () => done++);
+            answer();
+            Assert.Equal((1, 207u), (done, data.GetGold()));
+        }
+
+        [Fact]
+        public void AStageWonOnHardReadsBackAsHard()
+        {
+            data.SetDataByLoginResult(login(Guid.NewGuid().ToString()));
+            TALVOZOStageRecord rec = stage(1, 500);
+            rec.hard = true;
+            data.CompleteNewStage(rec);
+            answer();
+            IRestfulStageResult info = null;
+            server.GetStageInfo(1, r => info = r);
+            answer();
+            Assert.Equal((500u, true, false), (info.BestScore, info.Hard, info.SuperHard));
+        }
+
+        [Fact]
+        public void ResettingTheUrlsKeepsTheRoutesTheGameStartsWith()
+        {
+            System.Reflection.FieldInfo[] urls = typeof(ApiDefine).GetFields();
+            object[] before = Array.ConvertAll(urls, f => f.GetValue(null));
+            ApiDefine.ResetUrl();
+            Assert.Equal(before, Array.ConvertAll(urls, f => f.GetValue(null)));
+        }
+
+        [Fact]
         public void MailRewardsAreReadFromTheMailContent()
         {
             LoginToTALVOZOServerResult me = login(Guid.NewGuid().ToString());

@@ -187,6 +187,10 @@ public class GameDataManager
     		_dataStorageType = DataStorageType.Local;
     		PlayerPrefs.SetInt( TALVOZODefine.KeyLastDataType , (int)_dataStorageType);
     	}
+    	if( _cbInitDone != null && !IsInitial)
+    	{
+    		_cbInitDone();
+    	}
     }
     public void InitFromServer()
     {

@@ -30,12 +30,13 @@ namespace WuZiLianZhu
 
         /// <summary>
         /// The player chooses: OK goes on with the data on this device, the close button asks the
-        /// server again.
+        /// server again (the close callback runs after OK too, so only a close without OK retries).
         /// </summary>
         public void ShowDialog(TALVOZORestfulApiErrorType errorType, string errorStr, System.Action switchToLocal, System.Action retry)
         {
             string title = LocalTextManager.SharedTextManager().GetText(604);
-            createDialog().Show(title, errorType + ": " + errorStr, switchToLocal.Invoke, retry.Invoke, true, 0f);
+            bool isLocal = false;
+            createDialog().Show(title, errorType + ": " + errorStr, delegate { isLocal = true; switchToLocal(); }, delegate { if (!isLocal) retry(); }, true, 0f);
         }
 
         private DialogAlert createDialog()

@@ -155,9 +155,12 @@ namespace WuZiLianZhu.Tests
             start("call LoginSceneController.OnBtnWeiboLoginClick", "wait 2");
             int done = 0;
             game.Data("Init", 2, (Action)(() => done++));
-            // The sign-in's own alert, then the start's.
+            // The sign-in's own alert, then the start's: OK takes this device's data and asks
+            // the server no more.
             run("wait 1", "click Panel/prefabDialogAlert(Clone)[1]/btnOk");
             Assert.Equal(1, done);
+            string tree = run("wait 1", "tree Panel");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(tree, "prefabDialogAlert"));
         }
 
         [Fact]

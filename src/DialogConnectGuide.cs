@@ -10,12 +10,12 @@ public class DialogConnectGuide : TTPDialogBase
 {
     public UILabel lblContent;
 
-    public void Show(Action close)
+    public void Show(Action cbClose)
     {
         lblContent.text = LocalTextManager.SharedTextManager().GetText(610);
-        if (close != null)
+        if (cbClose != null)
         {
-            _cbClose = () => close();
+            _cbClose = () => cbClose();
         }
         doShowDialog();
     }

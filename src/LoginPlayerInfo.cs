@@ -28,9 +28,9 @@ public class LoginPlayerInfo : MonoBehaviour
         lblName.text = userInfo.Name;
     }
 
-    public void SetIsShow(bool flag)
+    public void SetIsShow(bool isShow)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(isShow);
     }
 
     private void showWeiboIcon(bool isWeibo)

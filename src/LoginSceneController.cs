@@ -461,22 +461,22 @@ public class LoginSceneController : ttpSceneControllerBase
     {
         Debug.Log("bindingWeiboDataChooseLocal");
 
-        string playername = string.Empty;
-        string avatar = string.Empty;
+        string bindingId = string.Empty;
+        string bindingName = string.Empty;
 
         // Mode 1 keeps the local data and mode 2 keeps the server data, as the two choice handlers
         // show.
-        TALVOZOServer.SharedServer().SetCoverData(SNSPlatform.SinaWeibo, playername, avatar, 1, SetCoverDataLocalDone);
+        TALVOZOServer.SharedServer().SetCoverData(SNSPlatform.SinaWeibo, bindingId, bindingName, 1, SetCoverDataLocalDone);
     }
 
     private void bindingWeiboDataChooseWeibo()
     {
         Debug.Log("bindingWeiboDataChooseWeibo");
 
-        string playername = string.Empty;
-        string avatar = string.Empty;
+        string bindingId = string.Empty;
+        string bindingName = string.Empty;
 
-        TALVOZOServer.SharedServer().SetCoverData(SNSPlatform.SinaWeibo, playername, avatar, 2, SetCoverDataWeiboDone);
+        TALVOZOServer.SharedServer().SetCoverData(SNSPlatform.SinaWeibo, bindingId, bindingName, 2, SetCoverDataWeiboDone);
     }
 
     void SetCoverDataLocalDone(BasicData result)

@@ -357,13 +357,13 @@ public class LoginSceneController : ttpSceneControllerBase
         login.Login();
     }
 
-    public void ShowDataChooseDialog(string tittle, string body, UserInfo localUser, UserInfo weiboUser,
+    public void ShowDataChooseDialog(string tittle, string body, UserInfo localUser, UserInfo serverUser,
         commonCallback cbChooseLocal, commonCallback cbChooseServer)
     {
         GameObject newGo = NGUITools.AddChild(gameObject, prefabDlgDataChoose);
         newGo.transform.localPosition = new Vector3(0, 0, -2000);
         DialogBindingDataChoose dlg = newGo.GetComponent<DialogBindingDataChoose>();
-        dlg.Show(tittle, body, localUser, weiboUser, cbChooseLocal, cbChooseServer);
+        dlg.Show(tittle, body, localUser, serverUser, cbChooseLocal, cbChooseServer);
     }
 
     // debug

@@ -314,13 +314,11 @@ public class LoginSceneController : ttpSceneControllerBase
         {
             if (userInfo.Platform == SNSPlatform.SinaWeibo)
             {
-                WeiboLogin login = new WeiboLogin(this);
-                login.Login();
+                new WeiboLogin(this).Login();
             }
             else if (userInfo.Platform == SNSPlatform.Wechat)
             {
-                WechatLogin login = new WechatLogin(this);
-                login.Login();
+                new WechatLogin(this).Login();
             }
             else
             {
@@ -341,8 +339,7 @@ public class LoginSceneController : ttpSceneControllerBase
 
         GameDataManager.Instance().InitGamedata();
 
-        WeiboBinding login = new WeiboBinding(this);
-        login.Login();
+        new WeiboBinding(this).Login();
     }
 
     public void OnBtnBindingWechat()
@@ -353,8 +350,7 @@ public class LoginSceneController : ttpSceneControllerBase
 
         GameDataManager.Instance().InitGamedata();
 
-        WechatBinding login = new WechatBinding(this);
-        login.Login();
+        new WechatBinding(this).Login();
     }
 
     public void ShowDataChooseDialog(string tittle, string body, UserInfo localUser, UserInfo serverUser,
@@ -588,8 +584,7 @@ public class LoginSceneController : ttpSceneControllerBase
         // reset right after.
         goArmature.transform.parent = nodeLogo.transform;
         goArmature.transform.localPosition = Vector3.zero;
-        Vector3 scaleTmp = goArmature.transform.localScale;
-        goArmature.transform.localScale = new Vector3(scale, scale, scaleTmp.z);
+        goArmature.transform.localScale = new Vector3(scale, scale, goArmature.transform.localScale.z);
 
         // Puts the logo on the scene layer so it sorts with the other scene sprites.
         armature.sortingLayerName = TALVOZODefine.GameScene01Layer;

@@ -130,8 +130,8 @@ public class WeiboWraper : MonoBehaviour, ISocailNetwork
             ret.strErr = string.Empty;
             
             // The token is read from the SDK's stored auth info, not from the result table.
-            Hashtable temp = _ssdk.GetAuthInfo (PlatformType.SinaWeibo);
-            string token = (string)temp ["token"];
+            Hashtable authInfo = _ssdk.GetAuthInfo (PlatformType.SinaWeibo);
+            string token = (string)authInfo ["token"];
             Token=token;
         }
 
@@ -289,8 +289,8 @@ public class WeiboWraper : MonoBehaviour, ISocailNetwork
                 List<string> IDs = new List<string>();
                 foreach (var item in arrIDs)
                 {
-                    string str = System.Convert.ToDouble (item).ToString ();
-                    IDs.Add(str);
+                    string id = System.Convert.ToDouble (item).ToString ();
+                    IDs.Add(id);
                 }
                 
                 result.IsSuccess = true;
@@ -333,8 +333,8 @@ public class WeiboWraper : MonoBehaviour, ISocailNetwork
                 List<string> IDs = new List<string>();
                 foreach (var item in arrIDs)
                 {
-                    string str = System.Convert.ToDouble (item).ToString ();
-                    IDs.Add(str);
+                    string id = System.Convert.ToDouble (item).ToString ();
+                    IDs.Add(id);
                 }
                 
                 result.IsSuccess = true;

@@ -472,26 +472,26 @@ public class WeiboWraper : MonoBehaviour, ISocailNetwork
         Debug.Log("微博用户回调：" + text);
         
         
-        ResponseState isSuccess;
+        ResponseState state;
         
         // Failure is detected only by the text containing "Error", so a success reply whose text
         // contains that word is treated as a failure.
         if (text.Contains("Error"))
         {
             
-            isSuccess = ResponseState.Fail;
+            state = ResponseState.Fail;
         }
         else
         {
      
-            isSuccess = ResponseState.Success;
+            state = ResponseState.Success;
         }
         
       
 
         Hashtable dic = MiniJsonExtensions.hashtableFromJson(text);
         
-        OnGetUserInfoResultHandler(0, isSuccess, PlatformType.SinaWeibo, dic);
+        OnGetUserInfoResultHandler(0, state, PlatformType.SinaWeibo, dic);
     }
     
   

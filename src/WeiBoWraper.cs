@@ -367,44 +367,44 @@ public class WeiboWraper : MonoBehaviour, ISocailNetwork
         
         // Each call looks up the current Unity activity afresh and calls a method by name on it; a
         // missing Java method throws at runtime.
-        AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
-        jo.Call("InitSinaWeibo",APP_KEY_ANDROID,REDIRECT_URL,App_SECRET_ANDROID,App_Scope);
+        AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject curActivity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
+        curActivity.Call("InitSinaWeibo",APP_KEY_ANDROID,REDIRECT_URL,App_SECRET_ANDROID,App_Scope);
     }
 
 
     public void AuthorizeWeiboForAndroid()
     {
         Debug.Log("AuthorizeWeibo");
-        AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
-        jo.Call("OnAuthIn");
+        AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject curActivity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
+        curActivity.Call("OnAuthIn");
     }
     
 
     public void GetUserWeiboForAndroid()
     {
         Debug.Log("Get User");
-        AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
-        jo.Call("OnRequestUsers");
+        AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject curActivity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
+        curActivity.Call("OnRequestUsers");
     }
 
     public void GetFriendsWeiboForAndroid()
     {
         Debug.Log("GetFriendsWeibo");
-        AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
-        jo.Call("OnRequestFriends");
+        AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject curActivity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
+        curActivity.Call("OnRequestFriends");
     }
 
     public void AuthOutWeiboForAndroid()
     {
         Debug.Log("OnAuthOut");
         
-        AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
-        jo.Call("OnAuthOut");
+        AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject curActivity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
+        curActivity.Call("OnAuthOut");
     }
 
 
@@ -414,9 +414,9 @@ public class WeiboWraper : MonoBehaviour, ISocailNetwork
     {
         onCheckInstalledWeibo=cb;
         Debug.Log("CheckInstalledWeiBo");
-        AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
-        jo.Call("IsInstalledWeiBo");
+        AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject curActivity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
+        curActivity.Call("IsInstalledWeiBo");
     }
     /// <summary>
     /// Only the exact string "1" counts as installed; any other text reports not installed.

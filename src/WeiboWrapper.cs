@@ -435,11 +435,11 @@ public class WeiboWrapper : MonoBehaviour,ISocailNetwork
         {
             Debug.Log("OnRequestFriendsByToken//UserID:" + UserID);
             //调用Android方法
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject curActivity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
             // The Android activity must define OnRequestFriendsByToken taking the app key, user ID
             // and token as strings; the result arrives later through the message methods.
-            jo.Call("OnRequestFriendsByToken", appKey, UserID, Token);
+            curActivity.Call("OnRequestFriendsByToken", appKey, UserID, Token);
         }
     }
 

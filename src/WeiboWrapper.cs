@@ -126,7 +126,7 @@ public class WeiboWrapper : MonoBehaviour,ISocailNetwork
                     // Keys containing token or secret are masked so credentials never reach the
                     // log.
                     string lowerKey = key.ToLower();
-                    object shown = (lowerKey.Contains("token") || lowerKey.Contains("secret")) ? (object)"***" : data[key];
+                    object shown = (lowerKey.Contains("token") || lowerKey.Contains("secret")) ? "***" : data[key];
                     Debug.Log("authInfo:" + string.Format("{0}: {1}", key, shown));
                 }
                 // A cast, not a conversion, so a missing "token" key stores null and a non-string

@@ -234,8 +234,7 @@ public class APaymentMgr : MonoBehaviour
     }
     public string getPhoneNum()
     {
-        var num = "4000000000";
-        return num;
+        return "4000000000";
     }
 
     //3.退出(回调方法ExitResult)

@@ -445,8 +445,7 @@ public class YijieIAP : MonoBehaviour
 	
 	public string getPhoneNum ()
 	{
-		string temppp = "4000000000";
-		return temppp;
+		return "4000000000";
 	}
 
 	private void Update ()

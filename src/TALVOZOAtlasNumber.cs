@@ -16,7 +16,7 @@ public class TALVOZOAtlasNumber : MonoBehaviour
 		nodeScale.transform.localScale = new Vector3 (scale, scale, scale);
 	}
 
-	public void SetNumber(uint num,bool isDisplayPlus=false)
+	public void SetNumber(uint number,bool isDisplayPlus=false)
 	{
 		// 移除之前的数字
 		ClearCurrentNum ();
@@ -24,7 +24,7 @@ public class TALVOZOAtlasNumber : MonoBehaviour
 		// Counts digits; 0 counts as one digit and 305 as three.
 		int digitNum = 1;
 
-		for (uint divNum = num / 10 ; divNum > 0; divNum /= 10)
+		for (uint divNum = number / 10 ; divNum > 0; divNum /= 10)
 		{
 			digitNum++;
 		}
@@ -36,7 +36,7 @@ public class TALVOZOAtlasNumber : MonoBehaviour
 		// i counts from the least significant digit, which goes rightmost.
 		for (int i = 0; i < digitNum; ++i)
 		{
-			uint num2 = (uint)(num / Mathf.Pow(10, i) % 10);
+			uint digit = (uint)(number / Mathf.Pow(10, i) % 10);
 
 			GameObject goDigit = NGUITools.AddChild (nodeScale, prefabDigit);
 
@@ -47,7 +47,7 @@ public class TALVOZOAtlasNumber : MonoBehaviour
 			UISprite sprtNumber = goDigit.GetComponent<UISprite> ();
 
 			// Digit sprites are named "0" to "9" in the atlas.
-			sprtNumber.spriteName = string.Empty + num2;
+			sprtNumber.spriteName = string.Empty + digit;
 
 			sprtNumber.depth = 103;
 		}

@@ -7,10 +7,10 @@ static class UILogicTools
 {
 	public static string GetSecToTimeStr(float time)
 	{
-		string retu = string.Empty;
+		string timeText = string.Empty;
 		string day = LocalTextManager.SharedTextManager().GetText(113);
 		string hour = LocalTextManager.SharedTextManager().GetText(114);
-		string inute = LocalTextManager.SharedTextManager().GetText(115);
+		string minute = LocalTextManager.SharedTextManager().GetText(115);
 		string sec = LocalTextManager.SharedTextManager().GetText(116);
 
 		// The time is split into days, hours, minutes and seconds, and at most two non-zero units
@@ -23,38 +23,38 @@ static class UILogicTools
 
 		if(leftDay > 0)
 		{
-			retu += leftDay.ToString() + day;
+			timeText += leftDay.ToString() + day;
 			count++;
 		}
 
 		if(leftHour > 0)
 		{
-			retu += leftHour.ToString() + hour;
+			timeText += leftHour.ToString() + hour;
 			count++;
 		}
 		// The day and hour checks have no limit, since they come first and can never exceed two.
 		if(leftMinute > 0 && count < 2)
 		{
-			retu += leftMinute.ToString() + inute;
+			timeText += leftMinute.ToString() + minute;
 			count++;
 		}
 		// Zero seconds are shown only when nothing else is, so 0 prints as "0" plus the seconds
 		// text.
 		if((leftSec > 0 && count < 2) || (leftSec == 0 && count == 0))
 		{
-			retu += leftSec.ToString() + sec;
+			timeText += leftSec.ToString() + sec;
 			count++;
 		}
-		return retu;
+		return timeText;
 	}
 
 	public static string GetSecToTimeOfLimitStr(float time)
 	{
 		// This is the same as GetSecToTimeStr but uses text ids 138 to 141.
-		string retu = string.Empty;
+		string timeText = string.Empty;
 		string day = LocalTextManager.SharedTextManager().GetText(138);
 		string hour = LocalTextManager.SharedTextManager().GetText(139);
-		string inute = LocalTextManager.SharedTextManager().GetText(140);
+		string minute = LocalTextManager.SharedTextManager().GetText(140);
 		string sec = LocalTextManager.SharedTextManager().GetText(141);
 
 		int leftDay = (int)(time / (86400));
@@ -65,26 +65,26 @@ static class UILogicTools
 
 		if(leftDay > 0)
 		{
-			retu += leftDay.ToString() + day;
+			timeText += leftDay.ToString() + day;
 			count++;
 		}
 
 		if(leftHour > 0)
 		{
-			retu += leftHour.ToString() + hour;
+			timeText += leftHour.ToString() + hour;
 			count++;
 		}
 		if(leftMinute > 0 && count < 2)
 		{
-			retu += leftMinute.ToString() + inute;
+			timeText += leftMinute.ToString() + minute;
 			count++;
 		}
 		if((leftSec > 0 && count < 2) || (leftSec == 0 && count == 0))
 		{
-			retu += leftSec.ToString() + sec;
+			timeText += leftSec.ToString() + sec;
 			count++;
 		}
-		return retu;
+		return timeText;
 	}
 
 	public static uint GetSkipGem(float time)

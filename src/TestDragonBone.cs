@@ -102,8 +102,7 @@ public class TestDragonBone : MonoBehaviour {
 		int x = Random.Range (-300, 300);
 		int y = Random.Range (-300, 300);
 
-		Vector3 vec = new Vector3 (x, y, 0);
-		go.transform.localPosition = vec;
+		go.transform.localPosition = new Vector3 (x, y, 0);
 	}
 
 	void PlayBallAnim(){
@@ -123,18 +122,18 @@ public class TestDragonBone : MonoBehaviour {
 			return;
 		}
 
-		// ran is -1..5 and ran2 is 1..3, so each of the three animation names is picked equally
-		// often.
-		int ran = Random.Range (-1, 6);
+		// playTimes is -1..5 and animIndex is 1..3, so each of the three animation names is picked
+		// equally often.
+		int playTimes = Random.Range (-1, 6);
 
-		int ran2 = Random.Range (1, 4);
-		string name = "move";
-		if (ran2 == 2)
-			name = "disappear";
-		else if (ran2 == 3)
-			name = "idle";
-		Debug.Log(name + ":" + ran);
-		ballDragon.PlayAnim (name, ran);
+		int animIndex = Random.Range (1, 4);
+		string animName = "move";
+		if (animIndex == 2)
+			animName = "disappear";
+		else if (animIndex == 3)
+			animName = "idle";
+		Debug.Log(animName + ":" + playTimes);
+		ballDragon.PlayAnim (animName, playTimes);
 	}
 
 }

@@ -40,8 +40,7 @@ public class BubbleRandomMove : MonoBehaviour {
 		float x = Random.Range (-moveDistance.x, moveDistance.x);
 		float y = Random.Range (-moveDistance.y, moveDistance.y);
 
-		Vector3 vec = new Vector3 (_originalPos.x + x, _originalPos.y + y, 0); 
-		return vec;
+		return new Vector3 (_originalPos.x + x, _originalPos.y + y, 0);
 	}
 		
 	void stopRandomMove(){

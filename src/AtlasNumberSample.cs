@@ -11,8 +11,8 @@ public class AtlasNumberSample : MonoBehaviour {
 
 		Debug.Log (number);
 
-		GameObject gameObject = NGUITools.AddChild(this.gameObject, prefabAtlasNumber);
-		TTPAtlasNumber atlasNumber = gameObject.GetComponent<TTPAtlasNumber>();
+		GameObject goAtlasNumber = NGUITools.AddChild(this.gameObject, prefabAtlasNumber);
+		TTPAtlasNumber atlasNumber = goAtlasNumber.GetComponent<TTPAtlasNumber>();
 		// Shows the number briefly, and the object removes itself after one second.
 		atlasNumber.setNumber(number);
 		atlasNumber.delayDestory(1f);

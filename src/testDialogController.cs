@@ -11,12 +11,12 @@ public class testDialogController : MonoBehaviour {
 		Debug.Log ("btnClick");
 
 		// Creates the dialog at the shared dialog depth with a 0.1 s appear time.
-		GameObject gameObject = TTPTools.createDialogObject(this.gameObject, 
+		GameObject goDialog = TTPTools.createDialogObject(this.gameObject, 
 		                                                  prefabDialog,
 		                                                  PlayerMapDefine.DIALOG_ZPOS,
 		                                                  0.1f);
 		
-		TTPDialogBase dialogBase = gameObject.GetComponent<TTPDialogBase>();
+		TTPDialogBase dialogBase = goDialog.GetComponent<TTPDialogBase>();
 		// The prefab may lack TTPDialogBase; then nothing is shown, but the created object stays.
 		if(dialogBase != null)
 		{

@@ -117,7 +117,7 @@ public class WZLZUILabel : UILabel
 		}
 
 		string text = processedText;
-		int start2 = verts.size;
+		int offset = verts.size;
 
 		UpdateNGUIText();
 
@@ -128,7 +128,7 @@ public class WZLZUILabel : UILabel
 		NGUIText.dynamicFont = null;
 
 		// Center the content within the label
-		Vector2 pivotOffset = ApplyOffset(verts, start2);
+		Vector2 pivotOffset = ApplyOffset(verts, offset);
 
 		if (bitmapFont != null && bitmapFont.packedFontShader) return;
 

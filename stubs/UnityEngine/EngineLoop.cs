@@ -74,10 +74,10 @@ namespace UnityEngine
                 {
                     if (root.name == parts[0] && root.activeInHierarchy)
                     {
-                        Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                        if (t != null && t.gameObject.activeInHierarchy)
+                        Transform node = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                        if (node != null && node.gameObject.activeInHierarchy)
                         {
-                            return t.gameObject;
+                            return node.gameObject;
                         }
                     }
                 }
@@ -92,10 +92,10 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy)
                 {
-                    Component c = go.components.FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x));
-                    if (c != null)
+                    Component component = go.components.FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x));
+                    if (component != null)
                     {
-                        return c;
+                        return component;
                     }
                 }
             }
@@ -123,14 +123,14 @@ namespace UnityEngine
         // Calls a method by name as the engine's messages do: with no argument, or with the one given.
         internal static object CallMethod(Component target, string name, object value)
         {
-            MethodInfo m = (value != null ? findMethod(target.GetType(), name, 1) : null) ?? findMethod(target.GetType(), name, 0);
-            if (m == null)
+            MethodInfo method = (value != null ? findMethod(target.GetType(), name, 1) : null) ?? findMethod(target.GetType(), name, 0);
+            if (method == null)
             {
                 return null;
             }
             try
             {
-                return m.Invoke(target, m.GetParameters().Length == 1 ? new[] { value } : null);
+                return method.Invoke(target, method.GetParameters().Length == 1 ? new[] { value } : null);
             }
             catch (TargetInvocationException e)
             {
@@ -151,41 +151,41 @@ namespace UnityEngine
             }
         }
 
-        static void send(Behaviour b, string name)
+        static void send(Behaviour behaviour, string name)
         {
-            if (b is MonoBehaviour)
+            if (behaviour is MonoBehaviour)
             {
-                CallMethod(b, name, null);
+                CallMethod(behaviour, name, null);
             }
         }
 
-        static bool isLive(Behaviour b)
+        static bool isLive(Behaviour behaviour)
         {
-            return !b.destroyed && b.enabledInternal && b.gameObject.activeInHierarchy;
+            return !behaviour.destroyed && behaviour.enabledInternal && behaviour.gameObject.activeInHierarchy;
         }
 
-        internal static void Awaken(Component c)
+        internal static void Awaken(Component component)
         {
-            Behaviour b = c as Behaviour;
-            if (b == null || !c.gameObject.activeInHierarchy)
+            Behaviour behaviour = component as Behaviour;
+            if (behaviour == null || !component.gameObject.activeInHierarchy)
             {
                 return;
             }
-            if (!b.awoken)
+            if (!behaviour.awoken)
             {
-                b.awoken = true;
-                send(b, "Awake");
+                behaviour.awoken = true;
+                send(behaviour, "Awake");
             }
-            UpdateEnabled(b);
+            UpdateEnabled(behaviour);
         }
 
-        internal static void UpdateEnabled(Behaviour b)
+        internal static void UpdateEnabled(Behaviour behaviour)
         {
-            bool live = isLive(b) && b.awoken;
-            if (live != b.enabledCalled)
+            bool live = isLive(behaviour) && behaviour.awoken;
+            if (live != behaviour.enabledCalled)
             {
-                b.enabledCalled = live;
-                send(b, live ? "OnEnable" : "OnDisable");
+                behaviour.enabledCalled = live;
+                send(behaviour, live ? "OnEnable" : "OnDisable");
             }
         }
 
@@ -231,10 +231,10 @@ namespace UnityEngine
 
         // --- placeholders ---------------------------------------------------------------------------
 
-        static bool isSerialized(FieldInfo f)
+        static bool isSerialized(FieldInfo field)
         {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
-                && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+            return !field.IsStatic && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute))
+                && (field.IsPublic || field.IsDefined(typeof(SerializeField)));
         }
 
         static IEnumerable<FieldInfo> serializedFields(Type type)
@@ -251,22 +251,22 @@ namespace UnityEngine
             }
         }
 
-        static Type elementType(Type t)
+        static Type elementType(Type fieldType)
         {
-            if (t.IsArray)
+            if (fieldType.IsArray)
             {
-                return t.GetElementType();
+                return fieldType.GetElementType();
             }
-            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+            return fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>) ? fieldType.GetGenericArguments()[0] : null;
         }
 
         // A field of a component type that the object or one above it holds is linked to that one,
         // as a scene links a child's field to the controller it belongs to.
-        static Component linkedAbove(Transform t, Type type)
+        static Component linkedAbove(Transform node, Type type)
         {
-            for (; t != null; t = t.parent)
+            for (; node != null; node = node.parent)
             {
-                Component found = t.gameObject.components.Find(x => !x.destroyed && type.IsInstanceOfType(x));
+                Component found = node.gameObject.components.Find(x => !x.destroyed && type.IsInstanceOfType(x));
                 if (found != null)
                 {
                     return found;
@@ -278,9 +278,9 @@ namespace UnityEngine
         // Gives each null serialized GameObject or component field of a component made in a scene or
         // prefab a blank child named after the field; fields named prefab* are prefab assets outside
         // the scene. Arrays and lists of them are left empty: the code only walks them.
-        internal static void FillPlaceholders(Component c)
+        internal static void FillPlaceholders(Component component)
         {
-            Type type = c.GetType();
+            Type type = component.GetType();
             if (filling.Contains(type))
             {
                 return;
@@ -290,23 +290,23 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in serializedFields(type))
                 {
-                    if (f.GetValue(c) != null || f.FieldType.IsSubclassOf(typeof(Delegate)))
+                    if (f.GetValue(component) != null || f.FieldType.IsSubclassOf(typeof(Delegate)))
                     {
                         continue;
                     }
                     Type element = elementType(f.FieldType);
                     if (element != null && typeof(Object).IsAssignableFrom(element))
                     {
-                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
+                        f.SetValue(component, f.FieldType.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
                     }
-                    else if (typeof(Component).IsAssignableFrom(f.FieldType) && linkedAbove(c.transform, f.FieldType) != null)
+                    else if (typeof(Component).IsAssignableFrom(f.FieldType) && linkedAbove(component.transform, f.FieldType) != null)
                     {
-                        f.SetValue(c, linkedAbove(c.transform, f.FieldType));
+                        f.SetValue(component, linkedAbove(component.transform, f.FieldType));
                     }
                     else if (f.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract))
                     {
                         // A placeholder another component of the object already has under that name is the same node.
-                        Transform named = c.transform.Cast<Transform>().FirstOrDefault(t => t.gameObject.isPlaceholder && t.gameObject.name == f.Name);
+                        Transform named = component.transform.Cast<Transform>().FirstOrDefault(t => t.gameObject.isPlaceholder && t.gameObject.name == f.Name);
                         GameObject go = named != null ? named.gameObject : new GameObject(f.Name);
                         go.isPlaceholder = true;
                         if (f.Name.StartsWith("prefab", StringComparison.OrdinalIgnoreCase))
@@ -315,13 +315,13 @@ namespace UnityEngine
                         }
                         else
                         {
-                            go.transform.SetParentKeepLocal(c.transform);
+                            go.transform.SetParentKeepLocal(component.transform);
                         }
-                        f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(f.FieldType));
+                        f.SetValue(component, f.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(f.FieldType));
                     }
                     else if (typeof(Object).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
                     {
-                        f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                        f.SetValue(component, Activator.CreateInstance(f.FieldType));
                     }
                 }
             }
@@ -371,11 +371,11 @@ namespace UnityEngine
 
         static object remap(object value, Dictionary<Object, Object> map)
         {
-            Object o = value as Object;
-            if (o != null)
+            Object engineObject = value as Object;
+            if (engineObject != null)
             {
                 Object mapped;
-                return map.TryGetValue(o, out mapped) ? mapped : o;
+                return map.TryGetValue(engineObject, out mapped) ? mapped : engineObject;
             }
             IList list = value as IList;
             if (list != null && !(value is string))
@@ -426,9 +426,9 @@ namespace UnityEngine
 
         // --- destroying -----------------------------------------------------------------------------
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj, float delay)
         {
-            doomed.Add(new Doomed { obj = obj, time = time + t });
+            doomed.Add(new Doomed { obj = obj, time = time + delay });
         }
 
         static void destroyNow(Object obj)
@@ -466,22 +466,22 @@ namespace UnityEngine
             }
         }
 
-        static void destroyComponent(Component c)
+        static void destroyComponent(Component component)
         {
-            Behaviour b = c as Behaviour;
-            if (b != null)
+            Behaviour behaviour = component as Behaviour;
+            if (behaviour != null)
             {
-                if (b.enabledCalled)
+                if (behaviour.enabledCalled)
                 {
-                    b.enabledCalled = false;
-                    send(b, "OnDisable");
+                    behaviour.enabledCalled = false;
+                    send(behaviour, "OnDisable");
                 }
-                if (b.awoken)
+                if (behaviour.awoken)
                 {
-                    send(b, "OnDestroy");
+                    send(behaviour, "OnDestroy");
                 }
             }
-            c.destroyed = true;
+            component.destroyed = true;
         }
 
         // --- invoke and coroutines ------------------------------------------------------------------
@@ -504,23 +504,23 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Routine r = new Routine { owner = owner };
-            r.stack.Push(routine);
-            advance(r);
-            if (!r.handle.done)
+            Routine running = new Routine { owner = owner };
+            running.stack.Push(routine);
+            advance(running);
+            if (!running.handle.done)
             {
-                routines.Add(r);
+                routines.Add(running);
             }
-            return r.handle;
+            return running.handle;
         }
 
-        static void advance(Routine r)
+        static void advance(Routine running)
         {
-            r.www = null;
-            r.after = null;
-            while (r.stack.Count > 0)
+            running.www = null;
+            running.after = null;
+            while (running.stack.Count > 0)
             {
-                IEnumerator top = r.stack.Peek();
+                IEnumerator top = running.stack.Peek();
                 bool more;
                 try
                 {
@@ -529,36 +529,36 @@ namespace UnityEngine
                 catch (Exception e)
                 {
                     Debug.LogException(e);
-                    r.stack.Clear();
+                    running.stack.Clear();
                     break;
                 }
                 if (!more)
                 {
-                    r.stack.Pop();
+                    running.stack.Pop();
                     continue;
                 }
-                object y = top.Current;
-                if (y is IEnumerator)
+                object yielded = top.Current;
+                if (yielded is IEnumerator)
                 {
-                    r.stack.Push((IEnumerator)y);
+                    running.stack.Push((IEnumerator)yielded);
                     continue;
                 }
-                if (y is WaitForSeconds)
+                if (yielded is WaitForSeconds)
                 {
-                    r.waitUntil = time + ((WaitForSeconds)y).seconds;
+                    running.waitUntil = time + ((WaitForSeconds)yielded).seconds;
                 }
-                r.www = y as WWW;
-                r.after = y as Coroutine;
-                r.resumeFrame = frameCount + 1;
+                running.www = yielded as WWW;
+                running.after = yielded as Coroutine;
+                running.resumeFrame = frameCount + 1;
                 return;
             }
-            r.handle.done = true;
+            running.handle.done = true;
         }
 
-        static bool ready(Routine r)
+        static bool ready(Routine running)
         {
-            return frameCount >= r.resumeFrame && time >= r.waitUntil
-                && (r.www == null || r.www.isDone) && (r.after == null || r.after.done);
+            return frameCount >= running.resumeFrame && time >= running.waitUntil
+                && (running.www == null || running.www.isDone) && (running.after == null || running.after.done);
         }
 
         // --- the frame ------------------------------------------------------------------------------

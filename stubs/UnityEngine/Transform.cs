@@ -52,8 +52,8 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 s = parentInternal == null ? Vector3.one : parentInternal.lossyScale;
-                return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z);
+                Vector3 parentScale = parentInternal == null ? Vector3.one : parentInternal.lossyScale;
+                return new Vector3(parentScale.x * localScale.x, parentScale.y * localScale.y, parentScale.z * localScale.z);
             }
         }
 
@@ -65,17 +65,17 @@ namespace UnityEngine
                 {
                     return localPosition;
                 }
-                Vector3 s = parentInternal.lossyScale;
-                return parentInternal.position + new Vector3(s.x * localPosition.x, s.y * localPosition.y, s.z * localPosition.z);
+                Vector3 parentScale = parentInternal.lossyScale;
+                return parentInternal.position + new Vector3(parentScale.x * localPosition.x, parentScale.y * localPosition.y, parentScale.z * localPosition.z);
             }
             set { localPosition = parentInternal == null ? value : parentInternal.InverseTransformPoint(value); }
         }
 
         public Vector3 InverseTransformPoint(Vector3 position)
         {
-            Vector3 d = position - this.position;
-            Vector3 s = lossyScale;
-            return new Vector3(div(d.x, s.x), div(d.y, s.y), div(d.z, s.z));
+            Vector3 offset = position - this.position;
+            Vector3 scale = lossyScale;
+            return new Vector3(div(offset.x, scale.x), div(offset.y, scale.y), div(offset.z, scale.z));
         }
 
         static float div(float a, float b)
@@ -95,16 +95,16 @@ namespace UnityEngine
 
         public Transform Find(string name)
         {
-            Transform t = this;
+            Transform node = this;
             foreach (string part in name.Split('/'))
             {
-                t = t.children.Find(c => c.gameObject.name == part);
-                if (t == null)
+                node = node.children.Find(c => c.gameObject.name == part);
+                if (node == null)
                 {
                     return null;
                 }
             }
-            return t;
+            return node;
         }
 
         // On a placeholder (a scene node or prefab whose content is not written) a direct child the
@@ -112,15 +112,15 @@ namespace UnityEngine
         // node would have held it.
         public Transform FindChild(string name)
         {
-            Transform t = Find(name);
-            if (t == null && gameObject.isPlaceholder && !name.Contains("/"))
+            Transform found = Find(name);
+            if (found == null && gameObject.isPlaceholder && !name.Contains("/"))
             {
                 GameObject go = new GameObject(name);
                 go.isPlaceholder = true;
                 go.transform.SetParentKeepLocal(this);
-                t = go.transform;
+                found = go.transform;
             }
-            return t;
+            return found;
         }
 
         public IEnumerator GetEnumerator()

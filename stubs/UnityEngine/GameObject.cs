@@ -115,15 +115,15 @@ namespace UnityEngine
 
         internal Component AddComponent(Type type)
         {
-            Component c = (Component)Activator.CreateInstance(type, true);
-            c.gameObjectInternal = this;
-            components.Add(c);
+            Component component = (Component)Activator.CreateInstance(type, true);
+            component.gameObjectInternal = this;
+            components.Add(component);
             if (isPlaceholder)
             {
-                EngineLoop.FillPlaceholders(c);
+                EngineLoop.FillPlaceholders(component);
             }
-            EngineLoop.Awaken(c);
-            return c;
+            EngineLoop.Awaken(component);
+            return component;
         }
 
         public static GameObject Find(string name)

@@ -50,14 +50,14 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            JsonElement e;
-            return prefs.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : defaultValue;
+            JsonElement element;
+            return prefs.TryGetValue(key, out element) && element.ValueKind == JsonValueKind.Number ? element.GetInt32() : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
         {
-            JsonElement e;
-            return prefs.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
+            JsonElement element;
+            return prefs.TryGetValue(key, out element) && element.ValueKind == JsonValueKind.String ? element.GetString() : defaultValue;
         }
     }
 }

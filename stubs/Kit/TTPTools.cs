@@ -52,12 +52,12 @@ namespace TTPGameKit
         // "RRGGBBAA" to a colour.
         public static Color HexToColor(string hex)
         {
-            float[] c = new float[4];
+            float[] rgba = new float[4];
             for (int i = 0; i < 4; i++)
             {
-                c[i] = System.Convert.ToInt32(hex.Substring(i * 2, 2), 16) / 255f;
+                rgba[i] = System.Convert.ToInt32(hex.Substring(i * 2, 2), 16) / 255f;
             }
-            return new Color(c[0], c[1], c[2], c[3]);
+            return new Color(rgba[0], rgba[1], rgba[2], rgba[3]);
         }
     }
 }

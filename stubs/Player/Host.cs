@@ -131,12 +131,12 @@ namespace Player
             string[] parts = path.Split(new[] { '/' }, 2);
             if (go == null && parts.Length == 2 && GameObject.Find(parts[0]) != null)
             {
-                Transform t = GameObject.Find(parts[0]).transform;
+                Transform node = GameObject.Find(parts[0]).transform;
                 foreach (string part in parts[1].Split('/'))
                 {
-                    t = t == null ? null : child(t, part);
+                    node = node == null ? null : child(node, part);
                 }
-                go = t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+                go = node != null && node.gameObject.activeInHierarchy ? node.gameObject : null;
             }
             return go;
         }
@@ -188,21 +188,21 @@ namespace Player
             }
         }
 
-        static string describe(Component c)
+        static string describe(Component component)
         {
-            if (c is UILabel)
+            if (component is UILabel)
             {
-                return c.GetType().Name + " \"" + ((UILabel)c).text + "\"";
+                return component.GetType().Name + " \"" + ((UILabel)component).text + "\"";
             }
-            if (c is UIInput)
+            if (component is UIInput)
             {
-                return "UIInput \"" + ((UIInput)c).value + "\"";
+                return "UIInput \"" + ((UIInput)component).value + "\"";
             }
-            if (c is UISprite && ((UISprite)c).spriteName.Length > 0)
+            if (component is UISprite && ((UISprite)component).spriteName.Length > 0)
             {
-                return "UISprite " + ((UISprite)c).spriteName;
+                return "UISprite " + ((UISprite)component).spriteName;
             }
-            return c.GetType().Name;
+            return component.GetType().Name;
         }
 
         void click(GameObject go)
@@ -240,24 +240,24 @@ namespace Player
         void call(string rest)
         {
             string[] parts = rest.Split(new[] { ' ' }, 2);
-            string[] name = parts[0].Split('.');
-            if (name.Length != 2)
+            string[] typeAndMethod = parts[0].Split('.');
+            if (typeAndMethod.Length != 2)
             {
                 throw new HostError("call TYPE.METHOD [ARG]");
             }
-            Type type = typeof(Host).Assembly.GetTypes().FirstOrDefault(t => t.Name == name[0] && typeof(Component).IsAssignableFrom(t));
+            Type type = typeof(Host).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeAndMethod[0] && typeof(Component).IsAssignableFrom(t));
             Component target = type == null ? null : (Component)UnityEngine.Object.FindObjectOfType(type) ?? hidden(type);
             if (target == null)
             {
-                throw new HostError("no live component " + name[0]);
+                throw new HostError("no live component " + typeAndMethod[0]);
             }
             int argCount = parts.Length > 1 ? 1 : 0;
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .Where(m => m.Name == name[1] && m.GetParameters().Length <= 1)
+                .Where(m => m.Name == typeAndMethod[1] && m.GetParameters().Length <= 1)
                 .OrderBy(m => Math.Abs(m.GetParameters().Length - argCount)).FirstOrDefault();
             if (method == null)
             {
-                throw new HostError(name[0] + " has no public method " + name[1]);
+                throw new HostError(typeAndMethod[0] + " has no public method " + typeAndMethod[1]);
             }
             object[] args = method.GetParameters().Select(p => argument(p.ParameterType, parts.Length > 1 ? parts[1] : null, target)).ToArray();
             bool on;
@@ -265,7 +265,7 @@ namespace Player
             {
                 if (args.Length == 0 && parts.Length > 1 && bool.TryParse(parts[1], out on))
                 {
-                    toggle((MonoBehaviour)target, name[1], on);
+                    toggle((MonoBehaviour)target, typeAndMethod[1], on);
                 }
                 else
                 {
@@ -291,10 +291,10 @@ namespace Player
         static void toggle(MonoBehaviour target, string method, bool on)
         {
             GameObject go = new GameObject(method);
-            UIToggle t = go.AddComponent<UIToggle>();
-            t.value = !on;
-            t.onChange.Add(new EventDelegate(target, method));
-            t.value = on;
+            UIToggle uiToggle = go.AddComponent<UIToggle>();
+            uiToggle.value = !on;
+            uiToggle.onChange.Add(new EventDelegate(target, method));
+            uiToggle.value = on;
             UnityEngine.Object.Destroy(go);
         }
 

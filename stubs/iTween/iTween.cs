@@ -172,12 +172,12 @@ public class iTween : MonoBehaviour
         }
     }
 
-    void call(string method, string target)
+    void call(string methodKey, string targetKey)
     {
-        if (args.Contains(method))
+        if (args.Contains(methodKey))
         {
-            GameObject go = args[target] as GameObject ?? gameObject;
-            go.SendMessage((string)args[method], args[method + "params"]);
+            GameObject go = args[targetKey] as GameObject ?? gameObject;
+            go.SendMessage((string)args[methodKey], args[methodKey + "params"]);
         }
     }
 }

@@ -6,9 +6,9 @@ using WuZiLianZhu;
 	/// <summary>
 	/// Red marks a tile in the pathfinding result, white clears it.
 	/// </summary>
-	public void UpdateSpriteInView_PathFindingResult(bool flag) {		
+	public void UpdateSpriteInView_PathFindingResult(bool isInResult) {		
 		UISprite sp = gameObject.GetComponent<UISprite>();
-		if(flag) {
+		if(isInResult) {
 			sp.color = Color.red;	
 		} else {
 			sp.color = Color.white;	
@@ -17,12 +17,11 @@ using WuZiLianZhu;
 
     public override void UpdateSpriteInView() {       
 		
-		MapSpace m = (MapSpace)_model;
+		MapSpace space = (MapSpace)_model;
 		
-		int cid = m._cid;
+		int cid = space._cid;
 		
-		Vector3 V3 = GetPositionByCid(cid);		
-        transform.localPosition = V3;
+        transform.localPosition = GetPositionByCid(cid);
     } 	
 	
 	/// <summary>
@@ -34,13 +33,13 @@ using WuZiLianZhu;
 		float MAP_TILE_WIDTH = PlayerMapDefine.MAP_TILE_WIDTH;		
 		// The origin is shifted so the grid is centred: with 10 tiles 64 wide, cell 0 sits at
 		// -288.
-		float o = 0 - MAP_TILE_WIDTH * (MAP_SIZE - 1) / 2.0f;
-		float saveOY = o;		
+		float origin = 0 - MAP_TILE_WIDTH * (MAP_SIZE - 1) / 2.0f;
+		float saveOY = origin;		
     	 
-    	int centerX = (int)(cid / 100);
+    	int centerX = cid / 100;
     	int centerY = cid % 100;
 
-    	float posX = o + centerX * MAP_TILE_WIDTH;
+    	float posX = origin + centerX * MAP_TILE_WIDTH;
     	float posY = saveOY + centerY * MAP_TILE_WIDTH;	
 		
 		return new Vector3(posX, posY, 0f);

@@ -55,8 +55,8 @@ public class SpriteBuildingBase : ViewSpriteBase {
 	
 	protected void Start() {		
 		// Start assumes the model is already a BuildingBase; the cast throws otherwise.
-		BuildingBase bb = (BuildingBase)(_model);		
-		Debug.Log("Start(): " + bb._type);			
+		BuildingBase building = (BuildingBase)(_model);		
+		Debug.Log("Start(): " + building._type);			
 		setClickable(true);
 	}
 	
@@ -79,13 +79,13 @@ public class SpriteBuildingBase : ViewSpriteBase {
 		return _isSelected;
 	}
 	
-	public void SetIsSelected(bool flag) {
-		_isSelected = flag;
+	public void SetIsSelected(bool isSelected) {
+		_isSelected = isSelected;
 	}	
 	
 	public bool IsRescoureCollected() {				
-		BuildingBase bb = (BuildingBase)(_model);				
-		return bb._hasResourceToGet;
+		BuildingBase building = (BuildingBase)(_model);				
+		return building._hasResourceToGet;
 	}
 	
 	public void SetOnClickCallback(On2DBuildingClickDelegate cb) {
@@ -122,12 +122,12 @@ public class SpriteBuildingBase : ViewSpriteBase {
 		}
     }
    	
-   	protected void setClickable(bool flag) {
+   	protected void setClickable(bool clickable) {
 		if(goCollider == null) {
 			return ;
 		}
 		// Returns early when the state already matches, so handlers are never added twice.
-		if(_isClickable == flag) {
+		if(_isClickable == clickable) {
 			return ;
 		}
 		if(_isClickable) {			
@@ -145,15 +145,13 @@ public class SpriteBuildingBase : ViewSpriteBase {
    	   	
    	public virtual void UpdatePosition() {
         
-        BuildingBase b = (BuildingBase)(_model);
+        BuildingBase building = (BuildingBase)(_model);
         
         
-        int cid = b.getPosition();
-        int size = b.getSize();        
+        int cid = building.getPosition();
+        int size = building.getSize();        
 		
-		Vector3 V3 = GetPositionByCid(cid, size);		
-        
-        transform.localPosition = V3;	
+		transform.localPosition = GetPositionByCid(cid, size);	
    	}		   			   	
 	
 	/// <summary>
@@ -163,13 +161,13 @@ public class SpriteBuildingBase : ViewSpriteBase {
 	public virtual Vector3 GetPositionByCid(int cid, int size) {
 		int MAP_SIZE = PlayerMapDefine.MAP_SIZE;
 		float MAP_TILE_WIDTH = PlayerMapDefine.MAP_TILE_WIDTH;		
-		float o = 0 - MAP_TILE_WIDTH * (MAP_SIZE - 1) / 2.0f;
-		float saveOY = o;		
+		float origin = 0 - MAP_TILE_WIDTH * (MAP_SIZE - 1) / 2.0f;
+		float saveOY = origin;		
     	 
-    	int centerX = (int)(cid / 100);
+    	int centerX = cid / 100;
     	int centerY = cid % 100;
 
-    	float posX = o + (centerX + (size - 1) / 2.0f) * MAP_TILE_WIDTH;
+    	float posX = origin + (centerX + (size - 1) / 2.0f) * MAP_TILE_WIDTH;
     	float posY = saveOY + (centerY + (size - 1) / 2.0f) * MAP_TILE_WIDTH;	
 		
 		return new Vector3(posX, posY, -1);
@@ -183,9 +181,9 @@ public class SpriteBuildingBase : ViewSpriteBase {
 	}
    	
 	protected void updateResoureceState() {
-		BuildingBase bb = (BuildingBase)(_model);
+		BuildingBase building = (BuildingBase)(_model);
 		if(goNodeResourceIcon != null) {
-			if(bb._hasResourceToGet) {
+			if(building._hasResourceToGet) {
 				goNodeResourceIcon.SetActive(true);
 			} else {
 				goNodeResourceIcon.SetActive(false);
@@ -199,9 +197,9 @@ public class SpriteBuildingBase : ViewSpriteBase {
 		
         UISprite sp = goSprite.GetComponent<UISprite>();      
 		
-        BuildingBase b = (BuildingBase)(_model);
+        BuildingBase building = (BuildingBase)(_model);
 		
-		BuildingConfig bc = TALVOZOConfigManager.sharedConfigManager().GetBuildingConfig((int)(b._type));		
+		BuildingConfig bc = TALVOZOConfigManager.sharedConfigManager().GetBuildingConfig((int)(building._type));		
 
         // With no config the sprite keeps its previous name.
         if(bc != null) {            
@@ -214,24 +212,24 @@ public class SpriteBuildingBase : ViewSpriteBase {
     } 	
 	
 	public virtual void UpdateLevel() {
-		BuildingBase b = (BuildingBase)(_model);
+		BuildingBase building = (BuildingBase)(_model);
 		if(buildingLevelStar != null) {
-			buildingLevelStar.UpdateLevel(b._currentLv);
+			buildingLevelStar.UpdateLevel(building._currentLv);
 		}		
 	}
 	
 	public virtual void UpdateBadge() {
-		BuildingBase b = (BuildingBase)(_model);
-		if(b.CanUpgrade()) {
+		BuildingBase building = (BuildingBase)(_model);
+		if(building.CanUpgrade()) {
 			ShowBadge(true);
 		} else {
 			ShowBadge(false);
 		}
 	}
 	
-	public void ShowBadge(bool flag) {
+	public void ShowBadge(bool show) {
 		if(goBadge != null) {
-			goBadge.SetActive(flag);
+			goBadge.SetActive(show);
 		}
 	}
 	

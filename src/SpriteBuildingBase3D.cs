@@ -116,12 +116,12 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 				// new one is added beside it.
 				UnityEngine.Object.Destroy(_goBuildingAll);
 			}
-			_goBuildingAll = NGUITools.AddChild(base.gameObject, prefab);
+			_goBuildingAll = NGUITools.AddChild(gameObject, prefab);
 			// Must run before InitUpgradeObject and setClickable, which rely on the nodes and
 			// collider found here.
 			initBuildingObject();
 			InitUpgradeObject(buildingBase);
-			setClickable(flag: true);
+			setClickable(true);
 		}
 		goNodeTitle.SetActive(false);
 	}
@@ -188,12 +188,12 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 	/// Shows hammers and progress bar while upgrading, the finished marker with no bar once done,
 	/// and hides the overlay otherwise; idle and pop animations are off in both upgrade states.
 	/// </summary>
-	public virtual void InitUpgradeObject(BuildingBase b)
+	public virtual void InitUpgradeObject(BuildingBase building)
 	{
-		if (b._currentState == BuildingState.UPGRADE_IN_PROGRESS)
+		if (building._currentState == BuildingState.UPGRADE_IN_PROGRESS)
 		{
 			BuildingAnimControl buildingAnimControl = null;
-			if ((bool)_goBuildingAll.GetComponent<BuildingAnimControl>())
+			if (_goBuildingAll.GetComponent<BuildingAnimControl>())
 			{
 				buildingAnimControl = _goBuildingAll.GetComponent<BuildingAnimControl>();
 				buildingAnimControl.playIdleAnim = false;
@@ -206,12 +206,12 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 			goUpgradeComplete.SetActive(false);
 			bar.gameObject.SetActive(true);
 		}
-		else if (b._currentState == BuildingState.UPGRADE_IN_FINISH)
+		else if (building._currentState == BuildingState.UPGRADE_IN_FINISH)
 		{
 			goUpgradeMode.SetActive(true);
 			goUpgradeComplete.SetActive(true);
 			BuildingAnimControl buildingAnimControl = null;
-			if ((bool)_goBuildingAll.GetComponent<BuildingAnimControl>())
+			if (_goBuildingAll.GetComponent<BuildingAnimControl>())
 			{
 				buildingAnimControl = _goBuildingAll.GetComponent<BuildingAnimControl>();
 				buildingAnimControl.playIdleAnim = false;
@@ -249,13 +249,13 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 
 	public void PlayOnClickAnim()
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		if (goBuilding != null)
 		{
-			Animation component = goBuilding.GetComponent<Animation>();
-			if (component != null)
+			Animation anim = goBuilding.GetComponent<Animation>();
+			if (anim != null)
 			{
-				component.Play("ClickAnimLegacy");
+				anim.Play("ClickAnimLegacy");
 			}
 		}
 	}
@@ -307,13 +307,13 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 	/// Only empty listener slots are filled, so a handler set elsewhere is kept and repeated calls
 	/// never stack duplicates.
 	/// </summary>
-	protected void setClickable(bool flag)
+	protected void setClickable(bool clickable)
 	{
 		if (goCollider == null)
 		{
 			return;
 		}
-		if (flag)
+		if (clickable)
 		{
 			if (UIEventListener.Get(goCollider).onClick == null)
 			{
@@ -346,7 +346,7 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 			}
 		}
 		// Recorded even when there is no collider to bind.
-		_isClickable = flag;
+		_isClickable = clickable;
 	}
 
 	/// <summary>
@@ -363,11 +363,11 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 			{
 				UnityEngine.Object.Destroy(_goBuildingAll);
 			}
-			_goBuildingAll = NGUITools.AddChild(base.gameObject, prefab);
-			if ((bool)_goBuildingAll.GetComponent<BuildingAnimControl>())
+			_goBuildingAll = NGUITools.AddChild(gameObject, prefab);
+			if (_goBuildingAll.GetComponent<BuildingAnimControl>())
 			{
-				BuildingAnimControl component = _goBuildingAll.GetComponent<BuildingAnimControl>();
-				component.StopPopAnim();
+				BuildingAnimControl buildingAnimControl = _goBuildingAll.GetComponent<BuildingAnimControl>();
+				buildingAnimControl.StopPopAnim();
 			}
 			initBuildingObject();
 			UpdateBadge();
@@ -376,7 +376,7 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 			animBalloon.Play("Fade");
 			animDown.Play("Fade");
 			Invoke("hideUpgradeObj", 1.8f);
-			setClickable(flag: true);
+			setClickable(true);
 		}
 	}
 
@@ -416,10 +416,10 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 
 	private void hideUpgradeObj()
 	{
-		BuildingBase b = (BuildingBase)_model;
+		BuildingBase building = (BuildingBase)_model;
 		animBalloon.Play("Qiqiu01");
 		animDown.transform.localPosition = Vector3.zero;
-		InitUpgradeObject(b);
+		InitUpgradeObject(building);
 	}
 
 	public virtual void UpdatePosition()
@@ -427,8 +427,7 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 		BuildingBase buildingBase = (BuildingBase)_model;
 		int cid = buildingBase.getPosition();
 		int size = buildingBase.getSize();
-		Vector3 positionByCid = GetPositionByCid(cid, size);
-		base.transform.localPosition = positionByCid;
+		transform.localPosition = GetPositionByCid(cid, size);
 	}
 
 	/// <summary>
@@ -489,32 +488,32 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 		BuildingBase buildingBase = (BuildingBase)_model;
 		if (buildingBase._currentState == BuildingState.UPGRADE_IN_PROGRESS || buildingBase._currentState == BuildingState.UPGRADE_IN_FINISH)
 		{
-			ShowBadge(flag: false);
+			ShowBadge(false);
 		}
 		else if (buildingBase.CanUpgrade())
 		{
-			ShowBadge(flag: true);
+			ShowBadge(true);
 		}
 		else
 		{
-			ShowBadge(flag: false);
+			ShowBadge(false);
 		}
 	}
 
-	public void ShowBadge(bool flag)
+	public void ShowBadge(bool show)
 	{
 		if (goNodeBadge != null)
 		{
-			goNodeBadge.SetActive(flag);
+			goNodeBadge.SetActive(show);
 		}
 	}
 
-	public virtual void UpdateUpgradeTime(BuildingBase b)
+	public virtual void UpdateUpgradeTime(BuildingBase building)
 	{
-		lblRemainingTime.text = UILogicTools.GetSecToTimeStr(b._remainUpgradeTime);
+		lblRemainingTime.text = UILogicTools.GetSecToTimeStr(building._remainUpgradeTime);
 		bar.gameObject.SetActive(true);
 		// Fraction done, e.g. 30 s left of 120 gives 0.75. A total of zero divides by zero.
-		float percent = 1f - b._remainUpgradeTime / b._totalUpgradeTime;
+		float percent = 1f - building._remainUpgradeTime / building._totalUpgradeTime;
 		bar.setPercent(percent);
 	}
 
@@ -533,9 +532,9 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 		{
 			goNodeTitle.SetActive(_isSelected);
 			BuildingBase buildingBase = (BuildingBase)_model;
-			int val = Mathf.Clamp(buildingBase._currentLv, 1, 100);
+			int level = Mathf.Clamp(buildingBase._currentLv, 1, 100);
 			// The text id is the building type plus 125, with the level as its argument.
-			lblTitle.text = LocalTextManager.SharedTextManager().GetText((int)(buildingBase._type + 125), val.ToString());
+			lblTitle.text = LocalTextManager.SharedTextManager().GetText((int)(buildingBase._type + 125), level.ToString());
 			// Looks the Animator up once and keeps it.
 			if (animTitle._anim == null)
 			{
@@ -551,9 +550,9 @@ public class SpriteBuildingBase3D : ViewSpriteBase
 		return _isSelected;
 	}
 
-	public void SetIsSelected(bool flag)
+	public void SetIsSelected(bool isSelected)
 	{
-		_isSelected = flag;
+		_isSelected = isSelected;
 	}
 
 	/// <summary>

@@ -68,8 +68,7 @@ public class BuildingBasePanel : MonoBehaviour
 	public void updateWithBuiding( SpriteBuildingBase3D buildingSprite )
 	{
 		building = (BuildingBase)buildingSprite.GetModel();
-		int tag1 = (int)building._type;
-		BuildingConfig cfg = TALVOZOConfigManager.sharedConfigManager().GetBuildingConfig( tag1 );
+		BuildingConfig cfg = TALVOZOConfigManager.sharedConfigManager().GetBuildingConfig( (int)building._type );
 
 		//名称
 		lblBuildingName.text = LocalTextManager.SharedTextManager().GetText( 4 + (int)building._type ) + 
@@ -90,30 +89,30 @@ public class BuildingBasePanel : MonoBehaviour
 			btnFunction.SetActive( true );
 		}
 
-		Dictionary<int, int> dic = building.GetResource();
-		if(dic != null)
+		Dictionary<int, int> resources = building.GetResource();
+		if(resources != null)
 		{
 			// The first STAMINA, GOLD or GEM entry fills the main slot and a later GOLD or GEM
 			// fills the second slot, then the loop stops; a second STAMINA entry is skipped.
-			bool flag = false;
-			foreach( var item in dic )
+			bool isMainSlotFilled = false;
+			foreach( var item in resources )
 			{
 				if(item.Key == (int)TALVOZOResourceType.Stamina)
 				{
-					if(flag == false)
+					if(isMainSlotFilled == false)
 					{
 						spriteResourceIcon.spriteName = "iconStep";
 						lblRewardNum.text = "+" + item.Value;
-						flag = true;
+						isMainSlotFilled = true;
 					}
 				}
 				else if(item.Key == (int)TALVOZOResourceType.Golds)
 				{
-					if(flag == false)
+					if(isMainSlotFilled == false)
 					{
 						spriteResourceIcon.spriteName = "iconMoney";
 						lblRewardNum.text = "+" + item.Value;
-						flag = true;
+						isMainSlotFilled = true;
 					}
 					else
 					{
@@ -124,11 +123,11 @@ public class BuildingBasePanel : MonoBehaviour
 				}
 				else if(item.Key == (int)TALVOZOResourceType.Gem)
 				{
-					if(flag == false)
+					if(isMainSlotFilled == false)
 					{
 						spriteResourceIcon.spriteName = "iconGem";
 						lblRewardNum.text = "+" + item.Value;
-						flag = true;
+						isMainSlotFilled = true;
 					}
 					else
 					{
@@ -225,12 +224,12 @@ public class BuildingBasePanel : MonoBehaviour
 		}
 		else
 		{
-			bool flag = building._hasResourceToGet;
+			bool hasResource = building._hasResourceToGet;
 			
-			goCanReward.SetActive( flag );
-			labelRewardTime.gameObject.SetActive( !flag );
+			goCanReward.SetActive( hasResource );
+			labelRewardTime.gameObject.SetActive( !hasResource );
 			
-			if(flag == true)
+			if(hasResource == true)
 			{
 				// Depth 1008 lifts the icon above the countdown ring when something is ready; 1006
 				// keeps it under the ring.
@@ -264,12 +263,12 @@ public class BuildingBasePanel : MonoBehaviour
 		{
 			btnSecondReward.SetActive( true );
 
-			bool flag = building._hasResourceToGet_second;
+			bool hasSecondResource = building._hasResourceToGet_second;
 		
-			goGetSecondReward.SetActive( flag );
-			labelSecondRewardTime.gameObject.SetActive( !flag );
+			goGetSecondReward.SetActive( hasSecondResource );
+			labelSecondRewardTime.gameObject.SetActive( !hasSecondResource );
 
-			if(flag == true)
+			if(hasSecondResource == true)
 			{
 				spriteSecondResourceIcon.depth = 1008;
 			}

@@ -24,7 +24,7 @@ public class BuildingShopItem : MonoBehaviour
 		BuildingType bt					= (BuildingType)cfg.id;
 		BuildingConfigBase	baseConfig	= TALVOZOConfigManager.sharedConfigManager().GetConfigBase( bt, 1 );
 
-		itemId							= (int)cfg.id;
+		itemId							= cfg.id;
 
 		//icon
 		spriteIcon.spriteName			= cfg.englishName;

@@ -103,9 +103,9 @@ public class BuildingShopItemIcon : MonoBehaviour
 		}
 	}
 
-	public void SetSelected( bool flag )
+	public void SetSelected( bool isSelected )
 	{
-		_isSelected = flag;
+		_isSelected = isSelected;
 
 		if(_isSelected == true)
 		{

@@ -71,17 +71,17 @@ public class BuildingLevelStar : MonoBehaviour
 		}
 	}
 
-	private void setAllActive( bool flag )
+	private void setAllActive( bool active )
 	{
-		goStarLv1.SetActive( flag );
-		goStarLv2.SetActive( flag );
-		goStarLv3.SetActive( flag );
-		goStarLv4.SetActive( flag );
-		goStarLv5.SetActive( flag );
-		goStarLv6.SetActive( flag );
-		goStarLv7.SetActive( flag );
-		goStarLv8.SetActive( flag );
-		goStarLv9.SetActive( flag );
-		goStarLv10.SetActive( flag );
+		goStarLv1.SetActive( active );
+		goStarLv2.SetActive( active );
+		goStarLv3.SetActive( active );
+		goStarLv4.SetActive( active );
+		goStarLv5.SetActive( active );
+		goStarLv6.SetActive( active );
+		goStarLv7.SetActive( active );
+		goStarLv8.SetActive( active );
+		goStarLv9.SetActive( active );
+		goStarLv10.SetActive( active );
 	}
 }

@@ -61,7 +61,7 @@ public class DialogBuildingShop : NORDETIADialogBase
 		foreach(BuildingConfig cfg in lstNewBuilding)
 		{
 			// Type 1 is the town hall, which is never offered in the shop.
-			if(cfg.id == 1) //town hall 1 do not need builed
+			if(cfg.id == (int)BuildingType.TOWN_HALL) //town hall 1 do not need builed
 				continue;
 
 			GameObject go = NGUITools.AddChild( goGrid, prefabBuildingShopItemIcon );

@@ -204,10 +204,10 @@ public class MapTouchController : MonoBehaviour {
 		Vector3 currentAngle =  _goCamera3D.transform.localEulerAngles;
 		float ratian = currentAngle.x * Mathf.PI / 180;
 		Vector3 currentPos = _goCamera3D.transform.localPosition;
-		float h = currentPos.y;
+		float height = currentPos.y;
 		// The tilted camera centres ground tan(angle) * height ahead; at 45° and height 10 this
 		// adds 10, plus origDistance.
-		float yDelta = Mathf.Tan(ratian) * h;
+		float yDelta = Mathf.Tan(ratian) * height;
 		Debug.Log("MoveCameraToStageIcon: baseZ - "+ yDelta);
 		float desZ = pos.z + yDelta + origDistance;
 		
@@ -336,7 +336,7 @@ public class MapTouchController : MonoBehaviour {
 		return offset * 0.06f;
 	}
 
-	public void SetActive(bool flag){
-		_isActive = flag;
+	public void SetActive(bool isActive){
+		_isActive = isActive;
 	}
 }

@@ -15,7 +15,7 @@ public class DialogBuildingUpgrade : TTPDialogBase
     /// Called with the building after its upgrade has started, just before this dialog destroys
     /// itself.
     /// </summary>
-    public delegate void cbBuildingUpgrade(BuildingBase b);
+    public delegate void cbBuildingUpgrade(BuildingBase building);
 
 
     public UILabel lblCurrentLevel;
@@ -141,7 +141,7 @@ public class DialogBuildingUpgrade : TTPDialogBase
 
         // One below the last stage id is what the star row treats as stages cleared; the stamina
         // room dialog checks the raw id instead.
-        int lv = GameDataManager.Instance().GetLastStageId() - 1;
+        int currentStage = GameDataManager.Instance().GetLastStageId() - 1;
         int rainbowNum = GameDataManager.Instance().GetRainbowCount();
         int wingNum = GameDataManager.Instance().GetWingCount();
 
@@ -195,7 +195,7 @@ public class DialogBuildingUpgrade : TTPDialogBase
 
         // The colour is worked out before the zero check, but it is only used when the row is
         // shown.
-        color = UILogicTools.GetResoureColor(lv,stageNum);
+        color = UILogicTools.GetResoureColor(currentStage,stageNum);
         if (stageNum == 0)
         {
             nodeStar.SetActive(false);
@@ -203,7 +203,7 @@ public class DialogBuildingUpgrade : TTPDialogBase
         else
         {
             nodeStar.SetActive(true);
-            lblStarNum.text = color + lv + " / " + stageNum;
+            lblStarNum.text = color + currentStage + " / " + stageNum;
         }
 
         color = UILogicTools.GetResoureColor(rainbowNum,rainbowStage);

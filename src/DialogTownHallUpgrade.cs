@@ -8,7 +8,7 @@ using WuZiLianZhu;
 /// </summary>
 public class DialogTownHallUpgrade : NORDETIADialogBase {
 
-	public delegate void cbBuildingUpgrade(BuildingBase b);
+	public delegate void cbBuildingUpgrade(BuildingBase building);
 	
 	public UILabel lblCurrentLevel;
 	public UILabel lblNextLevl;
@@ -110,8 +110,8 @@ public class DialogTownHallUpgrade : NORDETIADialogBase {
 		}
 		
 		if(_building._type == BuildingType.TOWN_HALL) {
-			TownHallConfig tc1 = TALVOZOConfigManager.sharedConfigManager().GetTownHallConfig(currentLv);
-			TownHallConfig tc2 = TALVOZOConfigManager.sharedConfigManager().GetTownHallConfig(nextLv);
+			TownHallConfig currentConfig = TALVOZOConfigManager.sharedConfigManager().GetTownHallConfig(currentLv);
+			TownHallConfig nextConfig = TALVOZOConfigManager.sharedConfigManager().GetTownHallConfig(nextLv);
 			lblCurrentLevel.text = "Lv" + currentLv;
 			lblNextLevl.text = "Lv" + nextLv;
 			
@@ -120,16 +120,16 @@ public class DialogTownHallUpgrade : NORDETIADialogBase {
 			spriteCrtBuildingIcon.spriteName = "TownHall_0" + currentLv;
 			spriteNextBuildingIcon.spriteName = "TownHall_0" + nextLv;
 			
-			lblCrtResource.text = "x " + tc1.goldOutput;
-			lblNextResource.text = "x " + tc2.goldOutput;
+			lblCrtResource.text = "x " + currentConfig.goldOutput;
+			lblNextResource.text = "x " + nextConfig.goldOutput;
 			
-			lblCrtResource2.text = "x " + tc1.staminaOutPut;
-			lblNextResource2.text = "x " + tc2.staminaOutPut;
+			lblCrtResource2.text = "x " + currentConfig.staminaOutPut;
+			lblNextResource2.text = "x " + nextConfig.staminaOutPut;
 			
 			// The interval is divided by 60 with integer division, so 90 shows as 1 and values
 			// under 60 show as 0.
-			lblCrtInterval.text = tc1.outputInterval/60 + LocalTextManager.SharedTextManager().GetText(35);
-			lblNextInterval.text = tc2.outputInterval/60 + LocalTextManager.SharedTextManager().GetText(35);
+			lblCrtInterval.text = currentConfig.outputInterval/60 + LocalTextManager.SharedTextManager().GetText(35);
+			lblNextInterval.text = nextConfig.outputInterval/60 + LocalTextManager.SharedTextManager().GetText(35);
 			
 			
 			string desc = string.Empty;
@@ -139,8 +139,8 @@ public class DialogTownHallUpgrade : NORDETIADialogBase {
 			foreach(BuildingConfig e in buildingConfigList) {
 				
 				BuildingType bType = (BuildingType)e.id;			
-				BuildingConfigBase cb = TALVOZOConfigManager.sharedConfigManager().GetConfigBase(bType, 1);
-				if(cb.townHallLevel == nextLv) {
+				BuildingConfigBase baseConfig = TALVOZOConfigManager.sharedConfigManager().GetConfigBase(bType, 1);
+				if(baseConfig.townHallLevel == nextLv) {
 					if(desc.Length == 0) {
 						desc = desc + "[00FFFF]" + LocalTextManager.SharedTextManager().GetText(4 + e.id) + "[-]";
 					} else {
@@ -158,18 +158,18 @@ public class DialogTownHallUpgrade : NORDETIADialogBase {
 			}
 			
 			
-			int reqStage = tc2.stage;
-			int reqHardStar = tc2.hardStage;			
+			int reqStage = nextConfig.stage;
+			int reqHardStar = nextConfig.hardStage;			
 			
-			int goldCost = tc2.goldCost;
-			int gemCost = tc2.gemCost;
+			int goldCost = nextConfig.goldCost;
+			int gemCost = nextConfig.gemCost;
 			
 			uint gold = GameDataManager.Instance().GetGold();
 			uint gem = GameDataManager.Instance().GetGem();
 			
 			
-			uint fragmenAHaved = GameDataManager.Instance().GetItemCount((TALVOZOGameItemType)tc2.fragmentAType);
-			uint fragmentBHaved= GameDataManager.Instance().GetItemCount((TALVOZOGameItemType)tc2.fragmentBType);
+			uint fragmenAHaved = GameDataManager.Instance().GetItemCount((TALVOZOGameItemType)nextConfig.fragmentAType);
+			uint fragmentBHaved= GameDataManager.Instance().GetItemCount((TALVOZOGameItemType)nextConfig.fragmentBType);
 			
 			
 			string tag;
@@ -180,43 +180,43 @@ public class DialogTownHallUpgrade : NORDETIADialogBase {
 			int hasRainbowNum = GameDataManager.Instance().GetRainbowCount();
 			int hasWingNum = GameDataManager.Instance().GetWingCount();
 			
-			int constraintLastStart = tc2.stage;
-			int constraintRainbowNum = tc2.hardStage;
-			int constraintWingNum = tc2.suerStarStage;
+			int constraintLastStart = nextConfig.stage;
+			int constraintRainbowNum = nextConfig.hardStage;
+			int constraintWingNum = nextConfig.suerStarStage;
 			
 			
 			// Each colour tag compares what the player holds with the cost; the amounts are cast
 			// from uint to int first.
-			tag = UILogicTools.GetResoureColor((int)gold, tc2.goldCost);			
-			lblCostGold.text = tag + tc2.goldCost;
+			tag = UILogicTools.GetResoureColor((int)gold, nextConfig.goldCost);			
+			lblCostGold.text = tag + nextConfig.goldCost;
 			
 			
 			
 			// A cost or condition of zero hides its row instead of showing "0".
-			if(tc2.gemCost == 0) {
+			if(nextConfig.gemCost == 0) {
 				nodeGem.SetActive(false);
 			} else {
 				nodeGem.SetActive(true);
-				tag = UILogicTools.GetResoureColor((int)gem, tc2.gemCost);
-				lblCostGem.text = tag + tc2.gemCost;
+				tag = UILogicTools.GetResoureColor((int)gem, nextConfig.gemCost);
+				lblCostGem.text = tag + nextConfig.gemCost;
 			}
-			if(tc2.fragmentACost == 0) {
+			if(nextConfig.fragmentACost == 0) {
 				nodeFragmentA.SetActive(false);
 			} else {
 				nodeFragmentA.SetActive(true);
-				TALVOZOGameItem sc1 = TALVOZOConfigManager.sharedConfigManager().GetGameItemConfig((TALVOZOGameItemType)tc2.fragmentAType);				
-				spriteFragmentAIcon.spriteName = sc1._spriteName;
-				tag = UILogicTools.GetResoureColor((int)fragmenAHaved, tc2.fragmentACost);
-				lblCostFragmentA.text = tag + tc2.fragmentACost;
+				TALVOZOGameItem item = TALVOZOConfigManager.sharedConfigManager().GetGameItemConfig((TALVOZOGameItemType)nextConfig.fragmentAType);				
+				spriteFragmentAIcon.spriteName = item._spriteName;
+				tag = UILogicTools.GetResoureColor((int)fragmenAHaved, nextConfig.fragmentACost);
+				lblCostFragmentA.text = tag + nextConfig.fragmentACost;
 			}
-			if(tc2.fragmentBCost == 0) {
+			if(nextConfig.fragmentBCost == 0) {
 				nodeFragmentB.SetActive(false);
 			} else {
 				nodeFragmentB.SetActive(true);
-				TALVOZOGameItem sc2 = TALVOZOConfigManager.sharedConfigManager().GetGameItemConfig((TALVOZOGameItemType)tc2.fragmentBType);
-				spriteFragmentBIcon.spriteName = sc2._spriteName;
-				tag = UILogicTools.GetResoureColor((int)fragmentBHaved, tc2.fragmentBCost);
-				lblCostFragmentB.text = tag + tc2.fragmentBCost;
+				TALVOZOGameItem item = TALVOZOConfigManager.sharedConfigManager().GetGameItemConfig((TALVOZOGameItemType)nextConfig.fragmentBType);
+				spriteFragmentBIcon.spriteName = item._spriteName;
+				tag = UILogicTools.GetResoureColor((int)fragmentBHaved, nextConfig.fragmentBCost);
+				lblCostFragmentB.text = tag + nextConfig.fragmentBCost;
 			}
 			
 			
@@ -280,27 +280,27 @@ public class DialogTownHallUpgrade : NORDETIADialogBase {
 	
 	
 	bool canUpgrade() {
-		DataLogicResult r = new DataLogicResult();
-		_building.CanUpgrade(ref r);
-		if(!r.isSuccess) {
+		DataLogicResult check = new DataLogicResult();
+		_building.CanUpgrade(ref check);
+		if(!check.isSuccess) {
 			GameObject go= TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);			
-			DialogAlert d = go.GetComponent<DialogAlert>();
-			d.Show(r.messageTitle, r.messageText, null, null, false, 1.3f);
+			DialogAlert dlg = go.GetComponent<DialogAlert>();
+			dlg.Show(check.messageTitle, check.messageText, null, null, false, 1.3f);
 		}
-		return r.isSuccess;
+		return check.isSuccess;
 	}
 	
 	void consumeCost() {
 		// Must run before StartNewUpgrade, which may change the level used here.
 		int nextLv = _building._currentLv + 1;				
-		TownHallConfig tc1 = TALVOZOConfigManager.sharedConfigManager().GetTownHallConfig(nextLv);
+		TownHallConfig nextConfig = TALVOZOConfigManager.sharedConfigManager().GetTownHallConfig(nextLv);
 		GameDataManager gdm = GameDataManager.Instance();
-		gdm.ConsumeGold((uint)tc1.goldCost);
-		gdm.ConsumeGem((uint)tc1.gemCost);
-		gdm.MinusGameItem((TALVOZOGameItemType)tc1.fragmentAType, tc1.fragmentACost);
-		gdm.MinusGameItem((TALVOZOGameItemType)tc1.fragmentBType, tc1.fragmentBCost);
+		gdm.ConsumeGold((uint)nextConfig.goldCost);
+		gdm.ConsumeGem((uint)nextConfig.gemCost);
+		gdm.MinusGameItem((TALVOZOGameItemType)nextConfig.fragmentAType, nextConfig.fragmentACost);
+		gdm.MinusGameItem((TALVOZOGameItemType)nextConfig.fragmentBType, nextConfig.fragmentBCost);
 		
-		gdm.AddExp(tc1.expAdd);
+		gdm.AddExp(nextConfig.expAdd);
 	}
 	
     /// <summary>

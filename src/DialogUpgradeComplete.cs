@@ -10,15 +10,15 @@ public class DialogUpgradeComplete : NORDETIADialogBase {
 	public UILabel lblExp;
 	public UISprite spBuilding;
 	
-	public void Show(BuildingBase b, NORDETIATools.commonCallback cbClose) {
+	public void Show(BuildingBase building, NORDETIATools.commonCallback cbClose) {
 	
 		_cbClose = cbClose;
 		
-		BuildingConfig bConfig = TALVOZOConfigManager.sharedConfigManager().GetBuildingConfig((int)b._type);
+		BuildingConfig bConfig = TALVOZOConfigManager.sharedConfigManager().GetBuildingConfig((int)building._type);
 		spBuilding.spriteName = bConfig.englishName;
 		
 		
-		BuildingConfigBase cc = TALVOZOConfigManager.sharedConfigManager().GetConfigBase(b._type, b._currentLv);		
+		BuildingConfigBase cc = TALVOZOConfigManager.sharedConfigManager().GetConfigBase(building._type, building._currentLv);		
 		// Text 119 shows the experience gained at the building's current level.
 		lblExp.text = LocalTextManager.SharedTextManager().GetText(119, cc.expAdd.ToString());
 		string sName;
@@ -29,7 +29,7 @@ public class DialogUpgradeComplete : NORDETIADialogBase {
 		}
 		
 		// Level above 1 uses the upgrade title, level 1 the newly built title.
-		if(b._currentLv > 1) {
+		if(building._currentLv > 1) {
 			lblTitle.text = LocalTextManager.SharedTextManager().GetText(117);
 		} else {
 			lblTitle.text = LocalTextManager.SharedTextManager().GetText(118);

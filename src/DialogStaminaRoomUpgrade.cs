@@ -128,8 +128,8 @@ public class DialogStaminaRoomUpgrade : TTPDialogBase
 			GameObject dlgAlert =  TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(parent);
 			DialogAlert dlg = dlgAlert.GetComponent<DialogAlert>();
 			String title = LocalTextManager.SharedTextManager().GetText (1);
-			String str = LocalTextManager.SharedTextManager().GetText (2,staminaRoobBaseNext.goldCost.ToString(),goldCount.ToString());
-			dlg.Show (title, str);
+			String content = LocalTextManager.SharedTextManager().GetText (2,staminaRoobBaseNext.goldCost.ToString(),goldCount.ToString());
+			dlg.Show (title, content);
 			return false;
 		}
 		else if (gemCount < staminaRoobBaseNext.gemCost)
@@ -137,8 +137,8 @@ public class DialogStaminaRoomUpgrade : TTPDialogBase
 			GameObject dlgAlert =  TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(parent);
 			DialogAlert dlg = dlgAlert.GetComponent<DialogAlert>();
 			String title = LocalTextManager.SharedTextManager().GetText (36);
-			String str = LocalTextManager.SharedTextManager().GetText (37,staminaRoobBaseNext.gemCost.ToString(),gemCount.ToString());
-			dlg.Show (title, str);
+			String content = LocalTextManager.SharedTextManager().GetText (37,staminaRoobBaseNext.gemCost.ToString(),gemCount.ToString());
+			dlg.Show (title, content);
 			return false;
 		}
 		else if (lastStageId < staminaRoobBaseNext.stage)
@@ -146,8 +146,8 @@ public class DialogStaminaRoomUpgrade : TTPDialogBase
 			GameObject dlgAlert =  TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(parent);
 			DialogAlert dlg = dlgAlert.GetComponent<DialogAlert>();
 			String title = LocalTextManager.SharedTextManager().GetText (38);
-			String str = LocalTextManager.SharedTextManager().GetText (39,staminaRoobBaseNext.stage.ToString(),lastStageId.ToString());
-			dlg.Show (title, str);
+			String content = LocalTextManager.SharedTextManager().GetText (39,staminaRoobBaseNext.stage.ToString(),lastStageId.ToString());
+			dlg.Show (title, content);
 			return false;
 		}
 		else if (townHallLv < staminaRoobBaseNext.townHallLevel)
@@ -155,8 +155,8 @@ public class DialogStaminaRoomUpgrade : TTPDialogBase
 			GameObject dlgAlert =  TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(parent);
 			DialogAlert dlg = dlgAlert.GetComponent<DialogAlert>();
 			String title = LocalTextManager.SharedTextManager().GetText (40);
-			String str = LocalTextManager.SharedTextManager().GetText (41,staminaRoobBaseNext.townHallLevel.ToString(),townHallLv.ToString());
-			dlg.Show (title, str);
+			String content = LocalTextManager.SharedTextManager().GetText (41,staminaRoobBaseNext.townHallLevel.ToString(),townHallLv.ToString());
+			dlg.Show (title, content);
 			return false;
 		}
 

@@ -59,40 +59,40 @@ public class ResourceMoveAnim : MonoBehaviour
 
 		// Destination in local coordinates, chosen per item type; any other type goes to the
 		// bottom-right point.
-		Vector3 startPos = Vector3.zero;
+		Vector3 destination = Vector3.zero;
 
 		if (resourceType == (int)TALVOZOGameItemType.Star)
 		{
 			//星星位置
-			startPos = new Vector3 (-400.0f, 910, 0.0f);
+			destination = new Vector3 (-400.0f, 910, 0.0f);
 
 		} else if (resourceType == (int)TALVOZOGameItemType.Rainbow) {
 			//彩虹位置
-			startPos = new Vector3 (85, 910, 0.0f);
+			destination = new Vector3 (85, 910, 0.0f);
 
 		} else if (resourceType == (int)TALVOZOGameItemType.Wing) {
 			//羽毛位置
-			startPos = new Vector3 (-231, 910, 0.0f);
+			destination = new Vector3 (-231, 910, 0.0f);
 
 		}
 		else if (resourceType == (int)TALVOZOGameItemType.BlueEgg) {
 			//蓝蛋
-			startPos = new Vector3 (-494, 772, 0.0f);
+			destination = new Vector3 (-494, 772, 0.0f);
 
 		}else if (resourceType == (int)TALVOZOGameItemType.GreenEgg) {
 			//绿蛋
-			startPos = new Vector3 (-494, 691, 0.0f);
+			destination = new Vector3 (-494, 691, 0.0f);
 
 		}else if (resourceType == (int)TALVOZOGameItemType.RedEgg) {
 			//红蛋
-			startPos = new Vector3 (-494, 624, 0.0f);
+			destination = new Vector3 (-494, 624, 0.0f);
 
 		}else {
-			startPos = new Vector3 (442.0f, -829, 0.0f);
+			destination = new Vector3 (442.0f, -829, 0.0f);
 		}
 
 		// The point chosen here is the flight destination, not where the icon starts.
-		PlayAnim (startPos,duration,delayTime,devi, cb);
+		PlayAnim (destination,duration,delayTime,devi, cb);
 	}
 
 	/// <summary>

@@ -212,10 +212,10 @@ public class UILoading : MonoBehaviour
 
 	void showHelpText()
 	{
-		GameObject goLoading = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogLoadingHelp(transform.parent.gameObject);
-		DialogLoadingHelp dialogLoading = goLoading.GetComponent<DialogLoadingHelp>();
-		dialogLoading.Show();
-		_dialog = dialogLoading;
+		GameObject goHelp = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogLoadingHelp(transform.parent.gameObject);
+		DialogLoadingHelp dialogHelp = goHelp.GetComponent<DialogLoadingHelp>();
+		dialogHelp.Show();
+		_dialog = dialogHelp;
 	}
 
 	// A hide still under way closes nothing once a new show has started.
@@ -261,14 +261,14 @@ public class UILoading : MonoBehaviour
 			return;
 		}
 
-		GameObject avatar = _armatureCloud.gameObject;
+		GameObject goCloud = _armatureCloud.gameObject;
 
-		avatar.transform.parent = nodeCloud.transform;
-		avatar.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-		avatar.transform.localEulerAngles = Vector3.zero;
+		goCloud.transform.parent = nodeCloud.transform;
+		goCloud.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+		goCloud.transform.localEulerAngles = Vector3.zero;
 
-		Vector3 s = avatar.transform.localScale;
-		avatar.transform.localScale = new Vector3(scale, scale, s.z);
+		Vector3 localScale = goCloud.transform.localScale;
+		goCloud.transform.localScale = new Vector3(scale, scale, localScale.z);
 
 		// The clouds draw on the top layer so they cover the UI.
 		_armatureCloud.sortingLayerName = TALVOZODefine.TopLayer;

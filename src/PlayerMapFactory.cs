@@ -32,9 +32,7 @@ public class PlayerMapFactory : MonoBehaviour {
 
 	private GameObject createPlayerMapTile(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabSpriteMapTile;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 	}
 
 
@@ -62,9 +60,7 @@ public class PlayerMapFactory : MonoBehaviour {
 
 	private GameObject createTownHallGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabSpriteTownHall3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -90,9 +86,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	
 	private GameObject createStageCenterGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabSpriteStageCenter3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -115,9 +109,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	
 	private GameObject createStaminaRoomGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabStaminaRooom3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -141,9 +133,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	
 	private GameObject createGoldMineGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabGoldMine3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -165,9 +155,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	}
 	private GameObject createWareHosueGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabWareHouse3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -190,9 +178,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	
 	private GameObject createAdHouseGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabAdHouse3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 	public AchievementIslandSprite3D CreateAchievementIsland(PlayerMap map,int cid,int lv,long lastClickTime, long startBuildTime)
@@ -213,9 +199,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	}
 	private GameObject createAchievementIslandGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabAchievementIsland3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -237,9 +221,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	}
 	private GameObject createRankCenterGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabRankCenter3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -261,9 +243,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	}
 	private GameObject createResearchLabGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabResearchLab3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 	
@@ -287,9 +267,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	
 	private GameObject createEntranceGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabEntrance3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -314,9 +292,7 @@ public class PlayerMapFactory : MonoBehaviour {
 	
 	private GameObject createPostOfficeGameObject(GameObject parent){
 		GameObject prefab = TALVOZOSpriteFactory.sharedPrefabManager().prefabPostOffice3D;
-		GameObject result = NGUITools.AddChild(parent,prefab);
-		
-		return result;
+		return NGUITools.AddChild(parent,prefab);
 		
 	}
 
@@ -385,27 +361,27 @@ public class PlayerMapFactory : MonoBehaviour {
 		}
 		else if (type == BuildingType.WAREHOUSE)
 		{
-			WareHouse room = new WareHouse(cid,lv);
-			room.SetLastClickTime(lastClickTime);
-			room.SetStartUpgradeTime(startUpgradeTime);
-			map.AddBuilding(room,cid);
-			building = room;
+			WareHouse wareHouse = new WareHouse(cid,lv);
+			wareHouse.SetLastClickTime(lastClickTime);
+			wareHouse.SetStartUpgradeTime(startUpgradeTime);
+			map.AddBuilding(wareHouse,cid);
+			building = wareHouse;
 		}
 		else if (type == BuildingType.ENTRANCE)
 		{
-			Entrance room = new Entrance(cid,lv);
-			room.SetLastClickTime(lastClickTime);
-			room.SetStartUpgradeTime(startUpgradeTime);
-			map.AddBuilding(room,cid);
-			building = room;
+			Entrance entrance = new Entrance(cid,lv);
+			entrance.SetLastClickTime(lastClickTime);
+			entrance.SetStartUpgradeTime(startUpgradeTime);
+			map.AddBuilding(entrance,cid);
+			building = entrance;
 		}
 		else if (type == BuildingType.POSTOFFICE)
 		{
-			PostOffice room = new PostOffice(cid,lv);
-			room.SetLastClickTime(lastClickTime);
-			room.SetStartUpgradeTime(startUpgradeTime);
-			map.AddBuilding(room,cid);
-			building = room;
+			PostOffice postOffice = new PostOffice(cid,lv);
+			postOffice.SetLastClickTime(lastClickTime);
+			postOffice.SetStartUpgradeTime(startUpgradeTime);
+			map.AddBuilding(postOffice,cid);
+			building = postOffice;
 		}
 		
 		GameObject goNodeBuilding = PlayerMap3DSceneManager.SharedPlayerMap3DSceneManager().goNodeBuilding;

@@ -134,14 +134,14 @@ namespace WuZiLianZhu{
 						_observer.UpdateSpriteInView();
 					}
 					foreach(KeyValuePair<int, int> kv in dicResource){
-						if(kv.Key == 3 && kv.Value >0){
+						if(kv.Key == (int)TALVOZOResourceType.Stamina && kv.Value >0){
 							_totalStamina = kv.Value;
 							// Stamina is released unit by unit across one interval: 600 s and 5
 							// stamina give 120 s per unit; with 350 s left, 2 units are ready and
 							// the next comes in 110 s.
 							_staminaUnitTotalTime = _resourceOutputInterval/_totalStamina;
 							_staminaUnitRemainTime = _remainTime % _staminaUnitTotalTime;
-							_currentStamina = (int)Mathf.FloorToInt((_resourceOutputInterval-_remainTime)/_staminaUnitTotalTime);
+							_currentStamina = Mathf.FloorToInt((_resourceOutputInterval-_remainTime)/_staminaUnitTotalTime);
 							if(_currentStamina > 0 && !_hasStaminaToGet){
 								_hasStaminaToGet = true;
 								_observer.UpdateSpriteInView();
@@ -164,7 +164,7 @@ namespace WuZiLianZhu{
 		
 		public bool HasStaminaResource(){
 			foreach(KeyValuePair<int, int> kv in dicResource){	
-				if(kv.Key == 3 && kv.Value >0){
+				if(kv.Key == (int)TALVOZOResourceType.Stamina && kv.Value >0){
 					return true;
 				}
 			}
@@ -216,9 +216,9 @@ namespace WuZiLianZhu{
 				// Only one output is updated, gold first; the indexer adds the key when it is
 				// missing.
 				if(_config.goldOutput > 0){
-					dicResource[1] = _config.goldOutput;
+					dicResource[(int)TALVOZOResourceType.Golds] = _config.goldOutput;
 				}else if(_config.staminaOutPut > 0){
-					dicResource[3] = _config.staminaOutPut;
+					dicResource[(int)TALVOZOResourceType.Stamina] = _config.staminaOutPut;
 				}
 				
 				UpdateSprite();

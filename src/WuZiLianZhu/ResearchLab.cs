@@ -20,7 +20,7 @@ namespace WuZiLianZhu{
 			
 			dicResource = new Dictionary<int, int>();
 			//金币
-			dicResource.Add(1, config.goldOutput);
+			dicResource.Add((int)TALVOZOResourceType.Golds, config.goldOutput);
 		}
 	}
 }

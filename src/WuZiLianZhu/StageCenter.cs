@@ -20,7 +20,7 @@ namespace WuZiLianZhu{
 			// stamina, one unit at a time across each interval.
 			dicResource = new Dictionary<int, int>();
 			//体力
-			dicResource.Add(3, config.staminaOutPut);
+			dicResource.Add((int)TALVOZOResourceType.Stamina, config.staminaOutPut);
 		}
 	}
 }

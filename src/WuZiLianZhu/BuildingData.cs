@@ -35,8 +35,8 @@ namespace WuZiLianZhu
 
 			// Resource keys are integer ids: 3 is filled from staminaOutPut and 1 from goldOutput.
 			dicResource = new Dictionary<int, int> ();
-			dicResource.Add (3, config.staminaOutPut);
-			dicResource.Add (1, config.goldOutput);
+			dicResource.Add ((int)TALVOZOResourceType.Stamina, config.staminaOutPut);
+			dicResource.Add ((int)TALVOZOResourceType.Golds, config.goldOutput);
 		}
 	}
 
@@ -69,7 +69,7 @@ namespace WuZiLianZhu
 			_totalUpgradeTime = config.buildTotalTime;
 
 			dicResource = new Dictionary<int, int> ();
-			dicResource.Add (1, config.goldOutput);
+			dicResource.Add ((int)TALVOZOResourceType.Golds, config.goldOutput);
 		}
 
 		/// <summary>
@@ -85,8 +85,7 @@ namespace WuZiLianZhu
 		/// Counts every entry in the game item list, one slot per entry regardless of stack size.
 		/// </summary>
 		public int GetCurrentCapacity(){
-			int currentCapacity = GameDataManager.Instance ().GetGameItemList ().Count;
-			return currentCapacity;
+			return GameDataManager.Instance ().GetGameItemList ().Count;
 		}
 
 		/// <summary>
@@ -96,8 +95,7 @@ namespace WuZiLianZhu
 		public int GetRemainCapacity(){
 			int totalCapacity = GetTotalCapacity ();
 			int currentCapacity = GetCurrentCapacity ();
-			int result = totalCapacity - currentCapacity;
-			return result;
+			return totalCapacity - currentCapacity;
 		}
 	}
 

@@ -186,24 +186,24 @@ namespace WuZiLianZhu
 		/// </summary>
 		public int GetRandomEmptySpaceCid(int size){
 			int spaceCount = _spaces.Count;
-			ArrayList arr = new ArrayList();
+			ArrayList indices = new ArrayList();
 			for (int i = 0; i < spaceCount; i++) {
-				arr.Add(i);
+				indices.Add(i);
 			}
 			//筛序找出随机可用的cell
 			for (int i=0; i < spaceCount; i++) {
-				int ri = UnityEngine.Random.Range(0,spaceCount);
-				int tra = Convert.ToInt32(arr[i]);
-				arr[i] = arr[ri];
-				arr[ri] = tra;
+				int randomIndex = UnityEngine.Random.Range(0,spaceCount);
+				int temp = Convert.ToInt32(indices[i]);
+				indices[i] = indices[randomIndex];
+				indices[randomIndex] = temp;
 			}
 			for (int i = 0; i < spaceCount ; i++) {
-				int rIndex = Convert.ToInt32(arr[i]);
-				int j = _spaces[rIndex]._cid;
-				bool isFree = isFreeArea(j,size);
+				int rIndex = Convert.ToInt32(indices[i]);
+				int cid = _spaces[rIndex]._cid;
+				bool isFree = isFreeArea(cid,size);
 				if(isFree)
 				{
-					return j;
+					return cid;
 				}
 			}
 			return -1;

@@ -52,68 +52,68 @@ public class RewardItemDisplay : MonoBehaviour {
 			// After hideStamina no slot holds stamina unless it is shown, so this check always
 			// passes.
 			if (cfg.rewardType1 != STAMINA_TYPE || isShowStamina) {
-				GameObject child1 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward1 = child1.GetComponent<RewardItem> ();
-				reward1.SetRewardItem (cfg.rewardType1, cfg.rewardNum1);
-				reward1.SetPosAndScale (PosOneReward, ScaleOneReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType1, cfg.rewardNum1);
+				reward.SetPosAndScale (PosOneReward, ScaleOneReward);
 			}
 		} else if (count == 2) {
 			if (cfg.rewardType1 != STAMINA_TYPE || isShowStamina) {
-				GameObject child2 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward2 = child2.GetComponent<RewardItem> ();
-				reward2.SetRewardItem (cfg.rewardType1, cfg.rewardNum1);
-				reward2.SetPosAndScale (PosTwoReward1, ScaleTwoReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType1, cfg.rewardNum1);
+				reward.SetPosAndScale (PosTwoReward1, ScaleTwoReward);
 			}
 			if (cfg.rewardType2 != STAMINA_TYPE || isShowStamina) {
-				GameObject child3 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward3 = child3.GetComponent<RewardItem> ();
-				reward3.SetRewardItem (cfg.rewardType2, cfg.rewardNum2);
-				reward3.SetPosAndScale (PosTwoReward2, ScaleTwoReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType2, cfg.rewardNum2);
+				reward.SetPosAndScale (PosTwoReward2, ScaleTwoReward);
 			}
 
 		} else if (count == 3) {
 			if (cfg.rewardType1 != STAMINA_TYPE || isShowStamina) {
-				GameObject child4 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward4 = child4.GetComponent<RewardItem> ();
-				reward4.SetRewardItem (cfg.rewardType1, cfg.rewardNum1);
-				reward4.SetPosAndScale (PosThreeReward1, ScaleThreeReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType1, cfg.rewardNum1);
+				reward.SetPosAndScale (PosThreeReward1, ScaleThreeReward);
 			}
 			if (cfg.rewardType2 != STAMINA_TYPE || isShowStamina) {
-				GameObject child5 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward5 = child5.GetComponent<RewardItem> ();
-				reward5.SetRewardItem (cfg.rewardType2, cfg.rewardNum2);
-				reward5.SetPosAndScale (PosThreeReward2, ScaleThreeReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType2, cfg.rewardNum2);
+				reward.SetPosAndScale (PosThreeReward2, ScaleThreeReward);
 			}
 			if (cfg.rewardType3 != STAMINA_TYPE || isShowStamina) {
-				GameObject child6 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward6 = child6.GetComponent<RewardItem> ();
-				reward6.SetRewardItem (cfg.rewardType3, cfg.rewardNum3);
-				reward6.SetPosAndScale (PosThreeReward3, ScaleThreeReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType3, cfg.rewardNum3);
+				reward.SetPosAndScale (PosThreeReward3, ScaleThreeReward);
 			}
 		} else if (count == 4) {
 			if (cfg.rewardType1 != STAMINA_TYPE || isShowStamina) {
-				GameObject child7 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward7 = child7.GetComponent<RewardItem> ();
-				reward7.SetRewardItem (cfg.rewardType1, cfg.rewardNum1);
-				reward7.SetPosAndScale (PosFourReward1, ScaleFourReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType1, cfg.rewardNum1);
+				reward.SetPosAndScale (PosFourReward1, ScaleFourReward);
 			}
 			if (cfg.rewardType2 != STAMINA_TYPE || isShowStamina) {
-				GameObject child8 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward8 = child8.GetComponent<RewardItem> ();
-				reward8.SetRewardItem (cfg.rewardType2, cfg.rewardNum2);
-				reward8.SetPosAndScale (PosFourReward2, ScaleFourReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType2, cfg.rewardNum2);
+				reward.SetPosAndScale (PosFourReward2, ScaleFourReward);
 			}
 			if (cfg.rewardType3 != STAMINA_TYPE || isShowStamina) {
-				GameObject child9 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward9 = child9.GetComponent<RewardItem> ();
-				reward9.SetRewardItem (cfg.rewardType3, cfg.rewardNum3);
-				reward9.SetPosAndScale (PosFourReward3, ScaleFourReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType3, cfg.rewardNum3);
+				reward.SetPosAndScale (PosFourReward3, ScaleFourReward);
 			}
 			if (cfg.rewardType4 != STAMINA_TYPE || isShowStamina) {
-				GameObject child10 = NGUITools.AddChild (gameObject, prefabRewardItem);
-				RewardItem reward10 = child10.GetComponent<RewardItem> ();
-				reward10.SetRewardItem (cfg.rewardType4, cfg.rewardNum4);
-				reward10.SetPosAndScale (PosFourReward4, ScaleFourReward);
+				GameObject child = NGUITools.AddChild (gameObject, prefabRewardItem);
+				RewardItem reward = child.GetComponent<RewardItem> ();
+				reward.SetRewardItem (cfg.rewardType4, cfg.rewardNum4);
+				reward.SetPosAndScale (PosFourReward4, ScaleFourReward);
 			}
 		}
 	}
@@ -126,47 +126,47 @@ public class RewardItemDisplay : MonoBehaviour {
 	{
 		// A new config is built, so the caller's original object is not changed.
 		StageRewardConfig rewardCfg = new StageRewardConfig ();
-		List<StageRewardConfig> rewardT = new List<StageRewardConfig> ();
+		List<StageRewardConfig> validRewards = new List<StageRewardConfig> ();
 		if ((keepStamina || cfg.rewardType1 != STAMINA_TYPE) && cfg.rewardType1 != NONE_TYPE) {
 			StageRewardConfig cfgValid = new StageRewardConfig ();
 			cfgValid.rewardType1 = cfg.rewardType1;
 			cfgValid.rewardNum1 = cfg.rewardNum1;
-			rewardT.Add (cfgValid);
+			validRewards.Add (cfgValid);
 		}
 		if ((keepStamina || cfg.rewardType2 != STAMINA_TYPE) && cfg.rewardType2 != NONE_TYPE) {
 			StageRewardConfig cfgValid = new StageRewardConfig ();
 			cfgValid.rewardType1 = cfg.rewardType2;
 			cfgValid.rewardNum1 = cfg.rewardNum2;
-			rewardT.Add (cfgValid);
+			validRewards.Add (cfgValid);
 		}
 		if ((keepStamina || cfg.rewardType3 != STAMINA_TYPE) && cfg.rewardType3 != NONE_TYPE) {
 			StageRewardConfig cfgValid = new StageRewardConfig ();
 			cfgValid.rewardType1 = cfg.rewardType3;
 			cfgValid.rewardNum1 = cfg.rewardNum3;
-			rewardT.Add (cfgValid);
+			validRewards.Add (cfgValid);
 		}
 		if ((keepStamina || cfg.rewardType4 != STAMINA_TYPE) && cfg.rewardType4 != NONE_TYPE) {
 			StageRewardConfig cfgValid = new StageRewardConfig ();
 			cfgValid.rewardType1 = cfg.rewardType4;
 			cfgValid.rewardNum1 = cfg.rewardNum4;
-			rewardT.Add (cfgValid);
+			validRewards.Add (cfgValid);
 		}
-		for (int i = 0; i < rewardT.Count; i++) {
+		for (int i = 0; i < validRewards.Count; i++) {
 			if (i == 0) {
-				rewardCfg.rewardType1 = rewardT [i].rewardType1;
-				rewardCfg.rewardNum1 = rewardT [i].rewardNum1;
+				rewardCfg.rewardType1 = validRewards [i].rewardType1;
+				rewardCfg.rewardNum1 = validRewards [i].rewardNum1;
 			}
 			if (i == 1) {
-				rewardCfg.rewardType2 = rewardT [i].rewardType1;
-				rewardCfg.rewardNum2 = rewardT [i].rewardNum1;
+				rewardCfg.rewardType2 = validRewards [i].rewardType1;
+				rewardCfg.rewardNum2 = validRewards [i].rewardNum1;
 			}
 			if (i == 2) {
-				rewardCfg.rewardType3 = rewardT [i].rewardType1;
-				rewardCfg.rewardNum3 = rewardT [i].rewardNum1;
+				rewardCfg.rewardType3 = validRewards [i].rewardType1;
+				rewardCfg.rewardNum3 = validRewards [i].rewardNum1;
 			}
 			if (i == 3) {
-				rewardCfg.rewardType4 = rewardT [i].rewardType1;
-				rewardCfg.rewardNum4 = rewardT [i].rewardNum1;
+				rewardCfg.rewardType4 = validRewards [i].rewardType1;
+				rewardCfg.rewardNum4 = validRewards [i].rewardNum1;
 			}
 		}
 		cfg = rewardCfg;

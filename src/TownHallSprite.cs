@@ -27,8 +27,8 @@ public class TownHallSprite : SpriteBuildingBase
         }
 
         // Needs the model to be a TownHall, not just a BuildingBase.
-        TownHall th = (TownHall)_model;
-        if (th.CanUpgrade())
+        TownHall townHall = (TownHall)_model;
+        if (townHall.CanUpgrade())
         {
             this.ShowBadge(true);
         }

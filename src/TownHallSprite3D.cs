@@ -12,11 +12,11 @@ public class TownHallSprite3D : SpriteBuildingBase3D
         List<BuildingBase> bs = GameDataManager.Instance().GetPlayerMap()._buildings;
         List<BuildingConfig> cs = TALVOZOConfigManager.sharedConfigManager().GetBuildingConfigList();
         
-        BuildingBase th = (BuildingBase)_model;
+        BuildingBase building = (BuildingBase)_model;
         // No badge at all while the hall itself is upgrading or waiting to finish, even if
         // something new could be built.
-        if (th._currentState == BuildingState.UPGRADE_IN_PROGRESS ||
-            th._currentState == BuildingState.UPGRADE_IN_FINISH) {
+        if (building._currentState == BuildingState.UPGRADE_IN_PROGRESS ||
+            building._currentState == BuildingState.UPGRADE_IN_FINISH) {
             this.ShowBadge(false);
             return;
         }
@@ -36,8 +36,8 @@ public class TownHallSprite3D : SpriteBuildingBase3D
         }
 		
 		
-        TownHall th2 = (TownHall)_model;
-        if (th2.CanUpgrade())
+        TownHall townHall = (TownHall)_model;
+        if (townHall.CanUpgrade())
         {
             this.ShowBadge(true);
         }

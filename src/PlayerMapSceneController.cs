@@ -93,9 +93,8 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 
         if (_guideMng.HasGuideRunning() && !isCloseguide)
         {
-            int dddddd = _guideMng.GetGuideStage();
-            int begin = dddddd;
-            _guideMng.BeginNewGuide(begin);
+            int guideStage = _guideMng.GetGuideStage();
+            _guideMng.BeginNewGuide(guideStage);
         }
 
      
@@ -200,7 +199,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 			popupListLanguager.value = popupListLanguager.items [1];
 		}
 
-		isCloseguide = PlayerPrefs.GetInt ("IsCloseGuide") == 1 ? true : false;
+		isCloseguide = PlayerPrefs.GetInt ("IsCloseGuide") == 1;
 	}
 	
 	//--------------------------------------------------
@@ -211,8 +210,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		goMap3D.transform.localPosition = new Vector3(0f,0f,0f);
 		goMap3D.transform.localScale = new Vector3(1f,1f,1f);
 		
-		PlayerMap3DSceneManager _3DSceneManager = goMap3D.GetComponent<PlayerMap3DSceneManager>();
-		return _3DSceneManager;
+		return goMap3D.GetComponent<PlayerMap3DSceneManager>();
 	}
 	//--------------------------------------------------
 	// create map
@@ -276,9 +274,9 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
     /// While the app is paused no frame updates run, so the paused time is measured here and fed to
     /// every building in one step on resume; a resume with no recorded pause start does nothing.
     /// </summary>
-    void OnApplicationPause(bool flag)
+    void OnApplicationPause(bool paused)
     {
-        if (flag)
+        if (paused)
         {
             stopWatch = new Stopwatch();
             stopWatch.Start();
@@ -308,58 +306,58 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
     /// returned but never tracked.
     /// </summary>
     SpriteBuildingBase3D createBuilding (BuildingType type, int cid, int lv, long lastClickTime, long lastClickTime_second, long startUpgradeTime, float delayDisplay = 0f) {
-		SpriteBuildingBase3D _spriteBuilding = null;
+		SpriteBuildingBase3D spriteBuilding = null;
         switch (type)
         {
             case BuildingType.TOWN_HALL :
-                _spriteBuilding = _playerMapFactory.CreateTownHall(_playerMap, cid, lv, lastClickTime, lastClickTime_second, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateTownHall(_playerMap, cid, lv, lastClickTime, lastClickTime_second, startUpgradeTime);
                 break;
             case BuildingType.STAGE_CENTER :
                 // Only the town hall receives the second-resource click time; the other types are
                 // built without it.
-                _spriteBuilding = _playerMapFactory.CreateStageCenter(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateStageCenter(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.STAMINA_ROOM :
-                _spriteBuilding = _playerMapFactory.CreateStaminaRoom(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateStaminaRoom(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.GOLD_MINE :
-                _spriteBuilding = _playerMapFactory.CreateGoldMine(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateGoldMine(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.WAREHOUSE :
-                _spriteBuilding = _playerMapFactory.CreateWareHosue(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateWareHosue(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.AD_HOUSE :
-                _spriteBuilding = _playerMapFactory.CreateAdHouse(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateAdHouse(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.ACHIEVEMENT_ISLAND :
-                _spriteBuilding = _playerMapFactory.CreateAchievementIsland(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateAchievementIsland(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.RANK_CENTER :
-                _spriteBuilding = _playerMapFactory.CreateRankCenter(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateRankCenter(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.RESEARCH_LAB :
-                _spriteBuilding = _playerMapFactory.CreateResearchLab(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateResearchLab(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.ENTRANCE :
-                _spriteBuilding = _playerMapFactory.CreateEntrance(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateEntrance(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             case BuildingType.POSTOFFICE :
-                _spriteBuilding = _playerMapFactory.CreatePostOffice(_playerMap, cid, lv, lastClickTime, startUpgradeTime) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreatePostOffice(_playerMap, cid, lv, lastClickTime, startUpgradeTime);
                 break;
             default :
                 // Types without their own factory method fall back to the generic builder with a
                 // trailing 0.
-                _spriteBuilding = _playerMapFactory.CreateBuilding(_playerMap, type, cid, lv, lastClickTime, startUpgradeTime, 0) as SpriteBuildingBase3D;
+                spriteBuilding = _playerMapFactory.CreateBuilding(_playerMap, type, cid, lv, lastClickTime, startUpgradeTime, 0);
                 break;
                 
         }
-		if (_spriteBuilding != null) {
-            _spriteBuilding.SetOnClickCallback(cbOnSpriteBuildingClick);
-			_spriteBuilding.Debut(delayDisplay);
-			_lstBuildingSprite.Add(_spriteBuilding);
+		if (spriteBuilding != null) {
+            spriteBuilding.SetOnClickCallback(cbOnSpriteBuildingClick);
+			spriteBuilding.Debut(delayDisplay);
+			_lstBuildingSprite.Add(spriteBuilding);
 		}
 		
-		return _spriteBuilding;
+		return spriteBuilding;
 	}
 	//--------------------------------------------------
 	// collect resource during play scene
@@ -506,8 +504,8 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		if (guideMng.HasGuideRunning () && !isCloseguide) // it is in the guide, keep at there
 		{
 			BuildingConfig buildingConfig = TALVOZOConfigManager.sharedConfigManager().GetBuildingConfig((int)build._type);
-			string btnName = buildingConfig.englishName;
-			if (guideMng.GetClickBuilding () != btnName) {
+			string buildingName = buildingConfig.englishName;
+			if (guideMng.GetClickBuilding () != buildingName) {
 				return;
 			}
 			
@@ -649,10 +647,10 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		
 		if (total_gem < gem) {
 			GameObject boxAlert = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(this.gameObject.transform.parent.gameObject);
-			DialogAlert goAlert = boxAlert.GetComponent<DialogAlert>();
+			DialogAlert alert = boxAlert.GetComponent<DialogAlert>();
 			string tiptitle = LocalTextManager.SharedTextManager().GetText((int)LocalTextKey.STRING_ALERTTITLE);
 			string tipcontent = LocalTextManager.SharedTextManager().GetText((int)LocalTextKey.STRING_ALERTCONTENT_NOGEMSKIP, gem.ToString(), total_gem.ToString());
-			goAlert.Show(tiptitle, tipcontent, null, null, false, 1.3f);
+			alert.Show(tiptitle, tipcontent, null, null, false, 1.3f);
 		} else {
             // Gems are spent, the selection closed, and the remaining time zeroed; the building's
             // own update then moves it on from upgrading.
@@ -823,10 +821,10 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 	/// Matches by building type, so with two buildings of the same type the first sprite in the
 	/// list is always returned.
 	/// </summary>
-	GameObject getBuildingSpriteObject (BuildingBase b) {
+	GameObject getBuildingSpriteObject (BuildingBase building) {
 		foreach (SpriteBuildingBase3D currentSprite in _lstBuildingSprite) {
 			BuildingBase build = (BuildingBase)currentSprite.GetModel();
-			if (b._type == build._type) {
+			if (building._type == build._type) {
 				return currentSprite.gameObject;
 			}
 		}
@@ -1012,28 +1010,28 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 	}
 	
 	
-	void showUpgradeTownHallDialog (BuildingBase b) {
+	void showUpgradeTownHallDialog (BuildingBase building) {
 		setAllBuildingUnselected();
 		_mapTouchController.SetActive (false);
 		GameObject goPrefabDialog = NORDETIATools.createDialogObject(this.gameObject, prefabDialogTownHallUpgrade, PlayerMapDefine.DIALOG_ZPOS, 0.1f);
-		goPrefabDialog.GetComponent<DialogTownHallUpgrade>().Show(b, upgradeSuccess, setDefaultUIState);
+		goPrefabDialog.GetComponent<DialogTownHallUpgrade>().Show(building, upgradeSuccess, setDefaultUIState);
 	}
 	
-	void showBuildingUpgradeDialog (BuildingBase b) {
+	void showBuildingUpgradeDialog (BuildingBase building) {
 		setAllBuildingUnselected();
 		_mapTouchController.SetActive(false);
 		GameObject goPrefabDialog = NORDETIATools.createDialogObject(this.gameObject, prefabDialogBuildingUpgrade, PlayerMapDefine.DIALOG_ZPOS, 0.1f);
-		goPrefabDialog.GetComponent<DialogBuildingUpgrade>().Show(b, upgradeSuccess, setDefaultUIState);
+		goPrefabDialog.GetComponent<DialogBuildingUpgrade>().Show(building, upgradeSuccess, setDefaultUIState);
 	}
 	
 	/// <summary>
 	/// Finds the upgraded building's sprite by type, replays its debut, saves, refreshes HUD and
 	/// badges, then reselects it so the panel shows its new state.
 	/// </summary>
-	void upgradeSuccess (BuildingBase b) {
-		GameObject goBuildingSprite = getBuildingSpriteObject(b);
-		SpriteBuildingBase3D _building = goBuildingSprite.GetComponent<SpriteBuildingBase3D>();
-		_building.Debut(0f);
+	void upgradeSuccess (BuildingBase building) {
+		GameObject goBuildingSprite = getBuildingSpriteObject(building);
+		SpriteBuildingBase3D sprtBuilding = goBuildingSprite.GetComponent<SpriteBuildingBase3D>();
+		sprtBuilding.Debut(0f);
 		
 		saveMap();
 		displayMenuButton();
@@ -1041,7 +1039,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		UpdateBuildingBadge();
 		
 		setDefaultUIState();
-		showBuildingBasePanel(_building);		
+		showBuildingBasePanel(sprtBuilding);		
 	}
 	
 	
@@ -1591,7 +1589,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 	/// position.
 	/// </summary>
 	void testJumpFromStage () {
-		GameObject goObject = null;
+		GameObject goIconChild = null;
 		GameObject goNodeStageList = _3DSceneManager.goNodeStage;
 		foreach (Transform child in goNodeStageList.transform) {
 			if (child.childCount <= 0) {
@@ -1602,13 +1600,13 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 			StageIcon3D stageIcon = goStageButton.GetComponent<StageIcon3D> ();
 			int currentStageId = stageIcon.GetStageId ();
 			if (currentStageId == 1) {
-				goObject = goStageButton.transform.GetChild(0).gameObject;
+				goIconChild = goStageButton.transform.GetChild(0).gameObject;
 				break;
 			}
 			
 		}
 		
-		Vector3 posIcon = goObject.transform.position;
+		Vector3 posIcon = goIconChild.transform.position;
 		
 		//convert to ui position
 		Camera camera = _3DSceneManager.Get3DCamera();
@@ -1619,7 +1617,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		UnityEngine.Debug.Log("pos:" + pos);
 		UnityEngine.Debug.Log("posUI:" + posUI);
 		
-		playCollectResource(posUI, 1, 1);
+		playCollectResource(posUI, (int)TALVOZOResourceType.Golds, 1);
 	}
 	
 	void testJumpFromBuilding () {
@@ -1642,7 +1640,7 @@ public class PlayerMapSceneController : nordetiaSceneControllerBase {
 		
 		Vector3 posBuilding = getBuildingScreenPos(sprtBuilding);
 		go.transform.position = new Vector3(posBuilding.x, posBuilding.y, 0f);
-		go.GetComponent<ResourceMoveAnim>().Play(1, 10, 1f, 0f, 40f);
+		go.GetComponent<ResourceMoveAnim>().Play((int)TALVOZOResourceType.Golds, 10, 1f, 0f, 40f);
 	}
 
 	public void OnBtnBackToLoginClick () {

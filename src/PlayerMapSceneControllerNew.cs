@@ -67,8 +67,8 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
             GameDataManager.Instance().AddDoneGuide(TALVOZODefine.RecordPrologueID);
 
             GameObject pDialog = TALVOZOSpriteFactory.sharedPrefabManager().prefabDialogPrologue;
-            GameObject newObj = TTPTools.createDialogObjectInPool(transform.parent.gameObject, pDialog, PlayerMapDefine.DIALOG_ZPOS);
-            newObj.transform.localScale = Vector3.one;
+            GameObject goPrologue = TTPTools.createDialogObjectInPool(transform.parent.gameObject, pDialog, PlayerMapDefine.DIALOG_ZPOS);
+            goPrologue.transform.localScale = Vector3.one;
         }
 
         if (!CheckGuideTrigger())
@@ -189,16 +189,16 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     // Load the language value from the data manager.
     private void initSettingPanel()
     {
-        LanguageType l = GameDataManager.Instance().OptionData.GetLanguageType();
-        if (l == LanguageType.Chinese)
+        LanguageType language = GameDataManager.Instance().OptionData.GetLanguageType();
+        if (language == LanguageType.Chinese)
         {
             popupListLanguager.value = popupListLanguager.items[0];
         }
-        else if (l == LanguageType.English)
+        else if (language == LanguageType.English)
         {
             popupListLanguager.value = popupListLanguager.items[1];
         }
-        else if (l == LanguageType.TraditionalChinese)
+        else if (language == LanguageType.TraditionalChinese)
         {
             popupListLanguager.value = popupListLanguager.items[2];
         }
@@ -209,7 +209,7 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
         _soundSwitch = GameDataManager.Instance().OptionData.GetSoundSwitch();
         setSoundSwitch(_soundSwitch);
 
-        _isCloseguide = (PlayerPrefs.GetInt("IsCloseGuide") == 1)? true:false;
+        _isCloseguide = (PlayerPrefs.GetInt("IsCloseGuide") == 1);
     }
 
 
@@ -237,22 +237,22 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
         }
 
         int scale = 300;
-        UnityArmatureComponent A = UnityFactory.factory.BuildArmatureComponent("Prince");
-        if (A == null)
+        UnityArmatureComponent armature = UnityFactory.factory.BuildArmatureComponent("Prince");
+        if (armature == null)
         {
             Debug.LogWarning("Can NOT Find DragonBone Prince ");
             return;
         }
 
-        GameObject princessObj = A.gameObject;
-        princessObj.transform.parent = goNodePrince.transform;
-        princessObj.transform.localPosition = Vector3.zero;
-        princessObj.transform.localEulerAngles = Vector3.zero;
-        Vector3 localScale = princessObj.transform.localScale;
-        princessObj.transform.localScale = new Vector3(scale, scale, localScale.z);
-        A.sortingLayerName = TALVOZODefine.GameScene01Layer;
-        A.sortingOrder = -2;
-        A.animation.Play("Walk");
+        GameObject princeObj = armature.gameObject;
+        princeObj.transform.parent = goNodePrince.transform;
+        princeObj.transform.localPosition = Vector3.zero;
+        princeObj.transform.localEulerAngles = Vector3.zero;
+        Vector3 localScale = princeObj.transform.localScale;
+        princeObj.transform.localScale = new Vector3(scale, scale, localScale.z);
+        armature.sortingLayerName = TALVOZODefine.GameScene01Layer;
+        armature.sortingOrder = -2;
+        armature.animation.Play("Walk");
     }
     #endregion
 
@@ -454,16 +454,16 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     {
 		int stageId = GameDataManager.Instance().GetLastStageId();
 		if(stageId - 1 < TALVOZODefine.OpenBag){
-			GameObject obj  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
-			DialogAlert uiControl = obj.GetComponent<DialogAlert>();
+			GameObject goAlert  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
+			DialogAlert uiControl = goAlert.GetComponent<DialogAlert>();
 			
 			string title = LocalTextManager.SharedTextManager().GetText(153);
 			string info = LocalTextManager.SharedTextManager().GetText(154, TALVOZODefine.OpenBag.ToString());
 			uiControl.Show(title, info, null, null, false, 1.3f);
 		}else{
 			List<TALVOZOItemData> itemList = GameDataManager.Instance().GetGameItemList();		
-			GameObject obj = TTPTools.createDialogObject(gameObject, _factory.prefabDialogWareHouse, PlayerMapDefine.DIALOG_ZPOS);
-			obj.GetComponent<DialogWareHouse>().Show(TALVOZODefine.BagCapacity, itemList, null, updateAvatarFrame);
+			GameObject goDialog = TTPTools.createDialogObject(gameObject, _factory.prefabDialogWareHouse, PlayerMapDefine.DIALOG_ZPOS);
+			goDialog.GetComponent<DialogWareHouse>().Show(TALVOZODefine.BagCapacity, itemList, null, updateAvatarFrame);
 		}
     }
 
@@ -478,8 +478,8 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     {
 		int stageId = GameDataManager.Instance().GetLastStageId();
 		if(stageId - 1 < TALVOZODefine.OpenLab){
-			GameObject obj  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
-			DialogAlert uiControl = obj.GetComponent<DialogAlert>();
+			GameObject goAlert  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
+			DialogAlert uiControl = goAlert.GetComponent<DialogAlert>();
 			
 			string title = LocalTextManager.SharedTextManager().GetText(153);
 			string info = LocalTextManager.SharedTextManager().GetText(155, TALVOZODefine.OpenLab.ToString());
@@ -496,9 +496,9 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     // When the achievement button is clicked.
     void achievementClick(GameObject go)
     {
-        GameObject obj = TTPTools.createDialogObject(gameObject, _factory.prefabDialogAchievement, PlayerMapDefine.DIALOG_ZPOS);
-        obj.transform.localScale = Vector3.one;
-        obj.GetComponent<DialogAchievement>().Show();
+        GameObject goDialog = TTPTools.createDialogObject(gameObject, _factory.prefabDialogAchievement, PlayerMapDefine.DIALOG_ZPOS);
+        goDialog.transform.localScale = Vector3.one;
+        goDialog.GetComponent<DialogAchievement>().Show();
     }
 
     #endregion
@@ -509,9 +509,9 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     private void shopClick(GameObject go)
     {
         talvozoIAPManager.Instance().SetRewardParent(gameObject);
-        GameObject obj = TTPTools.createDialogObject(gameObject, _factory.prefabDialgShop, -500);
-        obj.transform.localScale = Vector3.one;
-        DialogGameShop uiControl = obj.GetComponent<DialogGameShop>();
+        GameObject goDialog = TTPTools.createDialogObject(gameObject, _factory.prefabDialgShop, -500);
+        goDialog.transform.localScale = Vector3.one;
+        DialogGameShop uiControl = goDialog.GetComponent<DialogGameShop>();
         uiControl.Show();
         uiControl.OnShopItemClick();
     }
@@ -546,9 +546,9 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     private void OnFirstGiftBoxClick(GameObject go)
     {
         talvozoIAPManager.Instance().SetRewardParent(gameObject);
-        GameObject obj = TTPTools.createDialogObject(gameObject, _factory.prefabDialgShop, -500);
-        obj.transform.localScale = Vector3.one;
-        DialogGameShop uiControl = obj.GetComponent<DialogGameShop>();
+        GameObject goDialog = TTPTools.createDialogObject(gameObject, _factory.prefabDialgShop, -500);
+        goDialog.transform.localScale = Vector3.one;
+        DialogGameShop uiControl = goDialog.GetComponent<DialogGameShop>();
         uiControl.Show();
         uiControl.OnGiftBoxTagClick();
     }
@@ -561,8 +561,8 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     {
         if (!TALVOZORestfulApiManager.sharedRestfulApiManager().CheckInternetReachability())
         {
-            GameObject obj = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);
-            DialogAlert uiControl = obj.GetComponent<DialogAlert>();
+            GameObject goAlert = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);
+            DialogAlert uiControl = goAlert.GetComponent<DialogAlert>();
 
             string title = LocalTextManager.SharedTextManager().GetText(178);
             string info = LocalTextManager.SharedTextManager().GetText(178, TALVOZODefine.OpenEndless.ToString());
@@ -584,8 +584,8 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     {
         if (!TALVOZORestfulApiManager.sharedRestfulApiManager().CheckInternetReachability())
         {
-            GameObject obj = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);
-            DialogAlert uiControl = obj.GetComponent<DialogAlert>();
+            GameObject goAlert = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);
+            DialogAlert uiControl = goAlert.GetComponent<DialogAlert>();
 
             string title = LocalTextManager.SharedTextManager().GetText(178);
             string info = LocalTextManager.SharedTextManager().GetText(178, TALVOZODefine.OpenEndless.ToString());
@@ -593,9 +593,9 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
             return;
         }
 
-        GameObject go_rankList = TTPTools.createDialogObject(gameObject, _factory.prefabDialogMail, PlayerMapDefine.DIALOG_ZPOS);
-        go_rankList.transform.localScale = Vector3.one;
-        DialogMail uiControl = go_rankList.GetComponent<DialogMail>();
+        GameObject go_mail = TTPTools.createDialogObject(gameObject, _factory.prefabDialogMail, PlayerMapDefine.DIALOG_ZPOS);
+        go_mail.transform.localScale = Vector3.one;
+        DialogMail uiControl = go_mail.GetComponent<DialogMail>();
         uiControl.Show();
     }
 
@@ -612,8 +612,8 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     #region BuyStamina Events
     private void buyStaminaClick(GameObject go)
     {
-        GameObject obj = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogBuyStamina(gameObject);
-        DialogBuyStamina uiControl = obj.GetComponent<DialogBuyStamina>();
+        GameObject goDialog = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogBuyStamina(gameObject);
+        DialogBuyStamina uiControl = goDialog.GetComponent<DialogBuyStamina>();
         uiControl.Show();
     }
 
@@ -663,8 +663,8 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
     public void OnBtnPrologueText()
     {
         GameObject pDialog = TALVOZOSpriteFactory.sharedPrefabManager().prefabDialogPrologue;
-        GameObject newObj = TTPTools.createDialogObjectInPool(transform.parent.gameObject, pDialog, PlayerMapDefine.DIALOG_ZPOS);
-        newObj.transform.localScale = Vector3.one;
+        GameObject goPrologue = TTPTools.createDialogObjectInPool(transform.parent.gameObject, pDialog, PlayerMapDefine.DIALOG_ZPOS);
+        goPrologue.transform.localScale = Vector3.one;
     }
     #endregion
 
@@ -687,16 +687,14 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
         {
             _musicSwitch = true;
             iTween.Stop(goMusic);
-            Vector3 position = new Vector3(70, 0, 0);
-            goMusic.transform.localPosition = position;
+            goMusic.transform.localPosition = new Vector3(70, 0, 0);
             spMusic.spriteName = "OpenButtonBg";
         }
         else
         {
             _musicSwitch = false;
             iTween.Stop(goMusic);
-            Vector3 position = new Vector3(-70, 0, 0);
-            goMusic.transform.localPosition = position;
+            goMusic.transform.localPosition = new Vector3(-70, 0, 0);
             spMusic.spriteName = "CloseButtonBg";
         }
         BackGroundMusicManager.sharedMusicManager().MusicSwitch(_musicSwitch);
@@ -721,16 +719,14 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
         {
             _soundSwitch = true;
             iTween.Stop(goSound);
-            Vector3 position = new Vector3(70, 0, 0);
-            goSound.transform.localPosition = position;
+            goSound.transform.localPosition = new Vector3(70, 0, 0);
             spSound.spriteName = "OpenButtonBg";
         }
         else
         {
             _soundSwitch = false;
             iTween.Stop(goSound);
-            Vector3 position = new Vector3(-70, 0, 0);
-            goSound.transform.localPosition = position;
+            goSound.transform.localPosition = new Vector3(-70, 0, 0);
             spSound.spriteName = "CloseButtonBg";
         }
 
@@ -1032,15 +1028,15 @@ public class PlayerMapSceneControllerNew : ttpSceneControllerBase
 		TTPLogger.Log("OnBtnEndlessModeClick()");
 		int stageId = GameDataManager.Instance().GetLastStageId();
 		if(stageId - 1 < TALVOZODefine.OpenEndless){
-			GameObject obj  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
-			DialogAlert uiControl = obj.GetComponent<DialogAlert>();
+			GameObject goAlert  = TALVOZOSpriteFactory.sharedPrefabManager().CreateDialogAlert(transform.parent.gameObject);		
+			DialogAlert uiControl = goAlert.GetComponent<DialogAlert>();
 			
 			string title = LocalTextManager.SharedTextManager().GetText(153);
 			string info = LocalTextManager.SharedTextManager().GetText(156, TALVOZODefine.OpenEndless.ToString());
 			uiControl.Show(title, info, null, null, false, 1.3f);
 		}else{
-			GameObject obj = TTPTools.createDialogObject(gameObject, _factory.prefabDialogEndlessMode, PlayerMapDefine.DIALOG_ZPOS);
-			DialogEndlessMode uiControl = obj.GetComponent<DialogEndlessMode>();
+			GameObject goDialog = TTPTools.createDialogObject(gameObject, _factory.prefabDialogEndlessMode, PlayerMapDefine.DIALOG_ZPOS);
+			DialogEndlessMode uiControl = goDialog.GetComponent<DialogEndlessMode>();
 			_dialogEndless = uiControl;
 			uiControl.Show();
 		}

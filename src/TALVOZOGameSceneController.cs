@@ -2270,15 +2270,15 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             {
                 WuZiLianZhu.LivingTile ltNew = cr.lstNewLiving[enumIdx];
 
-                GameObject Obj = GetLivingTileSprite(lt);
-                SpriteLiving spLivingTile = Obj.GetComponent<SpriteLiving>();
+                GameObject livingSprite = GetLivingTileSprite(lt);
+                SpriteLiving spLivingTile = livingSprite.GetComponent<SpriteLiving>();
                 tmpDicLt[ltNew] = spLivingTile;
 
                 Vector3 toPos = GetPosByTile(ltNew.GetOriginalPos());
 
                 float time = WuZiLianZhu.Board.Distance(lt, ltNew) * durationByTile;
 
-                iTween.MoveTo(Obj,
+                iTween.MoveTo(livingSprite,
                                iTween.Hash("position", toPos, "islocal", true, "time", time, "easetype", iTween.EaseType.linear));
                 enumIdx++;
             }

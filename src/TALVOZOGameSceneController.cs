@@ -1353,9 +1353,8 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     {
         if (active)
         {
-            foreach (BoardTile boardTileTemp in _gameLogic._board._lstBoardTiles)
+            foreach (BoardTile boardTile in _gameLogic._board._lstBoardTiles)
             {
-                TileBase boardTile = (TileBase)boardTileTemp;
                 GameObject goBoardTileSprite = GetBoardTileSpriteByTile(boardTile);
                 if (goBoardTileSprite != null)
                 {
@@ -1393,9 +1392,8 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         }
         else
         {
-            foreach (BoardTile boardTileTemp in _gameLogic._board._lstBoardTiles)
+            foreach (BoardTile boardTile in _gameLogic._board._lstBoardTiles)
             {
-                TileBase boardTile = (TileBase)boardTileTemp;
                 GameObject goBoardTileSprite = GetBoardTileSpriteByTile(boardTile);
                 if (goBoardTileSprite != null)
                 {
@@ -1561,11 +1559,9 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
 
         List<Vector3> lstTileMovePos = new List<Vector3>();
 
-        foreach (TileBase tileTemp in lstPath[0].lstPath)
+        foreach (TileBase pathTile in lstPath[0].lstPath)
         {
-            TileBase tbTemp = (TileBase)tileTemp;
-
-            Vector3 pos = GetPosByTile(tbTemp);
+            Vector3 pos = GetPosByTile(pathTile);
             lstTileMovePos.Add(pos);
         }
 
@@ -2436,7 +2432,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.CoveredTile ctNewTile in cr.lstNewCovered)
             {
                 WuZiLianZhu.CoveredTile ct = cr.lstClearCovered[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance((TileBase)ct, (TileBase)ctNewTile) * durationByTile;
+                float temp = WuZiLianZhu.Board.Distance(ct, ctNewTile) * durationByTile;
                 if (temp > time)
                 {
                     time = temp;

@@ -2999,7 +2999,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         foreach (TALVOZOStageClearGoal goal in lstGoal)
         {
             // Both goal types shake the jelly sprites.
-            if (goal.type == 38)
+            if (goal.type == (int)TALVOZOClearModeType.Jelly)
             {
                 foreach (Transform child in goNodeJellyTile.transform)
                 {
@@ -3007,7 +3007,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
                     sp.DelayPlayShakeRotaion(delay);
                 }
             }
-            else if (goal.type == 39)
+            else if (goal.type == (int)TALVOZOClearModeType.Stone)
             {
                 foreach (Transform child in goNodeJellyTile.transform)
                 {

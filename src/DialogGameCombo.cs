@@ -7,9 +7,9 @@ public class DialogGameCombo : MonoBehaviour
 {
     public UILabel lblCombo;
 
-    public void Show(int num, float duration)
+    public void Show(int comboCount, float duration)
     {
-        lblCombo.text = LocalTextManager.SharedTextManager().GetText(611, num);
+        lblCombo.text = LocalTextManager.SharedTextManager().GetText(611, comboCount);
         Destroy(gameObject, duration);
     }
 }

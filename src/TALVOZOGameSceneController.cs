@@ -3104,14 +3104,14 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         return _stepResult;
     }
 
-    void createCombo(int num)
+    void createCombo(int comboCount)
     {
         GameObject go = NGUITools.AddChild(gameObject, prefabCombo);
 
         DialogGameCombo combo = go.GetComponent<DialogGameCombo>();
-        combo.Show(num, 3f);
+        combo.Show(comboCount, 3f);
 
-        AchievementManager.Instance().CheckComboRecord(num);
+        AchievementManager.Instance().CheckComboRecord(comboCount);
     }
 
     //************************使用道具

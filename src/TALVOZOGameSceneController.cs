@@ -3022,11 +3022,11 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     #endregion
 
     #region Screen Touch Control
-    public void SetScreenClickable(bool flag)
+    public void SetScreenClickable(bool isClickable)
     {
         // The collider is an input blocker, so it is active exactly when the screen is not
         // clickable.
-        goCollider.SetActive(!flag);
+        goCollider.SetActive(!isClickable);
     }
     #endregion
 

@@ -26,7 +26,7 @@ namespace WuZiLianZhu
 		{
 			_tile = tile;
 			UIEventListener listener = UIEventListener.Get(goCollider);
-			listener.onPress = (go, flag) => { if (pressCallBack != null) pressCallBack(gameObject, flag); };
+			listener.onPress = (go, isPressed) => { if (pressCallBack != null) pressCallBack(gameObject, isPressed); };
 			listener.onDrag = (go, delta) => { if (dragCallback != null) dragCallback(gameObject, delta); };
 		}
 
@@ -35,9 +35,9 @@ namespace WuZiLianZhu
 			return _tile;
 		}
 
-		public void SetIsClickable(bool flag)
+		public void SetIsClickable(bool isClickable)
 		{
-			goCollider.SetActive(flag);
+			goCollider.SetActive(isClickable);
 		}
 
 		public void SetSortLayer(string layer, int order)

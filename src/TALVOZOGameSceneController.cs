@@ -2901,9 +2901,9 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         goEndMask.SetActive(isPlay);
         if (goEndMask.GetComponent<Animator>())
         {
-            Animator animation = goEndMask.GetComponent<Animator>();
-            animation.Play("Open");
-            animation.speed = 2.5f;
+            Animator animator = goEndMask.GetComponent<Animator>();
+            animator.Play("Open");
+            animator.speed = 2.5f;
         }
     }
     private void showEndlessModeFinishDialog()

@@ -67,8 +67,8 @@ public class EndlessMode
         for (int i = 0; i < 6; ++i)
         {
             int nTileIndex = lstCoordIndex[i];
-            int row = nTileIndex / 9;
-            int col = nTileIndex % 9;
+            int row = nTileIndex / Board.Size;
+            int col = nTileIndex % Board.Size;
 
             BallTile ball = (BallTile)lstPreTiles[i];
             ball.SetPos(new TileBase(row, col));
@@ -230,9 +230,7 @@ public class EndlessMode
             diamondBoxProb = cfg.DiamonBoxProb;
         }
 
-        var tiles = generate(cfg.BallColorCount, specialBallProb, bombBallProb, rainbowProb, wallLv1Prob, wallLv2Prob, wallLv3Prob,
+        return generate(cfg.BallColorCount, specialBallProb, bombBallProb, rainbowProb, wallLv1Prob, wallLv2Prob, wallLv3Prob,
                                     inkBottleProb, caterpillarProb, flyBugProb, silverBoxProb, goldenBoxProb, diamondBoxProb);
-
-        return tiles;
     }
 }

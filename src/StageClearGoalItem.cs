@@ -89,15 +89,15 @@ public class StageClearGoalItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// num is the number of targets still left. With a goal of 10 and num 4 the label reads "6/10".
+	/// remainNum is the number of targets still left. With a goal of 10 and remainNum 4 the label reads "6/10".
 	/// </summary>
-	public void updateNum(int num)
+	public void updateNum(int remainNum)
 	{
 		UILabel lblNum = goNumber.GetComponent<UILabel> ();
-		int rightNum = _goalNum - num;
-		lblNum.text = rightNum + "/" + _goalNum;
+		int doneNum = _goalNum - remainNum;
+		lblNum.text = doneNum + "/" + _goalNum;
 
-		if (num == 0) {
+		if (remainNum == 0) {
 			goDoneIcon.SetActive (true);
 			// Switching the object off and on again forces NGUI to redraw it, so the done icon
 			// appears.

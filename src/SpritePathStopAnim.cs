@@ -21,8 +21,7 @@ public class SpritePathStopAnim : MonoBehaviour
 		gameObject.transform.localScale = new Vector3 (1, 1, 1);
 
 		UISprite sprite = gameObject.GetComponent<UISprite> ();
-		Color color = Color.white;
-		sprite.color = color;
+		sprite.color = Color.white;
 
 		Hashtable ht = iTween.Hash ("scale", desScale, 
 			"time", ScaleTime, 
@@ -42,13 +41,13 @@ public class SpritePathStopAnim : MonoBehaviour
 		Vector3 scale = gameObject.transform.localScale;
 
 
-		float offset_x = scale.x / desScale.x;
+		float scaleRatio = scale.x / desScale.x;
 
-		Debug.Log("OnUpdate： " + offset_x);
+		Debug.Log("OnUpdate： " + scaleRatio);
 		Color color = Color.white;
 		// Alpha is 1 minus the scale's share of desScale.x: with desScale 1.5, scale 1 gives about
 		// 0.33 and full scale gives 0.
-		color.a = 1.0f - offset_x;
+		color.a = 1.0f - scaleRatio;
 
 		UISprite sprite = gameObject.GetComponent<UISprite> ();
 

@@ -52,8 +52,8 @@ namespace WuZiLianZhu
 			updateOption ();
 			initDebugBtn ();
 
-			UIPopup p = gameObject.GetComponent<UIPopup> ();
-			p.Open (0, true);
+			UIPopup popup = gameObject.GetComponent<UIPopup> ();
+			popup.Open (0, true);
 
 		}
 
@@ -63,9 +63,9 @@ namespace WuZiLianZhu
 		/// </summary>
 		public void Hide()
 		{
-			UIPopup p = gameObject.GetComponent<UIPopup> ();
-			p.Close (0, true);
-			Invoke ("CloseMenu", p.closeDuration);
+			UIPopup popup = gameObject.GetComponent<UIPopup> ();
+			popup.Close (0, true);
+			Invoke ("CloseMenu", popup.closeDuration);
 		}
 
 		public void CloseMenu()
@@ -119,12 +119,12 @@ namespace WuZiLianZhu
 		void updateOption()
 		{
 			OptionData option = GameDataManager.Instance ().OptionData;
-			TALVOZOGameOperationType optionT = option.GetOperationType ();
+			TALVOZOGameOperationType operationType = option.GetOperationType ();
 			// If the stored type is neither value, both toggles keep their previous state.
-			if (optionT == TALVOZOGameOperationType.DoubleCheck) {
+			if (operationType == TALVOZOGameOperationType.DoubleCheck) {
 				toggleOptionDoubleCheck.value = true;
 				toggleOptionOnClick.value = false;
-			} else if (optionT == TALVOZOGameOperationType.OneClick) {
+			} else if (operationType == TALVOZOGameOperationType.OneClick) {
 				toggleOptionDoubleCheck.value = false;
 				toggleOptionOnClick.value = true;
 			}

@@ -188,14 +188,12 @@ namespace WuZiLianZhu
 				// the knob after it is placed.
 				iTween.Stop (_goMusic);
 				// The knob sits at x = 70 when on and at x = -70 when off.
-				Vector3 pos = new Vector3 (70, 0, 0);
-				_goMusic.transform.localPosition = pos;
+				_goMusic.transform.localPosition = new Vector3 (70, 0, 0);
 				_spMusic.spriteName = "OpenButtonBg";
 			} else {
 				_musicSwitch = false;
 				iTween.Stop (_goMusic);
-				Vector3 pos = new Vector3 (-70, 0, 0);
-				_goMusic.transform.localPosition = pos;
+				_goMusic.transform.localPosition = new Vector3 (-70, 0, 0);
 				_spMusic.spriteName = "CloseButtonBg";
 			}
 			// The music manager is updated and the choice is saved on every call, including the
@@ -218,14 +216,12 @@ namespace WuZiLianZhu
 			if (isOpen) {
 				_soundSwitch = true;
 				iTween.Stop (_goSound);
-				Vector3 pos = new Vector3 (70, 0, 0);
-				_goSound.transform.localPosition = pos;
+				_goSound.transform.localPosition = new Vector3 (70, 0, 0);
 				_spSound.spriteName = "OpenButtonBg";
 			} else {
 				_soundSwitch = false;
 				iTween.Stop (_goSound);
-				Vector3 pos = new Vector3 (-70, 0, 0);
-				_goSound.transform.localPosition = pos;
+				_goSound.transform.localPosition = new Vector3 (-70, 0, 0);
 				_spSound.spriteName = "CloseButtonBg";
 			}
 			// Only the stored option is changed here.

@@ -41,11 +41,10 @@ namespace WuZiLianZhu
         /// </summary>
         public Vector2 getPositionPx()
         {
-            float sizeWidth = PlayerMapDefine.MAP_TILE_WIDTH;
+            float tileWidth = PlayerMapDefine.MAP_TILE_WIDTH;
             Vector2 pos = PlayerMap.cidToVecotr2(_cid);
-            float tempSize = (_size - 1) / 2.0f * sizeWidth;
-            Vector2 result = new Vector2(pos.x + tempSize, pos.y + tempSize);
-            return result;
+            float centreShift = (_size - 1) / 2.0f * tileWidth;
+            return new Vector2(pos.x + centreShift, pos.y + centreShift);
         }
 
         public void setPosition(int cid)

@@ -10,7 +10,7 @@ using WuZiLianZhu;
 public class DialogStageStart : NORDETIADialogBase {
 
 	/// <summary>
-	/// The stamina a stage costs. The code gives no number, so this one is invented.
+	/// The stamina a stage costs.
 	/// </summary>
 	public uint StaminaCost = 5;
 

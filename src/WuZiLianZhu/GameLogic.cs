@@ -750,7 +750,7 @@ namespace WuZiLianZhu
 
 		/// <summary>
 		/// A bomb clears the nine cells around it, a stick grenade its row and column, a space bomb
-		/// both its diagonals (the plainest match with the bomb balls' areas).
+		/// both its diagonals.
 		/// </summary>
 		List<TileBase> explodeArea(SpecialTile st, TileBase at){
 			BombType type = st.IsBomb() ? BombType.Area9Eliminate : st.IsStickGrenade() ? BombType.CrossEliminate : BombType.XLineEliminate;

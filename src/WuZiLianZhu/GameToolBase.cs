@@ -3,7 +3,7 @@ using UnityEngine;
 namespace WuZiLianZhu
 {
 	/// <summary>
-	/// Only the tool kinds are used so far; the tools themselves come with the game scene's tools.
+	/// The kinds of the game scene's tools (TALVOZOGameToolsController).
 	/// </summary>
 	public class GameToolBase
 	{

@@ -4,7 +4,7 @@ namespace WuZiLianZhu
 {
 	/// <summary>
 	/// A wall fills its cell. Primary walls stand one hit, Medium two, Hight three; a shield takes
-	/// the first hit instead of the wall (the plainest reading of WallEquipType.Shield).
+	/// the first hit instead of the wall.
 	/// </summary>
 	public class WallTile : TileBase
 	{

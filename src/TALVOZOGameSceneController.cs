@@ -2384,10 +2384,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.WallTile wallNewTile in cr.lstNewWallTile)
             {
                 WuZiLianZhu.WallTile wallTile = cr.lstClearWallTile[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(wallTile, wallNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(wallTile, wallNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2396,10 +2396,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.BallTile ballNewTile in cr.lstNewBall)
             {
                 WuZiLianZhu.BallTile ball = cr.lstClearBall[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(ball, ballNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(ball, ballNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2408,10 +2408,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.JellyTile jellyNewTile in cr.lstNewJelly)
             {
                 WuZiLianZhu.JellyTile jelly = cr.lstClearJelly[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(jelly, jellyNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(jelly, jellyNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2420,10 +2420,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.SpecialTile stNewTile in cr.lstNewBomb)
             {
                 WuZiLianZhu.SpecialTile st = cr.lstClearBomb[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(st, stNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(st, stNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2432,10 +2432,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.CoveredTile ctNewTile in cr.lstNewCovered)
             {
                 WuZiLianZhu.CoveredTile ct = cr.lstClearCovered[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(ct, ctNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(ct, ctNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2444,10 +2444,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.LivingTile ltNewTile in cr.lstNewLiving)
             {
                 WuZiLianZhu.LivingTile lt = cr.lstClearLiving[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(lt, ltNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(lt, ltNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }

@@ -1353,9 +1353,8 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     {
         if (active)
         {
-            foreach (BoardTile boardTileTemp in _gameLogic._board._lstBoardTiles)
+            foreach (BoardTile boardTile in _gameLogic._board._lstBoardTiles)
             {
-                TileBase boardTile = (TileBase)boardTileTemp;
                 GameObject goBoardTileSprite = GetBoardTileSpriteByTile(boardTile);
                 if (goBoardTileSprite != null)
                 {
@@ -1393,9 +1392,8 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         }
         else
         {
-            foreach (BoardTile boardTileTemp in _gameLogic._board._lstBoardTiles)
+            foreach (BoardTile boardTile in _gameLogic._board._lstBoardTiles)
             {
-                TileBase boardTile = (TileBase)boardTileTemp;
                 GameObject goBoardTileSprite = GetBoardTileSpriteByTile(boardTile);
                 if (goBoardTileSprite != null)
                 {
@@ -1561,11 +1559,9 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
 
         List<Vector3> lstTileMovePos = new List<Vector3>();
 
-        foreach (TileBase tileTemp in lstPath[0].lstPath)
+        foreach (TileBase pathTile in lstPath[0].lstPath)
         {
-            TileBase tbTemp = (TileBase)tileTemp;
-
-            Vector3 pos = GetPosByTile(tbTemp);
+            Vector3 pos = GetPosByTile(pathTile);
             lstTileMovePos.Add(pos);
         }
 
@@ -2270,15 +2266,15 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             {
                 WuZiLianZhu.LivingTile ltNew = cr.lstNewLiving[enumIdx];
 
-                GameObject Obj = GetLivingTileSprite(lt);
-                SpriteLiving spLivingTile = Obj.GetComponent<SpriteLiving>();
+                GameObject livingSprite = GetLivingTileSprite(lt);
+                SpriteLiving spLivingTile = livingSprite.GetComponent<SpriteLiving>();
                 tmpDicLt[ltNew] = spLivingTile;
 
                 Vector3 toPos = GetPosByTile(ltNew.GetOriginalPos());
 
                 float time = WuZiLianZhu.Board.Distance(lt, ltNew) * durationByTile;
 
-                iTween.MoveTo(Obj,
+                iTween.MoveTo(livingSprite,
                                iTween.Hash("position", toPos, "islocal", true, "time", time, "easetype", iTween.EaseType.linear));
                 enumIdx++;
             }
@@ -2388,10 +2384,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.WallTile wallNewTile in cr.lstNewWallTile)
             {
                 WuZiLianZhu.WallTile wallTile = cr.lstClearWallTile[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(wallTile, wallNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(wallTile, wallNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2400,10 +2396,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.BallTile ballNewTile in cr.lstNewBall)
             {
                 WuZiLianZhu.BallTile ball = cr.lstClearBall[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(ball, ballNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(ball, ballNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2412,10 +2408,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.JellyTile jellyNewTile in cr.lstNewJelly)
             {
                 WuZiLianZhu.JellyTile jelly = cr.lstClearJelly[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(jelly, jellyNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(jelly, jellyNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2424,10 +2420,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.SpecialTile stNewTile in cr.lstNewBomb)
             {
                 WuZiLianZhu.SpecialTile st = cr.lstClearBomb[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(st, stNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(st, stNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2436,10 +2432,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.CoveredTile ctNewTile in cr.lstNewCovered)
             {
                 WuZiLianZhu.CoveredTile ct = cr.lstClearCovered[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance((TileBase)ct, (TileBase)ctNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(ct, ctNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2448,10 +2444,10 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
             foreach (WuZiLianZhu.LivingTile ltNewTile in cr.lstNewLiving)
             {
                 WuZiLianZhu.LivingTile lt = cr.lstClearLiving[enumIdx];
-                float temp = WuZiLianZhu.Board.Distance(lt, ltNewTile) * durationByTile;
-                if (temp > time)
+                float moveTime = WuZiLianZhu.Board.Distance(lt, ltNewTile) * durationByTile;
+                if (moveTime > time)
                 {
-                    time = temp;
+                    time = moveTime;
                 }
                 enumIdx++;
             }
@@ -2905,9 +2901,9 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         goEndMask.SetActive(isPlay);
         if (goEndMask.GetComponent<Animator>())
         {
-            Animator animation = goEndMask.GetComponent<Animator>();
-            animation.Play("Open");
-            animation.speed = 2.5f;
+            Animator animator = goEndMask.GetComponent<Animator>();
+            animator.Play("Open");
+            animator.speed = 2.5f;
         }
     }
     private void showEndlessModeFinishDialog()
@@ -3003,7 +2999,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         foreach (TALVOZOStageClearGoal goal in lstGoal)
         {
             // Both goal types shake the jelly sprites.
-            if (goal.type == 38)
+            if (goal.type == (int)TALVOZOClearModeType.Jelly)
             {
                 foreach (Transform child in goNodeJellyTile.transform)
                 {
@@ -3011,7 +3007,7 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
                     sp.DelayPlayShakeRotaion(delay);
                 }
             }
-            else if (goal.type == 39)
+            else if (goal.type == (int)TALVOZOClearModeType.Stone)
             {
                 foreach (Transform child in goNodeJellyTile.transform)
                 {
@@ -3026,11 +3022,11 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
     #endregion
 
     #region Screen Touch Control
-    public void SetScreenClickable(bool flag)
+    public void SetScreenClickable(bool isClickable)
     {
         // The collider is an input blocker, so it is active exactly when the screen is not
         // clickable.
-        goCollider.SetActive(!flag);
+        goCollider.SetActive(!isClickable);
     }
     #endregion
 
@@ -3108,14 +3104,14 @@ public class TALVOZOGameSceneController : ttpSceneControllerBase
         return _stepResult;
     }
 
-    void createCombo(int num)
+    void createCombo(int comboCount)
     {
         GameObject go = NGUITools.AddChild(gameObject, prefabCombo);
 
         DialogGameCombo combo = go.GetComponent<DialogGameCombo>();
-        combo.Show(num, 3f);
+        combo.Show(comboCount, 3f);
 
-        AchievementManager.Instance().CheckComboRecord(num);
+        AchievementManager.Instance().CheckComboRecord(comboCount);
     }
 
     //************************使用道具

@@ -52,8 +52,8 @@ namespace WuZiLianZhu
 			updateOption ();
 			initDebugBtn ();
 
-			UIPopup p = gameObject.GetComponent<UIPopup> ();
-			p.Open (0, true);
+			UIPopup popup = gameObject.GetComponent<UIPopup> ();
+			popup.Open (0, true);
 
 		}
 
@@ -63,9 +63,9 @@ namespace WuZiLianZhu
 		/// </summary>
 		public void Hide()
 		{
-			UIPopup p = gameObject.GetComponent<UIPopup> ();
-			p.Close (0, true);
-			Invoke ("CloseMenu", p.closeDuration);
+			UIPopup popup = gameObject.GetComponent<UIPopup> ();
+			popup.Close (0, true);
+			Invoke ("CloseMenu", popup.closeDuration);
 		}
 
 		public void CloseMenu()
@@ -119,12 +119,12 @@ namespace WuZiLianZhu
 		void updateOption()
 		{
 			OptionData option = GameDataManager.Instance ().OptionData;
-			TALVOZOGameOperationType optionT = option.GetOperationType ();
+			TALVOZOGameOperationType operationType = option.GetOperationType ();
 			// If the stored type is neither value, both toggles keep their previous state.
-			if (optionT == TALVOZOGameOperationType.DoubleCheck) {
+			if (operationType == TALVOZOGameOperationType.DoubleCheck) {
 				toggleOptionDoubleCheck.value = true;
 				toggleOptionOnClick.value = false;
-			} else if (optionT == TALVOZOGameOperationType.OneClick) {
+			} else if (operationType == TALVOZOGameOperationType.OneClick) {
 				toggleOptionDoubleCheck.value = false;
 				toggleOptionOnClick.value = true;
 			}
@@ -188,14 +188,12 @@ namespace WuZiLianZhu
 				// the knob after it is placed.
 				iTween.Stop (_goMusic);
 				// The knob sits at x = 70 when on and at x = -70 when off.
-				Vector3 pos = new Vector3 (70, 0, 0);
-				_goMusic.transform.localPosition = pos;
+				_goMusic.transform.localPosition = new Vector3 (70, 0, 0);
 				_spMusic.spriteName = "OpenButtonBg";
 			} else {
 				_musicSwitch = false;
 				iTween.Stop (_goMusic);
-				Vector3 pos = new Vector3 (-70, 0, 0);
-				_goMusic.transform.localPosition = pos;
+				_goMusic.transform.localPosition = new Vector3 (-70, 0, 0);
 				_spMusic.spriteName = "CloseButtonBg";
 			}
 			// The music manager is updated and the choice is saved on every call, including the
@@ -218,14 +216,12 @@ namespace WuZiLianZhu
 			if (isOpen) {
 				_soundSwitch = true;
 				iTween.Stop (_goSound);
-				Vector3 pos = new Vector3 (70, 0, 0);
-				_goSound.transform.localPosition = pos;
+				_goSound.transform.localPosition = new Vector3 (70, 0, 0);
 				_spSound.spriteName = "OpenButtonBg";
 			} else {
 				_soundSwitch = false;
 				iTween.Stop (_goSound);
-				Vector3 pos = new Vector3 (-70, 0, 0);
-				_goSound.transform.localPosition = pos;
+				_goSound.transform.localPosition = new Vector3 (-70, 0, 0);
 				_spSound.spriteName = "CloseButtonBg";
 			}
 			// Only the stored option is changed here.

@@ -71,7 +71,7 @@ public class GameDataManager
     private string _weiboName;
     private string _weiboId;
     private string _weiboAvatar;
-    private NorvaLin.CalreRex.commonCallback _cbBindingWeiboSuccess;
+    private NorvaLin.TTPTools.commonCallback _cbBindingWeiboSuccess;
     private WeiboBingdingDataChooseDelegate _cbBindingWeiboDataChoose;
 
     public delegate void WeiboBingdingDataChooseDelegate(BindingSNSResult result);
@@ -235,7 +235,7 @@ public class GameDataManager
     			switchInitFromLocal , InitFromServer );
     	}
     }
-    private void initFromServerErrorHandler( TALVOZORestfulApiErrorType errorType , int code, string url , string error, NorvaLin.CalreRex.commonCallbackString cb, HTTPType httpType )
+    private void initFromServerErrorHandler( TALVOZORestfulApiErrorType errorType , int code, string url , string error, NorvaLin.TTPTools.commonCallbackString cb, HTTPType httpType )
     {
     	NetWorkErrorHandler.SharedInstance().ShowDialog(errorType , error , 
     			switchInitFromLocal , InitFromServer );
@@ -342,7 +342,7 @@ public class GameDataManager
     		return false;
     }
 
-    public void BindingWeibo( NorvaLin.CalreRex.commonCallback cbSuccess , WeiboBingdingDataChooseDelegate cbDataChoose)
+    public void BindingWeibo( NorvaLin.TTPTools.commonCallback cbSuccess , WeiboBingdingDataChooseDelegate cbDataChoose)
     {
     	_cbBindingWeiboSuccess = cbSuccess;
     	_cbBindingWeiboDataChoose = cbDataChoose;

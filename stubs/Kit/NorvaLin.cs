@@ -4,8 +4,4 @@ namespace NorvaLin
     public class TTPTools : TTPGameKit.TTPTools
     {
     }
-
-    public class CalreRex : TTPGameKit.TTPTools
-    {
-    }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the maker's kit (TTPGameKit): its callback delegates and its dialog and node helpers.
-// The kit is one library under several names; NORDETIATools, NorvaLin.TTPTools and NorvaLin.CalreRex
+// The kit is one library under several names; NORDETIATools and NorvaLin.TTPTools
 // derive from this class, so commonCallback and friends are one type under every name.
 using System.Collections.Generic;
 using UnityEngine;

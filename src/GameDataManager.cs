@@ -608,10 +608,10 @@ public class GameDataManager
     {
         cbSetGold = cb;
 
-        GuideManager gui = GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng = GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            gui._temporaryrData.gold=(int)num;
+            guideMng._temporaryrData.gold=(int)num;
             
             if(OnGoldChange!=null)
             {
@@ -644,11 +644,11 @@ public class GameDataManager
 
     public uint GetGold()
     {
-        GuideManager gui = GuideManager.SharedGuideManager();
+        GuideManager guideMng = GuideManager.SharedGuideManager();
      
-        if(gui.HasGuideRunning()&& !gui._isCloseguide && gui._temporaryrData != null)
+        if(guideMng.HasGuideRunning()&& !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            return (uint)gui._temporaryrData.gold;
+            return (uint)guideMng._temporaryrData.gold;
     
         }  
         return _accountData.GetGold();
@@ -689,11 +689,11 @@ public class GameDataManager
     {
         cbSetGem = cb;
 
-        GuideManager gui = GuideManager.SharedGuideManager();
+        GuideManager guideMng = GuideManager.SharedGuideManager();
         
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            gui._temporaryrData.gem=(int)num;
+            guideMng._temporaryrData.gem=(int)num;
             
             if(OnGemChange!=null)
             {
@@ -722,11 +722,11 @@ public class GameDataManager
     }
     public uint GetGem()
     {
-        GuideManager gui = GuideManager.SharedGuideManager();
+        GuideManager guideMng = GuideManager.SharedGuideManager();
        
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            return (uint)gui._temporaryrData.gem;
+            return (uint)guideMng._temporaryrData.gem;
     
         }  
         return _accountData.GetGem();
@@ -769,11 +769,11 @@ public class GameDataManager
             GameDataManager.Instance().SetLastStaminaTime(System.DateTime.Now.Ticks);
         }
 
-        GuideManager gui = GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng = GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
             
-            gui._temporaryrData.stamina=(int)num;
+            guideMng._temporaryrData.stamina=(int)num;
 
             if(cbSetStamina!= null)
 	    		cbSetStamina(null);
@@ -800,11 +800,11 @@ public class GameDataManager
     
     public uint GetStamina()
     {
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
             
-            return (uint)gui._temporaryrData.stamina;
+            return (uint)guideMng._temporaryrData.stamina;
         }
 
     	return _accountData.GetStamina();
@@ -1099,9 +1099,9 @@ public class GameDataManager
     }
     public void SetPlayerMap( PlayerMap map , RestfulDelegate<IRestfulResult> cb = null)
     {
-        GuideManager gui = GuideManager.SharedGuideManager();
+        GuideManager guideMng = GuideManager.SharedGuideManager();
         
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
             if(cb!= null)
 	    		cb(null);
@@ -1160,11 +1160,11 @@ public class GameDataManager
     public int GetExp()
     {
        
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
         
-            return gui._temporaryrData.exp;
+            return guideMng._temporaryrData.exp;
         }
 
         return _accountData.GetExp();
@@ -1175,11 +1175,11 @@ public class GameDataManager
     public int GetLevel()
     {
       
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
            
-            return gui._temporaryrData.level;
+            return guideMng._temporaryrData.level;
         }
 
         return _accountData.GetLevel();
@@ -1212,10 +1212,10 @@ public class GameDataManager
     }
     void SetExp( int exp , RestfulDelegate<IRestfulResult> cb = null)
     {
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            gui._temporaryrData.exp = exp;
+            guideMng._temporaryrData.exp = exp;
 
             if(OnExpChange!=null)
             {
@@ -1266,11 +1266,11 @@ public class GameDataManager
     		}
     	}
 
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-           gui._temporaryrData.exp = newExp;
-           gui._temporaryrData.level = lv;
+           guideMng._temporaryrData.exp = newExp;
+           guideMng._temporaryrData.level = lv;
 
            if(OnLevelChange!=null)
             {

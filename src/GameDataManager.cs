@@ -579,39 +579,39 @@ public class GameDataManager
     {
         OnGoldChange-=func;
     }
-    public void AddGold(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void AddGold(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldGold=GetGold();
-        uint newGold=oldGold+num;
+        uint newGold=oldGold+amount;
         SetGold(newGold,cb);
 
         // for Achievement
-        AchievementManager.SharedGameAchievementManager().AddGoldProgress((int)num);
+        AchievementManager.SharedGameAchievementManager().AddGoldProgress((int)amount);
         GameDataManager.Instance().SaveAchievementsData();
     }
-    public void ConsumeGold(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void ConsumeGold(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldGold=GetGold();
-        if(oldGold>=num)
+        if(oldGold>=amount)
         {
-            uint newGold=oldGold-num;
+            uint newGold=oldGold-amount;
             SetGold(newGold,cb);
         }
         else
         {
-            Debug.LogError("Cant consume money, current: "+oldGold+", consume: "+num);
+            Debug.LogError("Cant consume money, current: "+oldGold+", consume: "+amount);
         }
     }
     RestfulDelegate<IRestfulResult> cbSetGold = null;
     
-    public void SetGold(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void SetGold(uint gold,RestfulDelegate<IRestfulResult> cb = null)
     {
         cbSetGold = cb;
 
         GuideManager guideMng = GuideManager.SharedGuideManager();
         if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            guideMng._temporaryrData.gold=(int)num;
+            guideMng._temporaryrData.gold=(int)gold;
             
             if(OnGoldChange!=null)
             {
@@ -623,7 +623,7 @@ public class GameDataManager
             return;
         }
  
-        _accountData.SetGold( num);
+        _accountData.SetGold( gold);
 
         if(OnGoldChange!=null)
         {
@@ -631,7 +631,7 @@ public class GameDataManager
         }
         if( _dataStorageType == DataStorageType.Server)
         {
-        	TALVOZOServer.SharedServer().SetGold( num , cb);
+        	TALVOZOServer.SharedServer().SetGold( gold , cb);
         }
         else
         {
@@ -665,27 +665,27 @@ public class GameDataManager
     {
         OnGemChange -= func;
     }
-    public void AddGem(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void AddGem(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldGem = GetGem();
-        uint newGem= oldGem + num;
+        uint newGem= oldGem + amount;
         SetGem( newGem , cb);
     }
-    public void ConsumeGem(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void ConsumeGem(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldGem = GetGem();
-        if(oldGem >= num)
+        if(oldGem >= amount)
         {
-            uint newGem= oldGem - num;
+            uint newGem= oldGem - amount;
             SetGem( newGem, cb);
         }
         else
         {
-            Debug.LogError("Cant consume money, current: "+oldGem+", consume: "+num);
+            Debug.LogError("Cant consume money, current: "+oldGem+", consume: "+amount);
         }
     }
     RestfulDelegate<IRestfulResult> cbSetGem = null;
-    public void SetGem(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void SetGem(uint gem,RestfulDelegate<IRestfulResult> cb = null)
     {
         cbSetGem = cb;
 
@@ -693,7 +693,7 @@ public class GameDataManager
         
         if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            guideMng._temporaryrData.gem=(int)num;
+            guideMng._temporaryrData.gem=(int)gem;
             
             if(OnGemChange!=null)
             {
@@ -704,7 +704,7 @@ public class GameDataManager
 
             return;
         }
-        _accountData.SetGem( num);
+        _accountData.SetGem( gem);
 
         if(OnGemChange!=null)
         {
@@ -712,7 +712,7 @@ public class GameDataManager
         }
         if( _dataStorageType == DataStorageType.Server)
         {
-        	TALVOZOServer.SharedServer().SetGem( num , cb);
+        	TALVOZOServer.SharedServer().SetGem( gem , cb);
         }
         else
         {
@@ -733,24 +733,24 @@ public class GameDataManager
     }
     #endregion
     #region stamina
-    public void ConsumeStamina(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void ConsumeStamina(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldStamina=GetStamina();
-        if(oldStamina >= num)
+        if(oldStamina >= amount)
         {
-            uint newStamina=oldStamina - num;
+            uint newStamina=oldStamina - amount;
             SetStamina(newStamina,cb);
         }
         else
         {
-            Debug.Log("Cant consume Stamina, current: "+oldStamina+", consume: "+num);
+            Debug.Log("Cant consume Stamina, current: "+oldStamina+", consume: "+amount);
         }
     }
-    public void AddStamina( uint num , RestfulDelegate<IRestfulResult> cb = null , bool throughLimit = false)
+    public void AddStamina( uint amount , RestfulDelegate<IRestfulResult> cb = null , bool throughLimit = false)
     {
     	uint maxStamina = GetMaxStamina();
         uint stamina=GetStamina();
-    	stamina += num;
+    	stamina += amount;
     	if(!throughLimit)
     	{
     		stamina = stamina>maxStamina?maxStamina:stamina;
@@ -759,7 +759,7 @@ public class GameDataManager
     }
 
     RestfulDelegate<IRestfulResult> cbSetStamina = null;
-    public void SetStamina(uint num, RestfulDelegate<IRestfulResult> cb = null)
+    public void SetStamina(uint stamina, RestfulDelegate<IRestfulResult> cb = null)
     {
 		cbSetStamina = cb;
 
@@ -773,7 +773,7 @@ public class GameDataManager
         if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
             
-            guideMng._temporaryrData.stamina=(int)num;
+            guideMng._temporaryrData.stamina=(int)stamina;
 
             if(cbSetStamina!= null)
 	    		cbSetStamina(null);
@@ -781,11 +781,11 @@ public class GameDataManager
             return;
         }
 
-        _accountData.SetStamina( num);
+        _accountData.SetStamina( stamina);
 
         if( _dataStorageType == DataStorageType.Server)
         {
-        	TALVOZOServer.SharedServer().SetStamina( num , cb);
+        	TALVOZOServer.SharedServer().SetStamina( stamina , cb);
         }
         else
         {

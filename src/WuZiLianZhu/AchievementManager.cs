@@ -23,9 +23,9 @@ namespace WuZiLianZhu
             return SharedGameAchievementManager();
         }
 
-        public void AddGoldProgress(int num)
+        public void AddGoldProgress(int gold)
         {
-            GameDataManager.Instance().AddAchievementProgress((int)TALVOZOAchievementType.CollectGold, num);
+            GameDataManager.Instance().AddAchievementProgress((int)TALVOZOAchievementType.CollectGold, gold);
         }
     
         /// <summary>
@@ -52,12 +52,12 @@ namespace WuZiLianZhu
         /// <summary>
         /// The longest combo is the combo achievement's progress.
         /// </summary>
-        public void CheckComboRecord(int num)
+        public void CheckComboRecord(int comboCount)
         {
             AchievementItemStuct combo = GameDataManager.Instance().GetAccountData().GetAchievementItemList().Find(a => a.type == (int)TALVOZOAchievementType.Comb);
-            if (combo == null || combo.progress < num)
+            if (combo == null || combo.progress < comboCount)
             {
-                GameDataManager.Instance().SetAchievementProgress((int)TALVOZOAchievementType.Comb, num);
+                GameDataManager.Instance().SetAchievementProgress((int)TALVOZOAchievementType.Comb, comboCount);
                 GameDataManager.Instance().SaveAchievementsData();
             }
         }

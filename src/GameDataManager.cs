@@ -971,7 +971,7 @@ public class GameDataManager
             {
                 if(gameItems[i]._type == typeID)
                 {
-                    count = (uint)gameItems[i]._count;
+                    count = gameItems[i]._count;
                     break;
                 }
             }
@@ -1511,7 +1511,7 @@ public class GameDataManager
 
         if(_dataStorageType == DataStorageType.Server)
         {
-            TALVOZOServer.SharedServer().SetGuildData((int)_accountData.GetGuideStage(), _accountData.GetDoneGuideStr() , string.Empty, null);
+            TALVOZOServer.SharedServer().SetGuildData(_accountData.GetGuideStage(), _accountData.GetDoneGuideStr() , string.Empty, null);
         }
     }
 

@@ -1305,18 +1305,18 @@ public class GameDataManager
     #region GameTool
     public void AddTool( GameToolBase.ToolType toolType , int count, RestfulDelegate<IRestfulResult> cb = null) 
     {
-    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)(201+(int)toolType);
+    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)((int)TALVOZOGameItemType.Tools_Hammer+(int)toolType);
     	AddGameItem( itemType , count , cb);
     }
     public void MinusTool( GameToolBase.ToolType toolType , int count, RestfulDelegate<IRestfulResult> cb = null) 
     {
-    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)(201+(int)toolType);
+    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)((int)TALVOZOGameItemType.Tools_Hammer+(int)toolType);
     	DiscardItem( itemType , count , cb);
     }
 
     public int GetToolNum( GameToolBase.ToolType toolType)
     {
-    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)(201+(int)toolType);
+    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)((int)TALVOZOGameItemType.Tools_Hammer+(int)toolType);
     	return (int)GetItemCount(itemType);
     }
 

@@ -1533,17 +1533,17 @@ public class GameDataManager
 
     public void AddDoneGuide(int guideID)
     {
-        string guid = _accountData.GetDoneGuideStr();
-        if(guid == string.Empty)
+        string doneGuides = _accountData.GetDoneGuideStr();
+        if(doneGuides == string.Empty)
         {
-            guid += guideID.ToString();
+            doneGuides += guideID.ToString();
         }
         else
         {
-            guid += ";" + guideID.ToString();
+            doneGuides += ";" + guideID.ToString();
         }
 
-        _accountData.SetDoneGuideStr(guid);
+        _accountData.SetDoneGuideStr(doneGuides);
 
         if(_dataStorageType == DataStorageType.Server)
         {

@@ -829,8 +829,7 @@ public class GameDataManager
         {
             SetLastStaminaTime(System.DateTime.Now.Ticks);
         }
-        long ret=long.Parse(_accountData.GetLastStaminaTime());
-		return ret;
+        return long.Parse(_accountData.GetLastStaminaTime());
     }
 
     public bool GetStaminaComplete()

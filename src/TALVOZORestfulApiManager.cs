@@ -22,8 +22,8 @@ public class TALVOZORestfulApiManager : MonoBehaviour
             mInst = FindObjectOfType(typeof(TALVOZORestfulApiManager)) as TALVOZORestfulApiManager;
             if (mInst == null)
             {
-                GameObject z = new GameObject("RestfulAPIManager");
-                mInst = z.AddComponent<TALVOZORestfulApiManager>() ;
+                GameObject go = new GameObject("RestfulAPIManager");
+                mInst = go.AddComponent<TALVOZORestfulApiManager>() ;
             }
         }
 
@@ -689,7 +689,7 @@ public class TALVOZORestfulApiManager : MonoBehaviour
         string suffix = "?token=" + token; 
         this.CallGetApi(url + suffix, cb, cbErrorHandle);
     }
-    public void SendMultiRequests(string token,string lid, 
+    public void SendMultiRequests(string token,string lstPlayerid, 
         commonCallbackString cb,
         RestfulApiErrorHandler cbErrorHandle = null) { 
     
@@ -697,7 +697,7 @@ public class TALVOZORestfulApiManager : MonoBehaviour
 
         Hashtable dic = new Hashtable();
         dic["token"] = (token == null ? string.Empty : token);
-        dic.Add("listPlayerid", lid);
+        dic.Add("listPlayerid", lstPlayerid);
 
         string data = MiniJsonExtensions.toJson(dic);
         this.CallPostApi(url, data, cb, cbErrorHandle);

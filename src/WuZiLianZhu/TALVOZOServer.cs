@@ -105,9 +105,9 @@ namespace WuZiLianZhu
             // is wrapped as {"friendIds":[...]}.
             if (lstFriendIds != null)
             {
-                Hashtable o = new Hashtable();
-                o["friendIds"] = lstFriendIds.ToArray();
-                strFriendIds = MiniJSON.jsonEncode(o);
+                Hashtable friendIdsJson = new Hashtable();
+                friendIdsJson["friendIds"] = lstFriendIds.ToArray();
+                strFriendIds = MiniJSON.jsonEncode(friendIdsJson);
             }
             // A caller-supplied handler replaces ErrorHandlerV3 only for transport-level errors
             // raised by the REST manager. Failures found while parsing the response still go to

@@ -217,17 +217,16 @@ namespace WuZiLianZhu
 
                 if(data.ContainsKey("endlessRecord"))
                 {
-                    List<int> lstTmp = new List<int>();
+                    List<int> lstBestScore = new List<int>();
 
                     ArrayList lstEndelissScore = (ArrayList)data["endlessRecord"];
                    
                     foreach (object obj in lstEndelissScore)
                     {
-                        int tmpInt = System.Convert.ToInt32(obj);
-                        lstTmp.Add(tmpInt);
+                        lstBestScore.Add(System.Convert.ToInt32(obj));
                     }
 
-                    returnValue.LstEndelessBestScore = lstTmp;
+                    returnValue.LstEndelessBestScore = lstBestScore;
                 }
 
                 if (_cbLoginDone != null)

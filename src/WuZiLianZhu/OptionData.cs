@@ -91,7 +91,7 @@ namespace WuZiLianZhu
         {
             // Only a stored 1 counts as on; 0, 2 or any other int reads as off, which matches the
             // 1/0 that SetMusicSwitch writes.
-            _musicSwitch = PlayerPrefs.GetInt(TALVOZODefine.KeyMusicSwitch, TALVOZODefine.DefaultMusicSwitchValue) == 1 ? true : false;
+            _musicSwitch = PlayerPrefs.GetInt(TALVOZODefine.KeyMusicSwitch, TALVOZODefine.DefaultMusicSwitchValue) == 1;
         }
 
         public void SetMusicSwitch(bool isOpen)
@@ -108,7 +108,7 @@ namespace WuZiLianZhu
         private void initSound()
         {
             // Same rule as music: only 1 is on.
-            _soundSwitch = PlayerPrefs.GetInt(TALVOZODefine.KeySoundSwitch, TALVOZODefine.DefaultSoundSwitchValue) == 1 ? true : false;
+            _soundSwitch = PlayerPrefs.GetInt(TALVOZODefine.KeySoundSwitch, TALVOZODefine.DefaultSoundSwitchValue) == 1;
         }
 
         public void SetSoundSwitch(bool isOpen)

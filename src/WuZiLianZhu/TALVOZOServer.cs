@@ -333,7 +333,7 @@ namespace WuZiLianZhu
                 // the error handler. Code 2 means the bound account already has data, and its
                 // progress values are filled in.
                 int returnCode = System.Convert.ToInt16(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
                 returnValue.Code = returnCode;
 
                 // Set new data
@@ -388,7 +388,7 @@ namespace WuZiLianZhu
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
 
                 int returnCode = System.Convert.ToInt16(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 // On failure the error text is read but not surfaced. The caller only sees
                 // IsSuccess == false.
@@ -428,7 +428,7 @@ namespace WuZiLianZhu
 
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
                 int returnCode = System.Convert.ToInt32(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 if (returnValue.IsSuccess == false)
                 {
@@ -1288,7 +1288,7 @@ namespace WuZiLianZhu
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
                 
                 int returnCode = System.Convert.ToInt32(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 if (returnValue.IsSuccess == false)
                 {
@@ -1330,7 +1330,7 @@ namespace WuZiLianZhu
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
 
                 int returnCode = System.Convert.ToInt32(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 if (returnValue.IsSuccess == false)
                 {
@@ -1563,7 +1563,7 @@ namespace WuZiLianZhu
                 Hashtable data = (Hashtable)jsonResult["data"];
                 returnValue.OwnRank = System.Convert.ToInt32(data["ownRank"]);
 
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 if (returnValue.IsSuccess == false)
                 {

@@ -506,8 +506,8 @@ namespace WuZiLianZhu
                 // 获取邮件列表
                 if (returnValue.IsSuccess)
                 {
-                    ArrayList friends = (ArrayList)jsonResult["data"];
-                    foreach (object obj in friends)
+                    ArrayList mails = (ArrayList)jsonResult["data"];
+                    foreach (object obj in mails)
                     {
                         MailItemStruct mailItem = new MailItemStruct();
                         Hashtable mailInfo = (Hashtable)obj;
@@ -1033,8 +1033,8 @@ namespace WuZiLianZhu
                 returnValue.lstFriendMail = new List<FriendMail>();
 
                     Hashtable data = (Hashtable)jsonResult["data"];
-                ArrayList friends = (ArrayList)data["mails"];
-                foreach (object obj in friends)
+                ArrayList mails = (ArrayList)data["mails"];
+                foreach (object obj in mails)
                 {
                     Hashtable mailInfo = (Hashtable)obj;
                     FriendMail mail = new FriendMail();

@@ -1451,18 +1451,18 @@ namespace WuZiLianZhu
                 foreach (object obj in friends)
                 {
                     Hashtable friend = (Hashtable)obj;
-                    UserInfo userInfoTable = new UserInfo();
-                    userInfoTable.Id = System.Convert.ToString(friend["id"]);
-                    userInfoTable.Name = System.Convert.ToString(friend["username"]);
-                    userInfoTable.AvatarData = System.Convert.ToString(friend["avatar"]);
-                    userInfoTable.AvatarType = (AvatarType)System.Convert.ToInt32(friend["avatarType"]);
-                    userInfoTable.CrtSkin = System.Convert.ToInt32(friend["crtSkin"]);
-                    userInfoTable.StarCount = System.Convert.ToInt32(friend["star"]);
-                    userInfoTable.RainbowCount = System.Convert.ToInt32(friend["rainbow"]);
-                    userInfoTable.WingCount = System.Convert.ToInt32(friend["wing"]);
-                    userInfoTable.LastStageId = System.Convert.ToInt32(friend["lastStageId"]);
+                    UserInfo userInfo = new UserInfo();
+                    userInfo.Id = System.Convert.ToString(friend["id"]);
+                    userInfo.Name = System.Convert.ToString(friend["username"]);
+                    userInfo.AvatarData = System.Convert.ToString(friend["avatar"]);
+                    userInfo.AvatarType = (AvatarType)System.Convert.ToInt32(friend["avatarType"]);
+                    userInfo.CrtSkin = System.Convert.ToInt32(friend["crtSkin"]);
+                    userInfo.StarCount = System.Convert.ToInt32(friend["star"]);
+                    userInfo.RainbowCount = System.Convert.ToInt32(friend["rainbow"]);
+                    userInfo.WingCount = System.Convert.ToInt32(friend["wing"]);
+                    userInfo.LastStageId = System.Convert.ToInt32(friend["lastStageId"]);
 
-                    returnValue.RankList.Add(userInfoTable);
+                    returnValue.RankList.Add(userInfo);
                 }
 
                 checkWhetherSyncToServer();

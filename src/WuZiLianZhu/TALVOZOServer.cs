@@ -1387,17 +1387,17 @@ namespace WuZiLianZhu
                 foreach (object obj in rank)
                 {
                     Hashtable userInfoTable = (Hashtable)obj;
-                    UserInfo tmpInfo = new UserInfo();
-                    tmpInfo.Id = System.Convert.ToString(userInfoTable["id"]);
-                    tmpInfo.Name = System.Convert.ToString(userInfoTable["username"]);
-                    tmpInfo.AvatarType = (AvatarType)System.Convert.ToInt32(userInfoTable["avatarType"]);
-                    tmpInfo.AvatarData = System.Convert.ToString(userInfoTable["avatar"]);
-                    tmpInfo.StarCount = System.Convert.ToInt32(userInfoTable["star"]);
-                    tmpInfo.RainbowCount = System.Convert.ToInt32(userInfoTable["rainbow"]);
-                    tmpInfo.WingCount = System.Convert.ToInt32(userInfoTable["wing"]);
-                    tmpInfo.CrtSkin = System.Convert.ToInt32(userInfoTable["crtSkin"]);
+                    UserInfo userInfo = new UserInfo();
+                    userInfo.Id = System.Convert.ToString(userInfoTable["id"]);
+                    userInfo.Name = System.Convert.ToString(userInfoTable["username"]);
+                    userInfo.AvatarType = (AvatarType)System.Convert.ToInt32(userInfoTable["avatarType"]);
+                    userInfo.AvatarData = System.Convert.ToString(userInfoTable["avatar"]);
+                    userInfo.StarCount = System.Convert.ToInt32(userInfoTable["star"]);
+                    userInfo.RainbowCount = System.Convert.ToInt32(userInfoTable["rainbow"]);
+                    userInfo.WingCount = System.Convert.ToInt32(userInfoTable["wing"]);
+                    userInfo.CrtSkin = System.Convert.ToInt32(userInfoTable["crtSkin"]);
 
-                    returnValue.RankList.Add(tmpInfo);
+                    returnValue.RankList.Add(userInfo);
                 }                
 
                 checkWhetherSyncToServer();
@@ -1516,18 +1516,18 @@ namespace WuZiLianZhu
                 {
                     Hashtable rankTable = (Hashtable)obj;
 
-                    UserInfo tmpUserInfo = new UserInfo();
-                    tmpUserInfo.Id = System.Convert.ToString(rankTable["playerId"]);
-                    tmpUserInfo.Name = System.Convert.ToString(rankTable["username"]);
-                    tmpUserInfo.AvatarType = (AvatarType)System.Convert.ToInt32(rankTable["avatarType"]);
-                    tmpUserInfo.AvatarData = System.Convert.ToString(rankTable["avatar"]);
-                    tmpUserInfo.CrtSkin = System.Convert.ToInt32(rankTable["crtSkin"]);
+                    UserInfo userInfo = new UserInfo();
+                    userInfo.Id = System.Convert.ToString(rankTable["playerId"]);
+                    userInfo.Name = System.Convert.ToString(rankTable["username"]);
+                    userInfo.AvatarType = (AvatarType)System.Convert.ToInt32(rankTable["avatarType"]);
+                    userInfo.AvatarData = System.Convert.ToString(rankTable["avatar"]);
+                    userInfo.CrtSkin = System.Convert.ToInt32(rankTable["crtSkin"]);
                     
-                    EndlessRankStruct tmpStruct = new EndlessRankStruct();
-                    tmpStruct.userInfo = tmpUserInfo;
-                    tmpStruct.score = System.Convert.ToInt32(rankTable["score"]);
+                    EndlessRankStruct rankItem = new EndlessRankStruct();
+                    rankItem.userInfo = userInfo;
+                    rankItem.score = System.Convert.ToInt32(rankTable["score"]);
 
-                    returnValue.LstRankData.Add(tmpStruct);
+                    returnValue.LstRankData.Add(rankItem);
                 }
 
                 if (_cbGetEndlessStageRank != null)

@@ -8,7 +8,7 @@ namespace WuZiLianZhu
     public delegate void FlyToCompleteDelegate(GameObject go);
     public delegate void SpriteClickDelegate(GameObject go);
     public delegate void SpriteDragDelegate(GameObject go, Vector2 delta);
-    public delegate void SpritePressDelegate(GameObject go, bool flag);
+    public delegate void SpritePressDelegate(GameObject go, bool isPressed);
     public delegate void SpriteTileAnimateDelegate(SpriteTile st);
     #endregion
 

@@ -55,8 +55,8 @@ namespace WuZiLianZhu
 				foreach (JsonElement goal in root.GetProperty("goals").EnumerateArray()) {
 					cfg.lstClearGoal.Add(new TALVOZOStageClearGoal(num(goal, "type"), num(goal, "value")));
 				}
-				foreach (JsonElement t in root.GetProperty("tiles").EnumerateArray()) {
-					addTile(cfg, t);
+				foreach (JsonElement entry in root.GetProperty("tiles").EnumerateArray()) {
+					addTile(cfg, entry);
 				}
 				return cfg;
 			}
@@ -212,61 +212,61 @@ namespace WuZiLianZhu
 			return buildings().GetProperty("Levels").GetProperty(type.ToString()).Deserialize<List<T>>(fields).Find(cfg => cfg.level == level);
 		}
 
-		static int num(JsonElement e, string name){
+		static int num(JsonElement element, string name){
 			JsonElement value;
-			return e.TryGetProperty(name, out value) ? value.GetInt32() : 0;
+			return element.TryGetProperty(name, out value) ? value.GetInt32() : 0;
 		}
 
-		static T enumOf<T>(JsonElement e, string name) where T : struct {
+		static T enumOf<T>(JsonElement element, string name) where T : struct {
 			JsonElement value;
-			return e.TryGetProperty(name, out value) ? System.Enum.Parse<T>(value.GetString()) : default(T);
+			return element.TryGetProperty(name, out value) ? System.Enum.Parse<T>(value.GetString()) : default(T);
 		}
 
 		/// <summary>
 		/// One entry of "tiles": its "kind" names the tile class (Invisible marks a hole in the
 		/// board), "x" and "y" its cell, and the other fields its constructor's values by name.
 		/// </summary>
-		static void addTile(StageConfig cfg, JsonElement t){
-			int x = num(t, "x");
-			int y = num(t, "y");
+		static void addTile(StageConfig cfg, JsonElement entry){
+			int x = num(entry, "x");
+			int y = num(entry, "y");
 			JsonElement value;
 			TileBase tile = null;
-			switch (t.GetProperty("kind").GetString()) {
+			switch (entry.GetProperty("kind").GetString()) {
 			case "Ball":
-				BallTile ball = t.TryGetProperty("type", out value) ? new BallTile(x, y, enumOf<BallType>(t, "type")) : new BallTile(x, y, enumOf<BallColor>(t, "color"));
-				if (t.TryGetProperty("bomb", out value)) {
-					ball.SetBallBomb(enumOf<BombType>(t, "bomb"));
+				BallTile ball = entry.TryGetProperty("type", out value) ? new BallTile(x, y, enumOf<BallType>(entry, "type")) : new BallTile(x, y, enumOf<BallColor>(entry, "color"));
+				if (entry.TryGetProperty("bomb", out value)) {
+					ball.SetBallBomb(enumOf<BombType>(entry, "bomb"));
 				}
-				ball.SetIsSpecial(t.TryGetProperty("special", out value) && value.GetBoolean());
+				ball.SetIsSpecial(entry.TryGetProperty("special", out value) && value.GetBoolean());
 				cfg.lstBallTiles.Add(ball);
 				return;
 			case "Invisible":
 				cfg.lstInvisibleTiles.Add(new TileBase(x, y));
 				return;
 			case "Wall":
-				tile = new WallTile(x, y, enumOf<WallTileType>(t, "type"), enumOf<WallEquipType>(t, "equip"));
+				tile = new WallTile(x, y, enumOf<WallTileType>(entry, "type"), enumOf<WallEquipType>(entry, "equip"));
 				break;
 			case "Jelly":
-				tile = new JellyTile(x, y, enumOf<JellyTileLevel>(t, "level"));
+				tile = new JellyTile(x, y, enumOf<JellyTileLevel>(entry, "level"));
 				break;
 			case "Special":
-				tile = new SpecialTile(x, y, enumOf<SpecialTileType>(t, "type"));
+				tile = new SpecialTile(x, y, enumOf<SpecialTileType>(entry, "type"));
 				break;
 			case "Covered":
-				tile = new CoveredTile(x, y, enumOf<CoveredTileType>(t, "type"));
+				tile = new CoveredTile(x, y, enumOf<CoveredTileType>(entry, "type"));
 				break;
 			case "Living":
-				tile = new LivingTile(x, y, enumOf<LivingTileType>(t, "type"), num(t, "blood"), num(t, "step"));
+				tile = new LivingTile(x, y, enumOf<LivingTileType>(entry, "type"), num(entry, "blood"), num(entry, "step"));
 				break;
 			case "Floor":
-				tile = new FloorTile(x, y, enumOf<FloorTileType>(t, "type"), enumOf<Direction>(t, "direction"));
+				tile = new FloorTile(x, y, enumOf<FloorTileType>(entry, "type"), enumOf<Direction>(entry, "direction"));
 				break;
 			case "Space":
-				tile = new SpaceTile(x, y, enumOf<SpaceTileType>(t, "type"), enumOf<Direction>(t, "direction"), new TileBase(num(t, "pairX"), num(t, "pairY")));
+				tile = new SpaceTile(x, y, enumOf<SpaceTileType>(entry, "type"), enumOf<Direction>(entry, "direction"), new TileBase(num(entry, "pairX"), num(entry, "pairY")));
 				break;
 			}
-			if (t.TryGetProperty("direction", out value)) {
-				tile.SetDirection(enumOf<Direction>(t, "direction"));
+			if (entry.TryGetProperty("direction", out value)) {
+				tile.SetDirection(enumOf<Direction>(entry, "direction"));
 			}
 			cfg.lstTiles.Add(tile);
 		}

@@ -60,7 +60,7 @@ namespace GameServer
         }
 
         // Answers an endpoint (case-insensitive name); null when there is no such endpoint.
-        public JsonObject Handle(string action, JsonObject p)
+        public JsonObject Handle(string action, JsonObject parameters)
         {
             lock (this)
             {
@@ -68,13 +68,13 @@ namespace GameServer
                 switch (action)
                 {
                     case "login":
-                        return login(p);
+                        return login(parameters);
                     case "synctoserver":
-                        return sync(p);
+                        return sync(parameters);
                     case "resetgamedata":
-                        return reset(p);
+                        return reset(parameters);
                 }
-                Account me = byToken(Account.Str(p["token"]));
+                Account me = byToken(Account.Str(parameters["token"]));
                 if (me == null)
                 {
                     return fail("unknown token");
@@ -85,11 +85,11 @@ namespace GameServer
                     foreach (string key in keys)
                     {
                         string[] names = key.Split('=');
-                        me.Data[names[names.Length - 1]] = p[names[0]]?.DeepClone();
+                        me.Data[names[names.Length - 1]] = parameters[names[0]]?.DeepClone();
                     }
                     return ok(null);
                 }
-                return answer(action, me, p);
+                return answer(action, me, parameters);
             }
         }
 
@@ -106,16 +106,16 @@ namespace GameServer
             }
         }
 
-        JsonObject answer(string action, Account me, JsonObject p)
+        JsonObject answer(string action, Account me, JsonObject parameters)
         {
-            int id = (int)Account.Num(p["id"]);
-            int stageId = (int)Account.Num(p["stageid"] ?? p["stageId"]);
+            int id = (int)Account.Num(parameters["id"]);
+            int stageId = (int)Account.Num(parameters["stageid"] ?? parameters["stageId"]);
             switch (action)
             {
                 case "bindingsns":
-                    return bindSns(me, p);
+                    return bindSns(me, parameters);
                 case "setcoverdata":
-                    return setCover(me, p);
+                    return setCover(me, parameters);
                 case "searchaccountbyid":
                     return ok(find(id)?.Profile());
                 case "getplayerlastcollecttime":
@@ -123,25 +123,25 @@ namespace GameServer
                 case "getannouncement":
                     return ok(new JsonObject { ["title"] = NoticeTitle, ["content"] = NoticeContent });
                 case "addcharge":
-                    me.Charges.Add(new JsonObject { ["productId"] = Account.Num(p["productId"]), ["number"] = Account.Num(p["number"]), ["time"] = now() });
+                    me.Charges.Add(new JsonObject { ["productId"] = Account.Num(parameters["productId"]), ["number"] = Account.Num(parameters["number"]), ["time"] = now() });
                     return ok(null);
 
                 // Stamina: buying pays the posted gems for the posted stamina; nothing goes below zero.
                 case "buystamina":
-                    return me.Add("gem", -Account.Num(p["gem"])) && me.Add("stamina", Account.Num(p["stamina"])) ? ok(null) : fail("not enough gems");
+                    return me.Add("gem", -Account.Num(parameters["gem"])) && me.Add("stamina", Account.Num(parameters["stamina"])) ? ok(null) : fail("not enough gems");
                 case "cosumestamina":
-                    return me.Add("stamina", -Account.Num(p["stamina"])) ? ok(null) : fail("not enough stamina");
+                    return me.Add("stamina", -Account.Num(parameters["stamina"])) ? ok(null) : fail("not enough stamina");
                 case "setstaminafull":
                     me.Data["stamina"] = Account.Num(me.Data["staminaMax"]);
                     return ok(null);
                 case "addgameitemv2":
-                    return addItem(me, (int)Account.Num(p["gameItem"]), Account.Num(p["number"])) ? ok(null) : fail("not enough items");
+                    return addItem(me, (int)Account.Num(parameters["gameItem"]), Account.Num(parameters["number"])) ? ok(null) : fail("not enough items");
                 case "consumegameitem":
-                    return addItem(me, (int)Account.Num(p["gameItem"]), -Account.Num(p["number"])) ? ok(null) : fail("not enough items");
+                    return addItem(me, (int)Account.Num(parameters["gameItem"]), -Account.Num(parameters["number"])) ? ok(null) : fail("not enough items");
 
                 // Stages
                 case "addnewstagedata":
-                    setStage(me, stageId, p);
+                    setStage(me, stageId, parameters);
                     // Clearing the newest stage opens the next, as the game does locally.
                     if (stageId == Account.Num(me.Data["lastStageId"]))
                     {
@@ -149,11 +149,11 @@ namespace GameServer
                     }
                     return ok(null);
                 case "updatestagedata":
-                    setStage(me, stageId, p);
+                    setStage(me, stageId, parameters);
                     return ok(null);
                 case "addnewstagelog":
-                    p.Remove("token");
-                    me.StageLogs.Add(p.DeepClone());
+                    parameters.Remove("token");
+                    me.StageLogs.Add(parameters.DeepClone());
                     return ok(null);
                 case "getstagedata":
                     // A stage never played reads as score 0, no stars.
@@ -166,11 +166,11 @@ namespace GameServer
                 case "getrank":
                     // Everyone by stars, then rainbows, wings, id; start and end are 1-based ranks, both included.
                     List<Account> all = accounts.OrderByDescending(a => a.Star).ThenByDescending(a => a.Rainbow).ThenByDescending(a => a.Wing).ThenBy(a => a.Id).ToList();
-                    int start = Math.Max(1, (int)Account.Num(p["start"]));
-                    int end = (int)Account.Num(p["end"]);
+                    int start = Math.Max(1, (int)Account.Num(parameters["start"]));
+                    int end = (int)Account.Num(parameters["end"]);
                     return ok(new JsonObject { ["ownRank"] = all.IndexOf(me) + 1, ["rank"] = profiles(all.Skip(start - 1).Take(end - start + 1)) });
                 case "setendlessstagerecord":
-                    me.EndlessScores.Add(new[] { stageId, (int)Account.Num(p["score"]) });
+                    me.EndlessScores.Add(new[] { stageId, (int)Account.Num(parameters["score"]) });
                     return ok(new JsonObject { ["ownRank"] = endlessRank(stageId).IndexOf(me) + 1 });
                 case "getendlessstagerank":
                     return ok(new JsonObject { ["rankList"] = new JsonArray(endlessRank(stageId).Select(a => profile(a, "score", a.EndlessBest(stageId))).ToArray()) });
@@ -183,45 +183,45 @@ namespace GameServer
                 case "getrecommendfriends":
                     return ok(new JsonObject { ["friends"] = profiles(accounts.Where(a => a != me && !me.Friends.Contains(a.Id))) });
                 case "sendfriendrequest":
-                    return request(me, (int)Account.Num(p["requestId"])) ? ok(null) : fail("no such player");
+                    return request(me, (int)Account.Num(parameters["requestId"])) ? ok(null) : fail("no such player");
                 case "sendmultirequests":
-                    ids(p["listPlayerid"]).ForEach(other => request(me, other));
+                    ids(parameters["listPlayerid"]).ForEach(other => request(me, other));
                     return ok(null);
                 case "getfriendrequestlist":
                     return ok(new JsonObject { ["requests"] = profiles(me.Requests.Select(find).Where(a => a != null)) });
                 case "approvefriendrequest":
                     return approve(me, id) ? ok(null) : fail("no such request");
                 case "approveallrequest":
-                    ids(p["listId"]).ForEach(other => approve(me, other));
+                    ids(parameters["listId"]).ForEach(other => approve(me, other));
                     return ok(null);
                 case "declinefriendrequest":
                     return me.Requests.Remove(id) ? ok(null) : fail("no such request");
                 case "removefriend":
-                    int friendId = (int)Account.Num(p["friendid"]);
+                    int friendId = (int)Account.Num(parameters["friendid"]);
                     return me.Friends.Remove(friendId) && find(friendId).Friends.Remove(me.Id) ? ok(null) : fail("not a friend");
                 case "sendstamina":
-                    Account to = find((int)Account.Num(p["friendid"]));
+                    Account to = find((int)Account.Num(parameters["friendid"]));
                     if (to == null || !me.Friends.Contains(to.Id))
                     {
                         return fail("not a friend");
                     }
                     // Friend mail type 1: stamina from a friend.
-                    to.Gifts.Add(new JsonObject { ["id"] = nextMailId++, ["type"] = 1, ["playerId"] = me.Id, ["stamina"] = Account.Num(p["stamina"]) });
+                    to.Gifts.Add(new JsonObject { ["id"] = nextMailId++, ["type"] = 1, ["playerId"] = me.Id, ["stamina"] = Account.Num(parameters["stamina"]) });
                     return ok(null);
                 case "receivefriendstamina":
                     return receive(me, id) ? ok(null) : fail("no such mail");
                 case "receiveallstamina":
-                    ids(p["listId"]).ForEach(mail => receive(me, mail));
+                    ids(parameters["listId"]).ForEach(mail => receive(me, mail));
                     return ok(null);
                 case "getfriendsmaillist":
                     return ok(new JsonObject { ["mails"] = new JsonArray(me.Gifts.Select(g =>
                     {
-                        JsonObject o = find((int)Account.Num(g["playerId"]))?.Profile() ?? new JsonObject();
+                        JsonObject mail = find((int)Account.Num(g["playerId"]))?.Profile() ?? new JsonObject();
                         foreach (KeyValuePair<string, JsonNode> kv in g)
                         {
-                            o[kv.Key] = kv.Value?.DeepClone();
+                            mail[kv.Key] = kv.Value?.DeepClone();
                         }
-                        return (JsonNode)o;
+                        return (JsonNode)mail;
                     }).ToArray()) });
 
                 // Mail
@@ -233,7 +233,7 @@ namespace GameServer
                     {
                         return fail("no such mail");
                     }
-                    found["status"] = Account.Num(p["status"]);
+                    found["status"] = Account.Num(parameters["status"]);
                     return ok(null);
 
                 // Daily sign-in, on the server's calendar.
@@ -270,23 +270,23 @@ namespace GameServer
         }
 
         // Finds the account by its sign-in, or makes one; a new token each time.
-        JsonObject login(JsonObject p)
+        JsonObject login(JsonObject parameters)
         {
-            string type = Account.Str(p["bindingType"]);
-            string binding = type + ":" + Account.Str(p["bindingId"]);
+            string type = Account.Str(parameters["bindingType"]);
+            string binding = type + ":" + Account.Str(parameters["bindingId"]);
             Account me = accounts.Find(a => a.Bindings.Contains(binding));
             bool isNew = me == null;
             if (isNew)
             {
-                me = new Account(nextAccountId++, binding, Account.Str(p["bindingName"]), Account.Str(p["avatar"]), Account.Num(p["avatarType"]));
+                me = new Account(nextAccountId++, binding, Account.Str(parameters["bindingName"]), Account.Str(parameters["avatar"]), Account.Num(parameters["avatarType"]));
                 accounts.Add(me);
             }
             me.Token = Guid.NewGuid().ToString("N");
-            me.Data["deviceId"] = Account.Str(p["deviceId"]);
-            me.Data["deviceName"] = Account.Str(p["deviceName"]);
+            me.Data["deviceId"] = Account.Str(parameters["deviceId"]);
+            me.Data["deviceName"] = Account.Str(parameters["deviceName"]);
 
             // lstFriends is "" or {"friendIds":[...]}: SNS friends who play become friends.
-            string friendIds = Account.Str(p["lstFriends"]);
+            string friendIds = Account.Str(parameters["lstFriends"]);
             JsonArray sns = friendIds == string.Empty ? new JsonArray() : JsonNode.Parse(friendIds)["friendIds"].AsArray();
             foreach (JsonNode friendId in sns)
             {
@@ -317,9 +317,9 @@ namespace GameServer
         }
 
         // syncToServer posts {"json":"<state>"} without a token: the state's "id" names the account.
-        JsonObject sync(JsonObject p)
+        JsonObject sync(JsonObject parameters)
         {
-            JsonObject state = JsonNode.Parse(Account.Str(p["json"])).AsObject();
+            JsonObject state = JsonNode.Parse(Account.Str(parameters["json"])).AsObject();
             Account me = find((int)Account.Num(state["id"]));
             if (me == null)
             {
@@ -341,9 +341,9 @@ namespace GameServer
         }
 
         // Back to a new player's game data; AddNewGameData posts here with a player id and its own values.
-        JsonObject reset(JsonObject p)
+        JsonObject reset(JsonObject parameters)
         {
-            Account me = byToken(Account.Str(p["token"])) ?? find((int)Account.Num(p["playerid"]));
+            Account me = byToken(Account.Str(parameters["token"])) ?? find((int)Account.Num(parameters["playerid"]));
             if (me == null)
             {
                 return fail("unknown token");
@@ -355,9 +355,9 @@ namespace GameServer
             me.EndlessScores.Clear();
             foreach (string key in new[] { "gem", "gold", "stamina", "staminaMax", "lastStageId", "mapSize" })
             {
-                if (p[key] != null)
+                if (parameters[key] != null)
                 {
-                    me.Data[key] = p[key].DeepClone();
+                    me.Data[key] = parameters[key].DeepClone();
                 }
             }
             return ok(null);
@@ -365,9 +365,9 @@ namespace GameServer
 
         // Attaches an SNS sign-in; when another account holds it, answers code 2 with that
         // account's progress and leaves the choice to setCoverData.
-        JsonObject bindSns(Account me, JsonObject p)
+        JsonObject bindSns(Account me, JsonObject parameters)
         {
-            string binding = Account.Str(p["bindingType"]) + ":" + Account.Str(p["bindingId"]);
+            string binding = Account.Str(parameters["bindingType"]) + ":" + Account.Str(parameters["bindingId"]);
             Account other = accounts.Find(a => a.Bindings.Contains(binding));
             if (other != null && other != me)
             {
@@ -383,25 +383,25 @@ namespace GameServer
                 me.Bindings.Add(binding);
             }
             // The SNS name and avatar become the player's.
-            me.Data["username"] = Account.Str(p["bindingName"]);
-            me.Data["avatar"] = Account.Str(p["avatar"]);
-            me.Data["avatarType"] = Account.Num(p["avatarType"]);
+            me.Data["username"] = Account.Str(parameters["bindingName"]);
+            me.Data["avatar"] = Account.Str(parameters["avatar"]);
+            me.Data["avatarType"] = Account.Num(parameters["avatarType"]);
             return ok(null);
         }
 
         // coverData 1 keeps this (local) account's data, 2 the SNS account's: the kept account takes
         // both accounts' sign-ins and this token, the other is dropped.
-        JsonObject setCover(Account me, JsonObject p)
+        JsonObject setCover(Account me, JsonObject parameters)
         {
             // The game posts an empty bindingId; the sign-in is then the one bindingSNS left pending.
-            string bindingId = Account.Str(p["bindingId"]);
-            string binding = bindingId == string.Empty ? me.PendingBinding : Account.Str(p["bindingType"]) + ":" + bindingId;
+            string bindingId = Account.Str(parameters["bindingId"]);
+            string binding = bindingId == string.Empty ? me.PendingBinding : Account.Str(parameters["bindingType"]) + ":" + bindingId;
             Account other = accounts.Find(a => a.Bindings.Contains(binding));
             if (other == null || other == me)
             {
                 return fail("no account to settle");
             }
-            Account keep = Account.Num(p["coverData"]) == 2 ? other : me;
+            Account keep = Account.Num(parameters["coverData"]) == 2 ? other : me;
             Account drop = keep == me ? other : me;
             keep.Bindings.AddRange(drop.Bindings);
             keep.Token = me.Token;
@@ -436,7 +436,7 @@ namespace GameServer
             return true;
         }
 
-        void setStage(Account me, int stageId, JsonObject p)
+        void setStage(Account me, int stageId, JsonObject parameters)
         {
             JsonNode old = me.Record(stageId);
             if (old != null)
@@ -445,8 +445,8 @@ namespace GameServer
             }
             me.Records.Add(new JsonObject
             {
-                ["id"] = stageId, ["playerId"] = me.Id, ["bestScore"] = Account.Num(p["bestScore"]), ["star"] = Account.Num(p["star"]),
-                ["hard"] = Account.Num(p["hard"]) != 0, ["superStar"] = Account.Num(p["superStar"]) != 0,
+                ["id"] = stageId, ["playerId"] = me.Id, ["bestScore"] = Account.Num(parameters["bestScore"]), ["star"] = Account.Num(parameters["star"]),
+                ["hard"] = Account.Num(parameters["hard"]) != 0, ["superStar"] = Account.Num(parameters["superStar"]) != 0,
             });
         }
 
@@ -510,9 +510,9 @@ namespace GameServer
 
         static JsonNode profile(Account a, string key, long value)
         {
-            JsonObject o = a.Profile();
-            o[key] = value;
-            return o;
+            JsonObject row = a.Profile();
+            row[key] = value;
+            return row;
         }
 
         static JsonArray profiles(IEnumerable<Account> list)

@@ -82,15 +82,15 @@ namespace GameServer
             {
                 // POST bodies are JSON objects, GETs carry query parameters.
                 string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
-                JsonObject p = body.Trim() == string.Empty ? new JsonObject() : JsonNode.Parse(body).AsObject();
+                JsonObject parameters = body.Trim() == string.Empty ? new JsonObject() : JsonNode.Parse(body).AsObject();
                 foreach (string key in request.QueryString.AllKeys)
                 {
                     if (key != null)
                     {
-                        p[key] = request.QueryString[key];
+                        parameters[key] = request.QueryString[key];
                     }
                 }
-                reply = Api.Handle(action, p);
+                reply = Api.Handle(action, parameters);
                 if (reply == null)
                 {
                     status = 404;

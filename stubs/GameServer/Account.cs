@@ -115,25 +115,25 @@ namespace GameServer
             return true;
         }
 
-        public static string Str(JsonNode n)
+        public static string Str(JsonNode node)
         {
-            if (n == null)
+            if (node == null)
             {
                 return string.Empty;
             }
-            return n.GetValueKind() == JsonValueKind.String ? n.GetValue<string>() : n.ToJsonString();
+            return node.GetValueKind() == JsonValueKind.String ? node.GetValue<string>() : node.ToJsonString();
         }
 
         // Numbers arrive as JSON numbers, as strings (query parameters) or as booleans.
-        public static long Num(JsonNode n)
+        public static long Num(JsonNode node)
         {
             long value = 0;
-            switch (n == null ? JsonValueKind.Null : n.GetValueKind())
+            switch (node == null ? JsonValueKind.Null : node.GetValueKind())
             {
                 case JsonValueKind.Number:
-                    return (long)decimal.Parse(n.ToJsonString(), NumberStyles.Float, CultureInfo.InvariantCulture);
+                    return (long)decimal.Parse(node.ToJsonString(), NumberStyles.Float, CultureInfo.InvariantCulture);
                 case JsonValueKind.String:
-                    long.TryParse(n.GetValue<string>(), out value);
+                    long.TryParse(node.GetValue<string>(), out value);
                     return value;
                 case JsonValueKind.True:
                     return 1;

@@ -23,29 +23,29 @@ public class MiniJSON
         }
     }
 
-    static object toObject(JsonElement e)
+    static object toObject(JsonElement element)
     {
-        switch (e.ValueKind)
+        switch (element.ValueKind)
         {
             case JsonValueKind.Object:
                 Hashtable table = new Hashtable();
-                foreach (JsonProperty p in e.EnumerateObject())
+                foreach (JsonProperty property in element.EnumerateObject())
                 {
-                    table[p.Name] = toObject(p.Value);
+                    table[property.Name] = toObject(property.Value);
                 }
                 return table;
             case JsonValueKind.Array:
                 ArrayList list = new ArrayList();
-                foreach (JsonElement item in e.EnumerateArray())
+                foreach (JsonElement item in element.EnumerateArray())
                 {
                     list.Add(toObject(item));
                 }
                 return list;
             case JsonValueKind.String:
-                return e.GetString();
+                return element.GetString();
             case JsonValueKind.Number:
-                long l;
-                return e.TryGetInt64(out l) ? (object)l : e.GetDouble();
+                long number;
+                return element.TryGetInt64(out number) ? (object)number : element.GetDouble();
             case JsonValueKind.True:
                 return true;
             case JsonValueKind.False:

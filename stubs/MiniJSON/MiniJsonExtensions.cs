@@ -3,9 +3,9 @@ using System.Collections;
 
 public static class MiniJsonExtensions
 {
-    public static string toJson(this Hashtable obj)
+    public static string toJson(this Hashtable table)
     {
-        return MiniJSON.jsonEncode(obj);
+        return MiniJSON.jsonEncode(table);
     }
 
     public static Hashtable hashtableFromJson(this string json)

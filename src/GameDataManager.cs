@@ -203,9 +203,9 @@ public class GameDataManager
     		string accountID = SystemInfo.deviceUniqueIdentifier;
     		string accountName = SystemInfo.deviceName;
     		int accountType = 0; // Guest Type
-    		string deviceId = string.Empty;
+    		string avatarData = string.Empty;
     		List<string> friendsIds = null; // Guest type no friends
-    		TALVOZOServer.SharedServer().LoginToTALVOZOServer(_SNSplatform, accountID , accountName ,accountType, deviceId, friendsIds , SystemInfo.deviceUniqueIdentifier , SystemInfo.deviceName , cbServerLoginDone , initFromServerErrorHandler);
+    		TALVOZOServer.SharedServer().LoginToTALVOZOServer(_SNSplatform, accountID , accountName ,accountType, avatarData, friendsIds , SystemInfo.deviceUniqueIdentifier , SystemInfo.deviceName , cbServerLoginDone , initFromServerErrorHandler);
     		break;
     	default:
     		break;

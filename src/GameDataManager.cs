@@ -71,7 +71,7 @@ public class GameDataManager
     private string _weiboName;
     private string _weiboId;
     private string _weiboAvatar;
-    private NorvaLin.CalreRex.commonCallback _cbBindingWeiboSuccess;
+    private NorvaLin.TTPTools.commonCallback _cbBindingWeiboSuccess;
     private WeiboBingdingDataChooseDelegate _cbBindingWeiboDataChoose;
 
     public delegate void WeiboBingdingDataChooseDelegate(BindingSNSResult result);
@@ -203,9 +203,9 @@ public class GameDataManager
     		string accountID = SystemInfo.deviceUniqueIdentifier;
     		string accountName = SystemInfo.deviceName;
     		int accountType = 0; // Guest Type
-    		string deviceId = string.Empty;
+    		string avatarData = string.Empty;
     		List<string> friendsIds = null; // Guest type no friends
-    		TALVOZOServer.SharedServer().LoginToTALVOZOServer(_SNSplatform, accountID , accountName ,accountType, deviceId, friendsIds , SystemInfo.deviceUniqueIdentifier , SystemInfo.deviceName , cbServerLoginDone , initFromServerErrorHandler);
+    		TALVOZOServer.SharedServer().LoginToTALVOZOServer(_SNSplatform, accountID , accountName ,accountType, avatarData, friendsIds , SystemInfo.deviceUniqueIdentifier , SystemInfo.deviceName , cbServerLoginDone , initFromServerErrorHandler);
     		break;
     	default:
     		break;
@@ -235,7 +235,7 @@ public class GameDataManager
     			switchInitFromLocal , InitFromServer );
     	}
     }
-    private void initFromServerErrorHandler( TALVOZORestfulApiErrorType errorType , int code, string url , string error, NorvaLin.CalreRex.commonCallbackString cb, HTTPType httpType )
+    private void initFromServerErrorHandler( TALVOZORestfulApiErrorType errorType , int code, string url , string error, NorvaLin.TTPTools.commonCallbackString cb, HTTPType httpType )
     {
     	NetWorkErrorHandler.SharedInstance().ShowDialog(errorType , error , 
     			switchInitFromLocal , InitFromServer );
@@ -342,7 +342,7 @@ public class GameDataManager
     		return false;
     }
 
-    public void BindingWeibo( NorvaLin.CalreRex.commonCallback cbSuccess , WeiboBingdingDataChooseDelegate cbDataChoose)
+    public void BindingWeibo( NorvaLin.TTPTools.commonCallback cbSuccess , WeiboBingdingDataChooseDelegate cbDataChoose)
     {
     	_cbBindingWeiboSuccess = cbSuccess;
     	_cbBindingWeiboDataChoose = cbDataChoose;
@@ -579,39 +579,39 @@ public class GameDataManager
     {
         OnGoldChange-=func;
     }
-    public void AddGold(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void AddGold(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldGold=GetGold();
-        uint newGold=oldGold+num;
+        uint newGold=oldGold+amount;
         SetGold(newGold,cb);
 
         // for Achievement
-        AchievementManager.SharedGameAchievementManager().AddGoldProgress((int)num);
+        AchievementManager.SharedGameAchievementManager().AddGoldProgress((int)amount);
         GameDataManager.Instance().SaveAchievementsData();
     }
-    public void ConsumeGold(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void ConsumeGold(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldGold=GetGold();
-        if(oldGold>=num)
+        if(oldGold>=amount)
         {
-            uint newGold=oldGold-num;
+            uint newGold=oldGold-amount;
             SetGold(newGold,cb);
         }
         else
         {
-            Debug.LogError("Cant consume money, current: "+oldGold+", consume: "+num);
+            Debug.LogError("Cant consume money, current: "+oldGold+", consume: "+amount);
         }
     }
     RestfulDelegate<IRestfulResult> cbSetGold = null;
     
-    public void SetGold(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void SetGold(uint gold,RestfulDelegate<IRestfulResult> cb = null)
     {
         cbSetGold = cb;
 
-        GuideManager gui = GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng = GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            gui._temporaryrData.gold=(int)num;
+            guideMng._temporaryrData.gold=(int)gold;
             
             if(OnGoldChange!=null)
             {
@@ -623,7 +623,7 @@ public class GameDataManager
             return;
         }
  
-        _accountData.SetGold( num);
+        _accountData.SetGold( gold);
 
         if(OnGoldChange!=null)
         {
@@ -631,7 +631,7 @@ public class GameDataManager
         }
         if( _dataStorageType == DataStorageType.Server)
         {
-        	TALVOZOServer.SharedServer().SetGold( num , cb);
+        	TALVOZOServer.SharedServer().SetGold( gold , cb);
         }
         else
         {
@@ -644,11 +644,11 @@ public class GameDataManager
 
     public uint GetGold()
     {
-        GuideManager gui = GuideManager.SharedGuideManager();
+        GuideManager guideMng = GuideManager.SharedGuideManager();
      
-        if(gui.HasGuideRunning()&& !gui._isCloseguide && gui._temporaryrData != null)
+        if(guideMng.HasGuideRunning()&& !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            return (uint)gui._temporaryrData.gold;
+            return (uint)guideMng._temporaryrData.gold;
     
         }  
         return _accountData.GetGold();
@@ -665,35 +665,35 @@ public class GameDataManager
     {
         OnGemChange -= func;
     }
-    public void AddGem(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void AddGem(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldGem = GetGem();
-        uint newGem= oldGem + num;
+        uint newGem= oldGem + amount;
         SetGem( newGem , cb);
     }
-    public void ConsumeGem(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void ConsumeGem(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldGem = GetGem();
-        if(oldGem >= num)
+        if(oldGem >= amount)
         {
-            uint newGem= oldGem - num;
+            uint newGem= oldGem - amount;
             SetGem( newGem, cb);
         }
         else
         {
-            Debug.LogError("Cant consume money, current: "+oldGem+", consume: "+num);
+            Debug.LogError("Cant consume money, current: "+oldGem+", consume: "+amount);
         }
     }
     RestfulDelegate<IRestfulResult> cbSetGem = null;
-    public void SetGem(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void SetGem(uint gem,RestfulDelegate<IRestfulResult> cb = null)
     {
         cbSetGem = cb;
 
-        GuideManager gui = GuideManager.SharedGuideManager();
+        GuideManager guideMng = GuideManager.SharedGuideManager();
         
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            gui._temporaryrData.gem=(int)num;
+            guideMng._temporaryrData.gem=(int)gem;
             
             if(OnGemChange!=null)
             {
@@ -704,7 +704,7 @@ public class GameDataManager
 
             return;
         }
-        _accountData.SetGem( num);
+        _accountData.SetGem( gem);
 
         if(OnGemChange!=null)
         {
@@ -712,7 +712,7 @@ public class GameDataManager
         }
         if( _dataStorageType == DataStorageType.Server)
         {
-        	TALVOZOServer.SharedServer().SetGem( num , cb);
+        	TALVOZOServer.SharedServer().SetGem( gem , cb);
         }
         else
         {
@@ -722,35 +722,35 @@ public class GameDataManager
     }
     public uint GetGem()
     {
-        GuideManager gui = GuideManager.SharedGuideManager();
+        GuideManager guideMng = GuideManager.SharedGuideManager();
        
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            return (uint)gui._temporaryrData.gem;
+            return (uint)guideMng._temporaryrData.gem;
     
         }  
         return _accountData.GetGem();
     }
     #endregion
     #region stamina
-    public void ConsumeStamina(uint num,RestfulDelegate<IRestfulResult> cb = null)
+    public void ConsumeStamina(uint amount,RestfulDelegate<IRestfulResult> cb = null)
     {
         uint oldStamina=GetStamina();
-        if(oldStamina >= num)
+        if(oldStamina >= amount)
         {
-            uint newStamina=oldStamina - num;
+            uint newStamina=oldStamina - amount;
             SetStamina(newStamina,cb);
         }
         else
         {
-            Debug.Log("Cant consume Stamina, current: "+oldStamina+", consume: "+num);
+            Debug.Log("Cant consume Stamina, current: "+oldStamina+", consume: "+amount);
         }
     }
-    public void AddStamina( uint num , RestfulDelegate<IRestfulResult> cb = null , bool throughLimit = false)
+    public void AddStamina( uint amount , RestfulDelegate<IRestfulResult> cb = null , bool throughLimit = false)
     {
     	uint maxStamina = GetMaxStamina();
         uint stamina=GetStamina();
-    	stamina += num;
+    	stamina += amount;
     	if(!throughLimit)
     	{
     		stamina = stamina>maxStamina?maxStamina:stamina;
@@ -759,7 +759,7 @@ public class GameDataManager
     }
 
     RestfulDelegate<IRestfulResult> cbSetStamina = null;
-    public void SetStamina(uint num, RestfulDelegate<IRestfulResult> cb = null)
+    public void SetStamina(uint stamina, RestfulDelegate<IRestfulResult> cb = null)
     {
 		cbSetStamina = cb;
 
@@ -769,11 +769,11 @@ public class GameDataManager
             GameDataManager.Instance().SetLastStaminaTime(System.DateTime.Now.Ticks);
         }
 
-        GuideManager gui = GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng = GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
             
-            gui._temporaryrData.stamina=(int)num;
+            guideMng._temporaryrData.stamina=(int)stamina;
 
             if(cbSetStamina!= null)
 	    		cbSetStamina(null);
@@ -781,11 +781,11 @@ public class GameDataManager
             return;
         }
 
-        _accountData.SetStamina( num);
+        _accountData.SetStamina( stamina);
 
         if( _dataStorageType == DataStorageType.Server)
         {
-        	TALVOZOServer.SharedServer().SetStamina( num , cb);
+        	TALVOZOServer.SharedServer().SetStamina( stamina , cb);
         }
         else
         {
@@ -800,11 +800,11 @@ public class GameDataManager
     
     public uint GetStamina()
     {
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
             
-            return (uint)gui._temporaryrData.stamina;
+            return (uint)guideMng._temporaryrData.stamina;
         }
 
     	return _accountData.GetStamina();
@@ -829,8 +829,7 @@ public class GameDataManager
         {
             SetLastStaminaTime(System.DateTime.Now.Ticks);
         }
-        long ret=long.Parse(_accountData.GetLastStaminaTime());
-		return ret;
+        return long.Parse(_accountData.GetLastStaminaTime());
     }
 
     public bool GetStaminaComplete()
@@ -971,7 +970,7 @@ public class GameDataManager
             {
                 if(gameItems[i]._type == typeID)
                 {
-                    count = (uint)gameItems[i]._count;
+                    count = gameItems[i]._count;
                     break;
                 }
             }
@@ -1099,9 +1098,9 @@ public class GameDataManager
     }
     public void SetPlayerMap( PlayerMap map , RestfulDelegate<IRestfulResult> cb = null)
     {
-        GuideManager gui = GuideManager.SharedGuideManager();
+        GuideManager guideMng = GuideManager.SharedGuideManager();
         
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
             if(cb!= null)
 	    		cb(null);
@@ -1160,11 +1159,11 @@ public class GameDataManager
     public int GetExp()
     {
        
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
         
-            return gui._temporaryrData.exp;
+            return guideMng._temporaryrData.exp;
         }
 
         return _accountData.GetExp();
@@ -1175,11 +1174,11 @@ public class GameDataManager
     public int GetLevel()
     {
       
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
            
-            return gui._temporaryrData.level;
+            return guideMng._temporaryrData.level;
         }
 
         return _accountData.GetLevel();
@@ -1212,10 +1211,10 @@ public class GameDataManager
     }
     void SetExp( int exp , RestfulDelegate<IRestfulResult> cb = null)
     {
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-            gui._temporaryrData.exp = exp;
+            guideMng._temporaryrData.exp = exp;
 
             if(OnExpChange!=null)
             {
@@ -1266,11 +1265,11 @@ public class GameDataManager
     		}
     	}
 
-        GuideManager gui=GuideManager.SharedGuideManager();
-        if(gui.HasGuideRunning() && !gui._isCloseguide && gui._temporaryrData != null)
+        GuideManager guideMng=GuideManager.SharedGuideManager();
+        if(guideMng.HasGuideRunning() && !guideMng._isCloseguide && guideMng._temporaryrData != null)
         {
-           gui._temporaryrData.exp = newExp;
-           gui._temporaryrData.level = lv;
+           guideMng._temporaryrData.exp = newExp;
+           guideMng._temporaryrData.level = lv;
 
            if(OnLevelChange!=null)
             {
@@ -1305,18 +1304,18 @@ public class GameDataManager
     #region GameTool
     public void AddTool( GameToolBase.ToolType toolType , int count, RestfulDelegate<IRestfulResult> cb = null) 
     {
-    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)(201+(int)toolType);
+    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)((int)TALVOZOGameItemType.Tools_Hammer+(int)toolType);
     	AddGameItem( itemType , count , cb);
     }
     public void MinusTool( GameToolBase.ToolType toolType , int count, RestfulDelegate<IRestfulResult> cb = null) 
     {
-    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)(201+(int)toolType);
+    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)((int)TALVOZOGameItemType.Tools_Hammer+(int)toolType);
     	DiscardItem( itemType , count , cb);
     }
 
     public int GetToolNum( GameToolBase.ToolType toolType)
     {
-    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)(201+(int)toolType);
+    	TALVOZOGameItemType itemType= (TALVOZOGameItemType)((int)TALVOZOGameItemType.Tools_Hammer+(int)toolType);
     	return (int)GetItemCount(itemType);
     }
 
@@ -1511,7 +1510,7 @@ public class GameDataManager
 
         if(_dataStorageType == DataStorageType.Server)
         {
-            TALVOZOServer.SharedServer().SetGuildData((int)_accountData.GetGuideStage(), _accountData.GetDoneGuideStr() , string.Empty, null);
+            TALVOZOServer.SharedServer().SetGuildData(_accountData.GetGuideStage(), _accountData.GetDoneGuideStr() , string.Empty, null);
         }
     }
 
@@ -1533,17 +1532,17 @@ public class GameDataManager
 
     public void AddDoneGuide(int guideID)
     {
-        string guid = _accountData.GetDoneGuideStr();
-        if(guid == string.Empty)
+        string doneGuides = _accountData.GetDoneGuideStr();
+        if(doneGuides == string.Empty)
         {
-            guid += guideID.ToString();
+            doneGuides += guideID.ToString();
         }
         else
         {
-            guid += ";" + guideID.ToString();
+            doneGuides += ";" + guideID.ToString();
         }
 
-        _accountData.SetDoneGuideStr(guid);
+        _accountData.SetDoneGuideStr(doneGuides);
 
         if(_dataStorageType == DataStorageType.Server)
         {

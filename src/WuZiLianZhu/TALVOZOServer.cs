@@ -105,9 +105,9 @@ namespace WuZiLianZhu
             // is wrapped as {"friendIds":[...]}.
             if (lstFriendIds != null)
             {
-                Hashtable o = new Hashtable();
-                o["friendIds"] = lstFriendIds.ToArray();
-                strFriendIds = MiniJSON.jsonEncode(o);
+                Hashtable friendIdsJson = new Hashtable();
+                friendIdsJson["friendIds"] = lstFriendIds.ToArray();
+                strFriendIds = MiniJSON.jsonEncode(friendIdsJson);
             }
             // A caller-supplied handler replaces ErrorHandlerV3 only for transport-level errors
             // raised by the REST manager. Failures found while parsing the response still go to
@@ -217,17 +217,16 @@ namespace WuZiLianZhu
 
                 if(data.ContainsKey("endlessRecord"))
                 {
-                    List<int> lstTmp = new List<int>();
+                    List<int> lstBestScore = new List<int>();
 
                     ArrayList lstEndelissScore = (ArrayList)data["endlessRecord"];
                    
                     foreach (object obj in lstEndelissScore)
                     {
-                        int tmpInt = System.Convert.ToInt32(obj);
-                        lstTmp.Add(tmpInt);
+                        lstBestScore.Add(System.Convert.ToInt32(obj));
                     }
 
-                    returnValue.LstEndelessBestScore = lstTmp;
+                    returnValue.LstEndelessBestScore = lstBestScore;
                 }
 
                 if (_cbLoginDone != null)
@@ -334,7 +333,7 @@ namespace WuZiLianZhu
                 // the error handler. Code 2 means the bound account already has data, and its
                 // progress values are filled in.
                 int returnCode = System.Convert.ToInt16(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
                 returnValue.Code = returnCode;
 
                 // Set new data
@@ -389,7 +388,7 @@ namespace WuZiLianZhu
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
 
                 int returnCode = System.Convert.ToInt16(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 // On failure the error text is read but not surfaced. The caller only sees
                 // IsSuccess == false.
@@ -429,7 +428,7 @@ namespace WuZiLianZhu
 
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
                 int returnCode = System.Convert.ToInt32(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 if (returnValue.IsSuccess == false)
                 {
@@ -507,8 +506,8 @@ namespace WuZiLianZhu
                 // 获取邮件列表
                 if (returnValue.IsSuccess)
                 {
-                    ArrayList friends = (ArrayList)jsonResult["data"];
-                    foreach (object obj in friends)
+                    ArrayList mails = (ArrayList)jsonResult["data"];
+                    foreach (object obj in mails)
                     {
                         MailItemStruct mailItem = new MailItemStruct();
                         Hashtable mailInfo = (Hashtable)obj;
@@ -1034,8 +1033,8 @@ namespace WuZiLianZhu
                 returnValue.lstFriendMail = new List<FriendMail>();
 
                     Hashtable data = (Hashtable)jsonResult["data"];
-                ArrayList friends = (ArrayList)data["mails"];
-                foreach (object obj in friends)
+                ArrayList mails = (ArrayList)data["mails"];
+                foreach (object obj in mails)
                 {
                     Hashtable mailInfo = (Hashtable)obj;
                     FriendMail mail = new FriendMail();
@@ -1289,7 +1288,7 @@ namespace WuZiLianZhu
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
                 
                 int returnCode = System.Convert.ToInt32(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 if (returnValue.IsSuccess == false)
                 {
@@ -1331,7 +1330,7 @@ namespace WuZiLianZhu
                 Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
 
                 int returnCode = System.Convert.ToInt32(jsonResult["code"]);
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 if (returnValue.IsSuccess == false)
                 {
@@ -1388,17 +1387,17 @@ namespace WuZiLianZhu
                 foreach (object obj in rank)
                 {
                     Hashtable userInfoTable = (Hashtable)obj;
-                    UserInfo tmpInfo = new UserInfo();
-                    tmpInfo.Id = System.Convert.ToString(userInfoTable["id"]);
-                    tmpInfo.Name = System.Convert.ToString(userInfoTable["username"]);
-                    tmpInfo.AvatarType = (AvatarType)System.Convert.ToInt32(userInfoTable["avatarType"]);
-                    tmpInfo.AvatarData = System.Convert.ToString(userInfoTable["avatar"]);
-                    tmpInfo.StarCount = System.Convert.ToInt32(userInfoTable["star"]);
-                    tmpInfo.RainbowCount = System.Convert.ToInt32(userInfoTable["rainbow"]);
-                    tmpInfo.WingCount = System.Convert.ToInt32(userInfoTable["wing"]);
-                    tmpInfo.CrtSkin = System.Convert.ToInt32(userInfoTable["crtSkin"]);
+                    UserInfo userInfo = new UserInfo();
+                    userInfo.Id = System.Convert.ToString(userInfoTable["id"]);
+                    userInfo.Name = System.Convert.ToString(userInfoTable["username"]);
+                    userInfo.AvatarType = (AvatarType)System.Convert.ToInt32(userInfoTable["avatarType"]);
+                    userInfo.AvatarData = System.Convert.ToString(userInfoTable["avatar"]);
+                    userInfo.StarCount = System.Convert.ToInt32(userInfoTable["star"]);
+                    userInfo.RainbowCount = System.Convert.ToInt32(userInfoTable["rainbow"]);
+                    userInfo.WingCount = System.Convert.ToInt32(userInfoTable["wing"]);
+                    userInfo.CrtSkin = System.Convert.ToInt32(userInfoTable["crtSkin"]);
 
-                    returnValue.RankList.Add(tmpInfo);
+                    returnValue.RankList.Add(userInfo);
                 }                
 
                 checkWhetherSyncToServer();
@@ -1452,18 +1451,18 @@ namespace WuZiLianZhu
                 foreach (object obj in friends)
                 {
                     Hashtable friend = (Hashtable)obj;
-                    UserInfo userInfoTable = new UserInfo();
-                    userInfoTable.Id = System.Convert.ToString(friend["id"]);
-                    userInfoTable.Name = System.Convert.ToString(friend["username"]);
-                    userInfoTable.AvatarData = System.Convert.ToString(friend["avatar"]);
-                    userInfoTable.AvatarType = (AvatarType)System.Convert.ToInt32(friend["avatarType"]);
-                    userInfoTable.CrtSkin = System.Convert.ToInt32(friend["crtSkin"]);
-                    userInfoTable.StarCount = System.Convert.ToInt32(friend["star"]);
-                    userInfoTable.RainbowCount = System.Convert.ToInt32(friend["rainbow"]);
-                    userInfoTable.WingCount = System.Convert.ToInt32(friend["wing"]);
-                    userInfoTable.LastStageId = System.Convert.ToInt32(friend["lastStageId"]);
+                    UserInfo userInfo = new UserInfo();
+                    userInfo.Id = System.Convert.ToString(friend["id"]);
+                    userInfo.Name = System.Convert.ToString(friend["username"]);
+                    userInfo.AvatarData = System.Convert.ToString(friend["avatar"]);
+                    userInfo.AvatarType = (AvatarType)System.Convert.ToInt32(friend["avatarType"]);
+                    userInfo.CrtSkin = System.Convert.ToInt32(friend["crtSkin"]);
+                    userInfo.StarCount = System.Convert.ToInt32(friend["star"]);
+                    userInfo.RainbowCount = System.Convert.ToInt32(friend["rainbow"]);
+                    userInfo.WingCount = System.Convert.ToInt32(friend["wing"]);
+                    userInfo.LastStageId = System.Convert.ToInt32(friend["lastStageId"]);
 
-                    returnValue.RankList.Add(userInfoTable);
+                    returnValue.RankList.Add(userInfo);
                 }
 
                 checkWhetherSyncToServer();
@@ -1517,18 +1516,18 @@ namespace WuZiLianZhu
                 {
                     Hashtable rankTable = (Hashtable)obj;
 
-                    UserInfo tmpUserInfo = new UserInfo();
-                    tmpUserInfo.Id = System.Convert.ToString(rankTable["playerId"]);
-                    tmpUserInfo.Name = System.Convert.ToString(rankTable["username"]);
-                    tmpUserInfo.AvatarType = (AvatarType)System.Convert.ToInt32(rankTable["avatarType"]);
-                    tmpUserInfo.AvatarData = System.Convert.ToString(rankTable["avatar"]);
-                    tmpUserInfo.CrtSkin = System.Convert.ToInt32(rankTable["crtSkin"]);
+                    UserInfo userInfo = new UserInfo();
+                    userInfo.Id = System.Convert.ToString(rankTable["playerId"]);
+                    userInfo.Name = System.Convert.ToString(rankTable["username"]);
+                    userInfo.AvatarType = (AvatarType)System.Convert.ToInt32(rankTable["avatarType"]);
+                    userInfo.AvatarData = System.Convert.ToString(rankTable["avatar"]);
+                    userInfo.CrtSkin = System.Convert.ToInt32(rankTable["crtSkin"]);
                     
-                    EndlessRankStruct tmpStruct = new EndlessRankStruct();
-                    tmpStruct.userInfo = tmpUserInfo;
-                    tmpStruct.score = System.Convert.ToInt32(rankTable["score"]);
+                    EndlessRankStruct rankItem = new EndlessRankStruct();
+                    rankItem.userInfo = userInfo;
+                    rankItem.score = System.Convert.ToInt32(rankTable["score"]);
 
-                    returnValue.LstRankData.Add(tmpStruct);
+                    returnValue.LstRankData.Add(rankItem);
                 }
 
                 if (_cbGetEndlessStageRank != null)
@@ -1564,7 +1563,7 @@ namespace WuZiLianZhu
                 Hashtable data = (Hashtable)jsonResult["data"];
                 returnValue.OwnRank = System.Convert.ToInt32(data["ownRank"]);
 
-                returnValue.IsSuccess = returnCode == 1 ? true : false;
+                returnValue.IsSuccess = returnCode == 1;
 
                 if (returnValue.IsSuccess == false)
                 {

@@ -1961,8 +1961,7 @@ namespace WuZiLianZhu
         void cbAddCharge(string result)
         {
             // This handler has no try/catch, so malformed JSON or a missing code throws back into
-            // the caller of the callback. As in the announcement handler, any non-zero code counts
-            // as success.
+            // the caller of the callback. Any non-zero code counts as success.
             RestfulResult returnValue = new RestfulResult();
             Hashtable jsonResult = MiniJsonExtensions.hashtableFromJson(result);
             returnValue.IsSuccess = System.Convert.ToBoolean(jsonResult["code"]);

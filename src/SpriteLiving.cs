@@ -18,7 +18,12 @@ public class SpriteLiving : SpriteTile
     public void SetLivingTile(LivingTile newTile)
     {
         _tile = newTile;
-        goSprite.GetComponent<UISprite>().spriteName = "Living_" + newTile.GetLivingType() + "_" + newTile.GetBlood();
+        goSprite.GetComponent<UISprite>().spriteName = GetSpriteName(newTile);
+    }
+
+    public static string GetSpriteName(LivingTile living)
+    {
+        return "Living_" + living.GetLivingType() + "_" + living.GetBlood();
     }
 
     public bool IsDead()

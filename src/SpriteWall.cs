@@ -10,6 +10,11 @@ public class SpriteWall : SpriteTile
     public void SetWallTile(WallTile newTile)
     {
         _tile = newTile;
-        goSprite.GetComponent<UISprite>().spriteName = "Wall_" + newTile.GetLevel();
+        goSprite.GetComponent<UISprite>().spriteName = GetSpriteName(newTile);
+    }
+
+    public static string GetSpriteName(WallTile wall)
+    {
+        return "Wall_" + wall.GetLevel();
     }
 }

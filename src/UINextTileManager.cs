@@ -23,7 +23,10 @@ public class UINextTileManager : MonoBehaviour
             SpriteTile sp = go.GetComponent<SpriteTile>();
             sp.goCollider.SetActive(false);
             TileBase tile = lstNextBalls[i];
-            sp.goSprite.GetComponent<UISprite>().spriteName = tile is BallTile ? SpriteBall.GetSpriteName((BallTile)tile) : ((SpecialTile)tile).GetSpecialType().ToString();
+            sp.goSprite.GetComponent<UISprite>().spriteName = tile is BallTile ? SpriteBall.GetSpriteName((BallTile)tile)
+                : tile is WallTile ? SpriteWall.GetSpriteName((WallTile)tile)
+                : tile is LivingTile ? SpriteLiving.GetSpriteName((LivingTile)tile)
+                : ((SpecialTile)tile).GetSpecialType().ToString();
         }
     }
 

@@ -206,6 +206,16 @@ namespace WuZiLianZhu.Tests
             enter("EntranceSprite3D");
             Assert.Contains("lblScore1 [UILabel \"0\"]", game.Run("tree prefabDialogEndlessModeStart(Clone)"));
             Assert.Contains("prefabGameScene(Clone)", game.Run("call DialogEndlessModeStart.btnOkClick", "wait 1", "tree Panel"));
+
+            // From endless level 2 on the next tiles may hold a wall and a creature: the preview shows them.
+            dynamic next = game.Logic().getNextGenerateTiles();
+            next[0] = (dynamic)Activator.CreateInstance(game.GameType("WuZiLianZhu.WallTile"), 0, 0,
+                Enum.Parse(game.GameType("WuZiLianZhu.WallTileType"), "Medium"), Enum.Parse(game.GameType("WuZiLianZhu.WallEquipType"), "Empty"));
+            next[1] = (dynamic)Activator.CreateInstance(game.GameType("WuZiLianZhu.LivingTile"), 0, 0,
+                Enum.Parse(game.GameType("WuZiLianZhu.LivingTileType"), "FlyBug"), 1, 1);
+            string preview = game.Run("call TALVOZOGameSceneController.UpdateNextBalls", "tree goNextTiles");
+            Assert.Matches("NextTile0 \\[SpriteTile\\]\\s+goSprite \\[UISprite Wall_Double\\]", preview);
+            Assert.Matches("NextTile1 \\[SpriteTile\\]\\s+goSprite \\[UISprite Living_FlyBug_1\\]", preview);
         }
 
         [Fact]
